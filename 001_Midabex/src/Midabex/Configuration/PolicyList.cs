@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Midabex.Model.Policies;
+using UnityEngine;
+using System;
+
+namespace Midabex.Configuration
+{
+  [Serializable]
+  public class PolicyList
+  {
+    public List<PolicyConfiguration> List = new List<PolicyConfiguration>();
+  }
+}

@@ -1,0 +1,7 @@
+namespace Push.Animation
+{
+    public enum AnimGroupAccessMode
+    {
+        SEQUENTIALLY, RANDOM
+    };
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Push.Animation
+{
+    public enum AnimMixMode
+    {
+        NO_MIX = 0,
+        CROSSFADE,
+        BLEND,
+    }
+}

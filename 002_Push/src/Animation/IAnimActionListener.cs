@@ -1,0 +1,7 @@
+namespace Push.Animation
+{
+	public interface IAnimActionListener
+	{
+	    void OnActionFinished(string lastAction);
+	}
+}

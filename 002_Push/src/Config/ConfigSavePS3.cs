@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Push.Config
+{
+    internal class ConfigSavePS3 : MonoBehaviour
+    {
+    }
+}

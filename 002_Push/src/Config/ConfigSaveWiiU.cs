@@ -1,0 +1,8 @@
+namespace Push.Config
+{
+    using UnityEngine;
+
+    internal class ConfigSaveWiiU : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using Push.App;
+
+namespace Push.Inputs
+{
+	public class WiiUJoystickToClassic 
+	{
+		public WiiUJoystickToClassic ()
+		{
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Push.Log;
+
+namespace Push.Inputs
+{
+	public class WiiUJoystickToGamePad
+	{
+
+		public WiiUJoystickToGamePad()
+		{
+		}
+
+	}
+}

@@ -1,0 +1,9 @@
+namespace Push.Inputs
+{
+    public class WiiUJoystickToProController
+    {
+        public WiiUJoystickToProController()
+        {
+        }
+    }
+}

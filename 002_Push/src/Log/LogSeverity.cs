@@ -1,0 +1,9 @@
+namespace Push.Log
+{
+    internal enum LogSeverity
+    {
+        LOG,
+        WARNING,
+        ERROR
+    }
+}
