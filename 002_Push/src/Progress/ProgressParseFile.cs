@@ -79,12 +79,12 @@ namespace Push.Progress
                 }
             }
 	
+            ProgressManager.Singleton.AddState(newProgressState);
             if (state.HasChildNodes)
             {
                 for (int i=0; i<state.ChildNodes.Count; i++)
                 {
                     _ParseProgressTransition(state.ChildNodes[i], ref newProgressState);
-                    ProgressManager.Singleton.AddState(newProgressState);
                 }
             }
             else
