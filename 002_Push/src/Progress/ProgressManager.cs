@@ -61,6 +61,7 @@ namespace Push.Progress
 		{
 			m_FreeEvents.Clear();
 			m_ProgressStates.Clear();
+			m_ProgressEventsRawList.Clear();
 			m_CurrentState = null;
 			m_BlackBoards.ClearAll();
 		}
@@ -485,7 +486,7 @@ namespace Push.Progress
 					if (progressFEventsStored[i].Length > 0)
 					{
 						int feValue = int.Parse(progressFEventsStored[i]);
-						CompleteFreeEvent((Events)feValue);
+						_GetFreeEvent((Events)feValue).ForceComplete();
 					}
 				}
 
