@@ -62,7 +62,7 @@ namespace Push.StateMachine
 		public bool RemoveState(string name)
 		{
 			bool result = false;
-			if (!m_QueueState.Contains(name) && m_States.ContainsKey(name))
+			if (m_QueueState != name && m_States.ContainsKey(name))
 			{
 				m_States[name].OnDettach();
 				m_States.Remove(name);
