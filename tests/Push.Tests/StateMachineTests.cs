@@ -54,7 +54,7 @@ namespace Push.Tests
         public void OnlyTheTopStateUpdatesAndSettingAStatePurgesTheStack()
         {
             var calls = new List<string>();
-            var fsm = Machine(calls);
+            var fsm = Machine(calls, "Menu");
             Screen game = new Screen("Game", calls), map = new Screen("Map", calls);
             fsm.AddState("Game", game);
             fsm.AddState("Map", map);
@@ -67,10 +67,10 @@ namespace Push.Tests
             Assert.False(fsm.PushState("Game"));
             Assert.False(fsm.SetCurrentState("Map"));
             calls.Clear();
-            fsm.SetCurrentState("Game");
             Assert.False(fsm.SetCurrentState("Nowhere"));
+            fsm.SetCurrentState("Menu");
             EngineLoop.Step();
-            Assert.Equal(new[] { "Map.Exit", "Game.Exit", "Game.Enter" }, calls);
+            Assert.Equal(new[] { "Map.Exit", "Game.Exit", "Menu.Enter" }, calls);
         }
 
         [Fact]
