@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine (not rebuilt): physics queries (no physics world: nothing is hit), colliders and the movers
+// (NavMeshAgent walks straight to its destination, CharacterController moves on flat ground).
+namespace UnityEngine
+{
+    public static partial class Physics
+    {
+        public static bool Linecast(Vector3 start, Vector3 end) => false;
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default;
+            return false;
+        }
+    }
+
+    public partial struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+    }
+
+    public partial class Collider : Component { }
+
+    public partial class CharacterController : Collider
+    {
+        // Moves by speed per second along the ground (the vertical part is ignored); the controller stays grounded.
+        public bool SimpleMove(Vector3 speed)
+        {
+            transform.position += new Vector3(speed.x, 0f, speed.z) * Time.deltaTime;
+            return true;
+        }
+    }
+
+    public partial class NavMeshAgent : MonoBehaviour
+    {
+        Vector3? m_Destination;
+        bool m_Stopped;
+        public float speed { get; set; } = 3.5f;
+
+        public Vector3 destination { get => m_Destination ?? transform.position; set => m_Destination = value; }
+        public void Stop() => m_Stopped = true;
+
+        void Update()
+        {
+            if (m_Stopped || m_Destination == null) return;
+            Vector3 to = m_Destination.Value - transform.position;
+            float step = speed * Time.deltaTime;
+            transform.position = to.magnitude <= step ? m_Destination.Value : transform.position + to * (step / to.magnitude);
+        }
+    }
+}
