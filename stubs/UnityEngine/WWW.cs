@@ -17,12 +17,10 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            fetch = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Task.FromResult(0).ContinueWith(_ => ReadFile(url)) : FetchAsync(url);
-        }
-        void ReadFile(string url)
-        {
+            if (!url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) { fetch = FetchAsync(url); return; }
             try { m_Bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
             catch (Exception e) { m_Error = e.Message; }
+            fetch = Task.CompletedTask;
         }
         async Task FetchAsync(string url)
         {
