@@ -13,6 +13,13 @@ namespace UnityEngine
         }
     }
 
+    public partial struct LayerMask
+    {
+        [SerializeField] int m_Mask;
+        public static implicit operator int(LayerMask mask) => mask.m_Mask;
+        public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
+    }
+
     public partial struct RaycastHit
     {
         public Collider collider { get; internal set; }
@@ -30,7 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public partial class NavMeshAgent : MonoBehaviour
+    public partial class NavMeshAgent : Behaviour
     {
         Vector3? m_Destination;
         bool m_Stopped;

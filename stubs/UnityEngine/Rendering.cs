@@ -32,4 +32,10 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
+
+    public static partial class Profiler
+    {
+        // The stand-in's objects hold no native memory.
+        public static int GetRuntimeMemorySize(Object o) => 0;
+    }
 }
