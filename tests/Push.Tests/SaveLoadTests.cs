@@ -20,11 +20,12 @@ namespace Push.Tests
 
         static readonly Obfuscator<string, string> Flipper = new Obfuscator<string, string>(Flip, Flip);
 
-        // The game folder lives in a fresh temporary directory; saves go next to it.
+        // A fresh game folder beside the tests; saves go next to its data folder.
         static SaveMenu Menu(out string saveFile)
         {
             EngineLoop.Reset();
-            string dir = Path.Combine(Path.GetTempPath(), "push-save-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(AppContext.BaseDirectory, "Game");
+            if (Directory.Exists(dir)) { Directory.Delete(dir, true); }
             Application.dataPath = Path.Combine(dir, "Game_Data");
             saveFile = Path.Combine(dir, "Saves", "savegame.psg");
             return new GameObject("SaveMenu").AddComponent<SaveMenu>();
