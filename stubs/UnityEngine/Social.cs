@@ -42,7 +42,7 @@ namespace UnityEngine.SocialPlatforms
         }
     }
 
-    // The platform active by default; a report made before the user signs in fails.
+    // The platform active by default (other platforms may derive from it); a report made before the user signs in fails.
     public partial class Local : ISocialPlatform
     {
         readonly LocalUser m_LocalUser = new LocalUser();

@@ -55,7 +55,7 @@ namespace UnityEngine.UI
         // The target graphic, which the editor sets to the Image of the same object.
         public Image image { get => (m_TargetGraphic ? m_TargetGraphic : m_TargetGraphic = GetComponent<Image>()) as Image; set => m_TargetGraphic = value; }
 
-        protected bool IsActive() => enabled && gameObject.activeInHierarchy;
+        protected bool IsActive() => isActiveAndEnabled;
         protected bool IsInteractable() => m_Interactable && IsActive();
 
         public virtual void Select()
