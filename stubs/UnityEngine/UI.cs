@@ -24,7 +24,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
         [SerializeField] FontStyle m_FontStyle;
-        public string text { get => m_Text; set => m_Text = value; }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
         public FontStyle fontStyle { get => m_FontStyle; set => m_FontStyle = value; }
     }
 
