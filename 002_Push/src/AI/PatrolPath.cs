@@ -16,7 +16,7 @@ namespace Push.AI
 		public float m_SqrDeltaDist = 1.0f;
 		public List<Transform> m_PathPoints = new List<Transform>();
 		public PatrolMode m_PatrolMode = PatrolMode.ONE_WAY;
-		public Animation m_AnimationComponent = null;
+		public UnityEngine.Animation m_AnimationComponent = null;
 		public string m_WalkAnim;
 		public string m_IdleAnim;
 
@@ -34,7 +34,7 @@ namespace Push.AI
 			m_CharacterController = GetComponent<CharacterController>();
 			if (m_AnimationComponent == null)
 			{
-				m_AnimationComponent = GetComponent<Animation>();
+				m_AnimationComponent = GetComponent<UnityEngine.Animation>();
 			}
 
 			if (m_AnimationComponent == null)

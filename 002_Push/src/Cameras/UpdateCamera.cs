@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pada1.BBCore;
 
 namespace Push.Cameras
 {

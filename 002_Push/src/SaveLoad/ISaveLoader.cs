@@ -86,7 +86,7 @@ namespace Push.SaveLoad
             {
                 return null;
             }
-            return m_SaveSlots[slot];
+            return (ReadOnlySaveData)m_SaveSlots[slot];
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace Push.SaveLoad
             ReadOnlySaveData[] result = m_SaveSlots != null ? new ReadOnlySaveData[m_SaveSlots.Length] : null;
             for (int i = 0; result != null && i < m_SaveSlots.Length; i++)
 			{
-                result[i] = m_SaveSlots[i];
+                result[i] = (ReadOnlySaveData)m_SaveSlots[i];
 			}
             return result;
         }

@@ -1,0 +1,9 @@
+namespace Push.Config
+{
+	/// <summary>
+	/// Game settings shared through GameApplication.GameConfig.
+	/// </summary>
+	public class GameConfig
+	{
+	}
+}
