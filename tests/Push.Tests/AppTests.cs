@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Pada1.Utils;
 using Push.App;
 using Push.Sound;
 using UnityEngine;
@@ -11,6 +12,16 @@ namespace Push.Tests
 		public List<string> m_Calls = new List<string>();
 		void OnGamePause() { m_Calls.Add("pause"); }
 		void OnGameResume() { m_Calls.Add("resume"); }
+	}
+
+	class Updateable : IGameUpdateable, IFPSListener
+	{
+		public int m_Updates, m_LateUpdates, m_FPSScale = -1;
+		public float m_FPS;
+		public void GameUpdate(float deltaTime) { m_Updates++; }
+		public void GameLateUpdate(float deltaTime) { m_LateUpdates++; }
+		public void OnFPSChanged(float fps) { m_FPS = fps; }
+		public void OnFPSScaleChanged(int fpsScale) { m_FPSScale = fpsScale; }
 	}
 
 	public class AppTests
@@ -34,6 +45,42 @@ namespace Push.Tests
 			Assert.Equal(1f, Time.timeScale);
 			Assert.True(SoundManager.Singleton.IsAnyPlaying());
 			Assert.Equal(new[] { "pause", "resume" }, listener.m_Calls);
+		}
+	
+		[Fact]
+		public void EscapeSwitchesThePauseWhilePauseIsAnAvailableInput()
+		{
+			EngineLoop.Reset();
+			GameApplication app = PushScene.Build();
+			EngineLoop.Run(1);
+
+			Input.SetKey(KeyCode.Escape, true);
+			EngineLoop.Run(2);
+			Assert.True(app.GamePaused);
+			Input.SetKey(KeyCode.Escape, false);
+			EngineLoop.Run(1);
+			Input.SetKey(KeyCode.Escape, true);
+			EngineLoop.Run(1);
+			Assert.False(app.GamePaused);
+		}
+
+		[Fact]
+		public void UpdateablesGetUpdatesUntilTheyLeaveAndListenersGetTheFPS()
+		{
+			EngineLoop.Reset();
+			GameApplication app = PushScene.Build();
+			Updateable u = new Updateable();
+			Assert.True(app.GiveMeUpdate(u));
+			Assert.False(app.GiveMeUpdate(u));
+			Assert.True(app.AddGameFPSListener(u));
+			EngineLoop.Run(30);
+
+			Assert.True(app.DontGiveMeMoreUpdate(u));
+			EngineLoop.Run(5);
+			Assert.Equal(30, u.m_Updates);
+			Assert.Equal(30, u.m_LateUpdates);
+			Assert.Equal(50f, u.m_FPS, 3);
+			Assert.Equal(2, u.m_FPSScale);
 		}
 	}
 }
