@@ -209,7 +209,7 @@ namespace Push.Inputs
         }
 
         /// <summary>
-        /// Pop the last state on top of the stack. If the stack is empty it will use a Dummy State pushed on destructor time
+        /// Pop the last state on top of the stack. If the stack is left empty it will push the "none" state
         /// to avoid pop an empty stack.
         /// </summary>
         public void PopState()
@@ -233,7 +233,7 @@ namespace Push.Inputs
 
 			if (m_InputStatesStack.Count == 0)
 			{
-				PushState("dummy");
+				PushState("none");
 				Logger.LogWarning("[InputManager] InputStates stack empty! This should not occur");
 			}
         }
@@ -373,10 +373,12 @@ namespace Push.Inputs
 		/// </summary>
 		public void ControlRedefinitionEnd()
 		{
+			CurrentState.DeactivateState();
 			foreach (var @is in m_InputStatesDictionary.Values)
 			{
 				@is.RetreiveCustomAxes();
 			}
+			CurrentState.ActivateState();
 
 			m_AllowInputRedefinition = false;
 		}

@@ -255,7 +255,7 @@ namespace Push.Inputs
 				return false;
 			}
 			
-			return analog.IsButtonDown();
+			return analog.IsButtonUp();
 		}
 
 		internal bool GetAnyButtonDown()
