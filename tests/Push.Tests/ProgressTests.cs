@@ -34,6 +34,7 @@ namespace Push.Tests
     public class ProgressTests
     {
         static ProgressManager Pm { get { return ProgressManager.Singleton; } }
+        static GameObject s_Door;
 
         // The game's bootstrap: manager, names of the XML, levels.
         static void Boot()
@@ -52,11 +53,11 @@ namespace Push.Tests
             EngineLoop.Scenes["Level1"] = () => new GameObject("Level1").AddComponent<Level>().m_ProgressXmlFile = Resources.Load<TextAsset>("Progress");
             EngineLoop.Scenes["Cellar"] = () =>
             {
-                var door = new GameObject("Door");
-                door.SetActive(false);
-                door.AddComponent<ProgressInGame>();
-                door.AddComponent<Lock>();
-                door.SetActive(true);
+                s_Door = new GameObject("Door");
+                s_Door.SetActive(false);
+                s_Door.AddComponent<ProgressInGame>();
+                s_Door.AddComponent<Lock>();
+                s_Door.SetActive(true);
             };
         }
 
@@ -101,6 +102,19 @@ namespace Push.Tests
             door = GameObject.Find("Door");
             Assert.Equal(new Vector3(1, 2, 3), door.transform.position);
             Assert.Equal(2, door.GetComponent<Lock>().m_Turns);
+        }
+
+        [Fact]
+        public void ObjectSwitchedOffStaysOffWhenItsLevelComesBack()
+        {
+            Boot();
+            Load("Cellar");
+            GameObject first = s_Door;
+            first.SetActive(false);
+            Load("Level1");
+            Load("Cellar");
+            Assert.NotSame(first, s_Door);
+            Assert.False(s_Door.activeSelf);
         }
 
         [Fact]
