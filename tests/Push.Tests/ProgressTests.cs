@@ -72,7 +72,7 @@ namespace Push.Tests
         {
             Boot();
             Load("Cellar");
-            var door = GameObject.Find("Door");
+            GameObject door = s_Door;
             door.transform.position = new Vector3(1, 2, 3);
             door.GetComponent<Lock>().m_Turns = 2;
             Load("Level1");
@@ -99,7 +99,7 @@ namespace Push.Tests
             Assert.Equal(new[] { Deed.SECRET_FOUND.Value }, Array.ConvertAll(Pm.GetCompletedFreeEvents(), e => e.Value));
 
             Load("Cellar");
-            door = GameObject.Find("Door");
+            door = s_Door;
             Assert.Equal(new Vector3(1, 2, 3), door.transform.position);
             Assert.Equal(2, door.GetComponent<Lock>().m_Turns);
         }
