@@ -14,15 +14,12 @@ namespace UnityEngine
         public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
-        internal GameObject(string name, bool register)
+        public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            Add(typeof(Transform), false);
+            Add(typeof(Transform));
             EngineLoop.objects.Add(this);
+            foreach (var t in components) AddComponent(t);
         }
 
         public GameObject gameObject => this;
@@ -44,7 +41,10 @@ namespace UnityEngine
         {
             if (on != activeInHierarchy) return;
             foreach (var c in components.ToList())
+            {
                 if (c is Behaviour b) { if (on) b.Wake(); else if (b.enabled && b.awoken) b.Disabled(); }
+                if (!on && c is MonoBehaviour mb) mb.StopAllCoroutines();
+            }
             foreach (var child in transform.children.ToList())
                 if (child.gameObject.m_Active) child.gameObject.Activate(on);
         }
@@ -55,11 +55,11 @@ namespace UnityEngine
             foreach (var a in type.GetCustomAttributes(true).Where(a => a.GetType().Name.StartsWith("RequireComponent")))
                 foreach (var f in a.GetType().GetFields().Where(f => f.FieldType == typeof(Type)))
                     if (f.GetValue(a) is Type req && GetComponent(req) == null) AddComponent(req);
-            var c = Add(type, true);
+            var c = Add(type);
             if (activeInHierarchy && c is Behaviour b) b.Wake();
             return c;
         }
-        internal Component Add(Type type, bool replaceTransform)
+        internal Component Add(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
@@ -74,12 +74,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => c && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c && c.GetType().Name == type);
         public T[] GetComponents<T>() => components.Where(c => c && c is T).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => c && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type) => (Component)(object)InChildren(type, false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         IEnumerable<Component> InChildren(Type type, bool includeInactive)
@@ -147,11 +145,11 @@ namespace UnityEngine
         // Clones this object and its children without waking them; map takes every original object to its clone.
         internal GameObject CloneTree(Dictionary<object, object> map)
         {
-            var clone = new GameObject(name, true) { m_Active = false, tag = tag, layer = layer };
+            var clone = new GameObject(name) { m_Active = false, tag = tag, layer = layer };
             map[this] = clone;
             foreach (var c in components)
             {
-                var cc = c is Transform ? (c.GetType() == typeof(Transform) ? clone.transform : clone.Add(c.GetType(), true)) : clone.Add(c.GetType(), false);
+                var cc = c.GetType() == typeof(Transform) ? clone.transform : clone.Add(c.GetType());
                 if (cc is Transform ct) ct.CopyFrom((Transform)c);
                 if (c is Behaviour b) ((Behaviour)cc).enabledField = b.enabledField;
                 map[c] = cc;

@@ -69,6 +69,5 @@ namespace UnityEngine
         public static bool GetButtonUp(string name) => !now.Contains(name) && before.Contains(name);
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
         public static float GetAxisRaw(string name) => rawAxes.TryGetValue(name, out var v) ? v : axes.TryGetValue(name, out v) ? v : 0;
-        public static bool anyKey => now.Count > 0;
     }
 }

@@ -7,24 +7,20 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
     public partial class Object
     {
         string m_Name = "";
         internal bool destroyed;
         internal bool keepOnLoad;
-        public HideFlags hideFlags { get; set; }
 
         public string name { get => this is Component c ? c.gameObject.m_Name : m_Name; set { if (this is Component c) c.gameObject.m_Name = value; else m_Name = value; } }
-        public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
         static bool IsNull(Object o) => (object)o == null || o.destroyed;
         public static implicit operator bool(Object o) => !IsNull(o);
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o == null ? IsNull(this) : o is Object x && this == x;
-        public override int GetHashCode() => GetInstanceID();
+        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -35,7 +31,6 @@ namespace UnityEngine
             else if (!EngineLoop.pendingDestroys.Contains(obj)) EngineLoop.pendingDestroys.Add(obj);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
         internal virtual void DestroyNow() => destroyed = true;
 
         public static void DontDestroyOnLoad(Object target)
@@ -44,15 +39,8 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static Object Instantiate(Object original) => Instantiate(original, null, false);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            var clone = Instantiate(original, null, true, position, rotation);
-            return clone;
-        }
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
-        static Object Instantiate(Object original, Transform parent, bool place, Vector3 position = default, Quaternion rotation = default)
+        public static Object Instantiate(Object original)
         {
             if (original is GameObject || original is Component)
             {
@@ -61,14 +49,13 @@ namespace UnityEngine
                 var clone = src.CloneTree(map);
                 clone.name = src.name + "(Clone)";
                 foreach (var pair in map) if (pair.Key is Component k && !(k is Transform)) CopyFields(k, pair.Value, map);
-                if (parent != null) clone.transform.SetParent(parent, false);
-                if (place) { clone.transform.position = position; clone.transform.rotation = rotation; }
                 clone.Activate(true);
                 return original is Component ? (Object)map[original] : clone;
             }
             var copy = (Object)Activator.CreateInstance(original.GetType(), true);
             CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
             copy.name = original.name + "(Clone)";
+            if (copy is ScriptableObject so) so.Loaded();
             return copy;
         }
 
@@ -135,10 +122,15 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            EngineLoop.assets.Add(so);
-            Messages.Call(so, "Awake");
-            Messages.Call(so, "OnEnable");
+            so.Loaded();
             return so;
+        }
+        // A new live instance (created, cloned or read from its asset file): Awake then OnEnable.
+        internal void Loaded()
+        {
+            EngineLoop.assets.Add(this);
+            Messages.Call(this, "Awake");
+            Messages.Call(this, "OnEnable");
         }
         internal override void DestroyNow()
         {
@@ -154,20 +146,22 @@ namespace UnityEngine
     // Finds and calls a Unity message (private too, declared in any base class).
     internal static class Messages
     {
-        static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
-        internal static MethodInfo Find(Type type, string name)
+        static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new Dictionary<(Type, string, bool), MethodInfo>();
+        // The nearest declaration with 0 or 1 parameter, preferring 1 when an argument is given.
+        static MethodInfo Find(Type type, string name, bool withArg)
         {
-            if (cache.TryGetValue((type, name), out var m)) return m;
+            if (cache.TryGetValue((type, name, withArg), out var m)) return m;
             for (var t = type; t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
-            return cache[(type, name)] = m;
+                    .Where(x => x.Name == name && x.GetParameters().Length <= 1)
+                    .OrderBy(x => x.GetParameters().Length == (withArg ? 1 : 0) ? 0 : 1).FirstOrDefault();
+            return cache[(type, name, withArg)] = m;
         }
         internal static bool Call(object target, string name, object arg = null) => Call(target, name, arg, out _);
         internal static bool Call(object target, string name, object arg, out object result)
         {
             result = null;
-            var m = Find(target.GetType(), name);
+            var m = Find(target.GetType(), name, arg != null);
             if (m == null) return false;
             var ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };

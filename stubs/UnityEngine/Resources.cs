@@ -84,9 +84,7 @@ namespace UnityEngine
             loaded[key] = so;
             using (var doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
                 Populate(so, doc.RootElement, typeof(ScriptableObject));
-            EngineLoop.assets.Add(so);
-            Messages.Call(so, "Awake");
-            Messages.Call(so, "OnEnable");
+            so.Loaded();
             return so;
         }
         static void Populate(object target, JsonElement json, Type stop)

@@ -84,7 +84,6 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string name) => Find(name);
-        public bool IsChildOf(Transform p) => this == p || (m_Parent != null && m_Parent.IsChildOf(p));
         public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
@@ -127,16 +126,6 @@ namespace UnityEngine
         {
             get => (Vector2)localPosition - AnchorPoint();
             set { var a = AnchorPoint(); localPosition = new Vector3(value.x + a.x, value.y + a.y, localPosition.z); }
-        }
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-            set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-        }
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-            set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
         }
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone => fetch.IsCompleted;
-        public float progress => isDone ? 1 : 0;
         public string error => isDone ? m_Error : null;
         public byte[] bytes => isDone ? m_Bytes ?? new byte[0] : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
