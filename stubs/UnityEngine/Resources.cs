@@ -29,6 +29,9 @@ namespace UnityEngine
             { if (File.Exists(file + ".wav")) asset = AudioClip.FromWav(file + ".wav"); }
             else if (type == typeof(Sprite) || type == typeof(Texture2D) || type == typeof(Texture))
             {
+                var sheet = Path.GetDirectoryName(path);
+                if (type == typeof(Sprite) && sheet != "" && File.Exists(Path.Combine(Root, sheet) + ".txt"))
+                    return LoadAll(sheet, type).FirstOrDefault(s => s.name == Path.GetFileName(path));
                 if (Directory.GetParent(file).Exists && Directory.GetFiles(Directory.GetParent(file).FullName, Path.GetFileName(file) + ".*").Any())
                     asset = type == typeof(Sprite) ? (Object)new Sprite() : new Texture2D();
             }
