@@ -84,7 +84,9 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             Messages.Call(this, methodName, value, out var r);
-            return r is IEnumerator e ? EngineLoop.StartRoutine(this, e, methodName) : null;
+            if (r is IEnumerator e) return EngineLoop.StartRoutine(this, e, methodName);
+            Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+            return null;
         }
         public void StopCoroutine(IEnumerator routine) => EngineLoop.StopRoutines(c => c.owner == this && c.root == routine);
         public void StopCoroutine(Coroutine routine) => EngineLoop.StopRoutines(c => c == routine);

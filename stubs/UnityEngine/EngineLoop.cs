@@ -51,7 +51,9 @@ namespace UnityEngine
             {
                 if (i.at > Time.time || !invokes.Contains(i)) continue;
                 if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
-                if (i.owner) Messages.Call(i.owner, i.method); else invokes.Remove(i);
+                if (!i.owner) invokes.Remove(i);
+                else if (!Messages.Call(i.owner, i.method))
+                    Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
             }
             Broadcast("LateUpdate");
             RunRoutines(true);
