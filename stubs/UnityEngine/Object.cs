@@ -52,10 +52,10 @@ namespace UnityEngine
                 clone.Activate(true);
                 return original is Component ? (Object)map[original] : clone;
             }
-            var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+            var copy = original is ScriptableObject ? (Object)Activator.CreateInstance(original.GetType(), true) : (Object)original.MemberwiseClone();
+            if (copy is ScriptableObject so) CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
             copy.name = original.name + "(Clone)";
-            if (copy is ScriptableObject so) so.Loaded();
+            (copy as ScriptableObject)?.Loaded();
             return copy;
         }
 
