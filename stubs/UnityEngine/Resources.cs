@@ -127,7 +127,6 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
-        public byte[] bytes => m_Bytes;
         public string text => new StreamReader(new MemoryStream(m_Bytes), true).ReadToEnd();
         public override string ToString() => text;
     }
