@@ -631,6 +631,7 @@ namespace Push
             /// </summary>
             /// <param name="name">Name.</param>
             public void ResumeSound(string name){
+                name = Path.GetFileName(name);
                 AudioSourceData data = m_SourcesPlaying.Find(a => a.AudioSource.gameObject.name == name);
 
                 if(data == null)
@@ -648,6 +649,7 @@ namespace Push
             /// </summary>
             /// <param name="name">Name.</param>
             public void PauseSound(string name){
+                name = Path.GetFileName(name);
                 AudioSourceData data = m_SourcesPlaying.Find(a => a.AudioSource.gameObject.name == name);
 
                 if(data == null)

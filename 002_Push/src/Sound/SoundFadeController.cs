@@ -102,12 +102,12 @@ namespace Push.Sound
 		}
 
 		/// <summary>
-		/// Initialized the Sound Fade Controller for a Standard Fade Out (1 - 0 Volume)
+		/// Initialized the Sound Fade Controller for a Standard Fade Out (current - 0 Volume)
 		/// </summary>
 		/// <param name="fadeDuration">Time for the fade</param>
 		public void InitStandardFadeOut(float fadeDuration)
 		{
-			Init(SoundFadeType.FADEOUT, fadeDuration, 1f, 0f);
+			Init(SoundFadeType.FADEOUT, fadeDuration, m_MyAudioSource ? m_MyAudioSource.volume : 1f, 0f);
 		}
 
 		/// <summary>
