@@ -24,7 +24,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
         [SerializeField] FontStyle m_FontStyle;
-        public string text { get => m_Text; set => m_Text = value; }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
         public FontStyle fontStyle { get => m_FontStyle; set => m_FontStyle = value; }
     }
 
@@ -55,7 +55,7 @@ namespace UnityEngine.UI
         // The target graphic, which the editor sets to the Image of the same object.
         public Image image { get => (m_TargetGraphic ? m_TargetGraphic : m_TargetGraphic = GetComponent<Image>()) as Image; set => m_TargetGraphic = value; }
 
-        protected bool IsActive() => enabled && gameObject.activeInHierarchy;
+        protected bool IsActive() => isActiveAndEnabled;
         protected bool IsInteractable() => m_Interactable && IsActive();
 
         public virtual void Select()
