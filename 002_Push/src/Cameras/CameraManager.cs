@@ -170,7 +170,7 @@ namespace Push.Cameras
                             }
                         }
 
-                        for (int i = 0; i < m_Listeners.Count; i++)
+                        for (int i = 0; activated && i < m_Listeners.Count; i++)
                         {
                             m_Listeners[i].OnCameraActivated(camToActivate, !transition);
                         }
