@@ -1,4 +1,3 @@
-using Midabex.Serialize;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Midabex.Event;
 using UnityEngine;
 using UnityEngine.UI;
 using Midabex.Store;

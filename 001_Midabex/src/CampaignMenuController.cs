@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Midabex.Audio;
 using Midabex.Configuration;
-using Midabex.Configuration.Converter;
 using Midabex.Store;
 using Midabex.Util;
 using SmartLocalization;
@@ -38,7 +37,7 @@ public class CampaignMenuController : GUIController {
 		PanelPeriodosConfigurator.ConfigureButtons ();
 
 		GameMgr gameMgr = GameMgr.Instance;
-		PeriodoConfiguration firstPeriodoConfiguration = gameMgr.GameConfiguration.Periodos [0];
+		Periodo firstPeriodoConfiguration = gameMgr.GameConfiguration.Periodos [0];
 		RoundConfiguration firstMissionConfiguration = firstPeriodoConfiguration.Misiones.List [0];
 		DifficultyConfiguration firstDifficultyConfiguration =
 			firstMissionConfiguration.GetDifficultyConfiguration (EnmDificultad.Facil);

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Xml.Serialization;
 using Midabex.Configuration;
-using Midabex.Serialize;
 using UnityEngine.UI;
 
 public class CanvasContestController : GUIController {

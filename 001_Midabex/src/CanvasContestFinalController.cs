@@ -1,4 +1,3 @@
-using Midabex.Serializables;
 using UnityEngine;
 using UnityEngine.UI;
 

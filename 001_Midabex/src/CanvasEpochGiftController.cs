@@ -3,7 +3,6 @@
  * and subtitle texts, and toggles the subtitle's visibility.
  */
 using Midabex.Configuration;
-using Midabex.Managers;
 using UnityEngine.UI;
 
 public class CanvasEpochGiftController : GUIController

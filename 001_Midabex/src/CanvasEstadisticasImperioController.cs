@@ -2,7 +2,6 @@ using System;
 using Midabex.Configuration;
 using Midabex.Model;
 using Midabex.Util;
-using Midabex.View;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;

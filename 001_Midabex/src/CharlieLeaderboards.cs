@@ -66,7 +66,7 @@ public static class CharlieLeaderboards {
 	
 	public static string Get(EnmDificultad dificultad, Periodo.EnumPeriodId periodo, int numMision) {
 		string[][] id;
-		if(dificultad == EnmDificultad.Rey) {
+		if(dificultad == EnmDificultad.Facil) {
 			id = idModoRey;
 		} else {
 			id = idModoEmperador;

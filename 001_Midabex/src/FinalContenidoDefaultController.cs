@@ -2,7 +2,7 @@ using System.Linq;
 using Midabex.Audio;
 using Midabex.Happenings;
 using Midabex.Model;
-using Midabex.Model.WarManager;
+using static Midabex.Model.WarManager;
 using Midabex.Util;
 using SmartLocalization;
 using UnityEngine;

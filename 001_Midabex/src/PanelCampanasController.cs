@@ -22,7 +22,7 @@ public class PanelCampanasController : MonoBehaviour {
 	private ToggleGroup _toggleGroup;
 
 	//  Guarda los toggles -> index en el periodo
-	private Dictionary<string, UnityKeyValuePair<Toggle, int>> _toggleMissions;
+	private Dictionary<string, KeyValuePair<Toggle, int>> _toggleMissions;
 
 	private void Awake () {
 		if (ToggleCampanaPrefab == null)
@@ -44,7 +44,7 @@ public class PanelCampanasController : MonoBehaviour {
 				"No has asignado el Scrollbar en " + name + ".");
 		}
 
-		_toggleMissions = new Dictionary<string, UnityKeyValuePair<Toggle, int>> ();
+		_toggleMissions = new Dictionary<string, KeyValuePair<Toggle, int>> ();
 	}
 
 	public void SetPeriodo (Periodo periodo) {
@@ -71,7 +71,7 @@ public class PanelCampanasController : MonoBehaviour {
 			toggle.group = _toggleGroup;
 
 			//  Guardar la visualización de esta misión
-			_toggleMissions.Add (mision.name, new UnityKeyValuePair<Toggle, int> (toggle, i));
+			_toggleMissions.Add (mision.name, new KeyValuePair<Toggle, int> (toggle, i));
 
 			//  Configurar el campaña
 			ToggleCampanaController toggleCampanaController =
@@ -93,7 +93,7 @@ public class PanelCampanasController : MonoBehaviour {
 	/// </summary>
 	/// <param name="mission"></param>
 	public void ActivateMission (RoundConfiguration mission) {
-		UnityKeyValuePair<Toggle, int> keyVal;
+		KeyValuePair<Toggle, int> keyVal;
 		 if (!_toggleMissions.TryGetValue (mission.name, out keyVal)) return;
 
 		Toggle toggle = keyVal.Key;

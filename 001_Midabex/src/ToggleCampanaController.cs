@@ -1,14 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Midabex.Serializables;
 using Midabex.Audio;
-using Midabex.GUI;
-using Midabex.Serialize;
 using Midabex.Util;
-using Midabex.Serializables.Periodos;
 using Midabex.Configuration;
 using Midabex.Model;
-using Midabex.Serializables.Misiones;
 using SmartLocalization;
 
 [RequireComponent(typeof(Toggle))]

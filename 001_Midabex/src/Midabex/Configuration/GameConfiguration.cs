@@ -16,6 +16,7 @@ namespace Midabex.Configuration
     [Tooltip("Probabilidad de que la chincheta mostrada en un territorio sea de personaje")]
     public float ProbabilityChinchetaPersonaje;
     public PersonajeList Personajes;
+    public List<UI.IDecreto> Decretos;
 
     public Periodo GetPeriodo(Periodo.EnumPeriodId id)
     {

@@ -1,6 +1,6 @@
 using System;
 using Midabex.Model;
-using Midabex.Model.Policies;
+using static Midabex.Model.Policies;
 using Midabex.Util;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Midabex.Model.Policies;
+using static Midabex.Model.Policies;
 using System;
 
 namespace Midabex.Configuration

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Midabex.Model.Policies;
+using static Midabex.Model.Policies;
 using UnityEngine;
 using System;
 

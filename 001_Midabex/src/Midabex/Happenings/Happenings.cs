@@ -357,7 +357,7 @@ namespace Midabex.Happenings
 			{
 				if(numDependencias[k]>0) continue;
 				GameHappeningDescription s = graph.vinfo[k];
-				if(s.AvailableSince > Model.GameMgr.Instance.Milestone)
+				if(s.AvailableSince > GameMgr.Instance.Milestone)
 				{
 					continue;
 				}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Midabex.Model;
-using Midabex.Model.WarManager;
+using static Midabex.Model.WarManager;
 using Midabex.Util;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Midabex.Util;
-using SimulationModel;
+using static Midabex.Model.SimulationModel;
 
 namespace Midabex.Model
 {

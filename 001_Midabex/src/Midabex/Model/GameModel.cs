@@ -25,7 +25,7 @@ namespace Midabex.Model
 		
 		void Start ()
 		{
-			if(Configuration.EsTutorial && GameMgr.Instance.Dificultad == Difficulty.Easy)
+			if(Configuration.EsTutorial && GameMgr.Instance.Dificultad == EnmDificultad.Facil)
 			{
 				var go = Instantiate(PrefabTutorial);
 				go.SetActive(true);

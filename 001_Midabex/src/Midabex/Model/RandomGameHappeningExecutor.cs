@@ -48,7 +48,7 @@ namespace Midabex.Model
             var waitingList = new List<GameHappeningDescription>();
             foreach (var happeningDescription in tracker.SelectableHappenings(simulation))
             {
-                if (happeningDescription.HappeningType == GameHappeningDescription.HappeningTypes.Ingenio)
+                if (happeningDescription.HappeningType == GameHappeningType.Ingenio)
                 {
                     tracker.SelectedForExecution(happeningDescription);
                     FireHappeningHappenedEvent(new HappeningEventArgs(happeningDescription));
@@ -131,7 +131,7 @@ namespace Midabex.Model
             {
                 tracker.ExecutionEndedWithFailure(suceso);
             }
-            if (suceso.HappeningType == GameHappeningDescription.HappeningTypes.Ingenio) return;
+            if (suceso.HappeningType == GameHappeningType.Ingenio) return;
             if (suceso.IsWar)
             {
                 _warEvents--;

@@ -51,7 +51,7 @@ namespace Midabex.Model {
 		public void Add(RetoExecution reto){
 
 		    // Obtenemos politica y anotamos realizado. Number of events relative to possible challenges
-			if(reto.State == GameHappeningExecution.EnmGameHappeningExecState.Success)
+			if(reto.State == RetoExecution.EnmFinishType.Success)
                 AddSuccess(reto);
 			else
 				AddFailure(reto); 

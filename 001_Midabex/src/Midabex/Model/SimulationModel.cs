@@ -350,7 +350,7 @@ namespace Midabex.Model {
 
 		public void OnRetoFinished(object sender, RetoExecution.RetoFinishConditionEventArgs args) {
 			// Sólo si el reto se hizo en éxito nos lo apuntamos
-			if (args.FinishType != RetoExecution.EnmRetoFinishType.Success) return;
+			if (args.FinishType != RetoExecution.EnmFinishType.Success) return;
 
 			// Añadimos si es de clase reto
 			RetoExecution reto = (RetoExecution) sender;

@@ -3,13 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Policies;
-using SimulationModel;
+using static Midabex.Model.Policies;
+using static Midabex.Model.SimulationModel;
 
 namespace Midabex.Model
 {
     [Serializable]
-    public class Territory
+    public class Territory : ITerritory
     {
         #region CONSTANTS
 
@@ -138,7 +138,7 @@ namespace Midabex.Model
         #endregion
         #region CALCULATION METHODS
 
-        public void UpdateIncrements(float tick, SimulationModel.SimulationModel model)
+        public void UpdateIncrements(float tick, SimulationModel model)
         {
             if (tick == 0)
             {
@@ -262,7 +262,7 @@ namespace Midabex.Model
         /// <returns>Sprite resultante con las probabilidades en cada chincheta</returns>
         private Sprite GetSpriteChinchetaProbability()
         {
-            SimulationModel.SimulationModel simulation = GameMgr.Instance.GameModel.Simulation;
+            SimulationModel simulation = GameMgr.Instance.GameModel.Simulation;
 
             var valReligion = simulation.GetGlobalAttributeValue(Religion.ToString()) + ReligionModifier;
             var valEstamento = simulation.GetGlobalAttributeValue(Estamentos.ToString()) + EstamentosModifier;

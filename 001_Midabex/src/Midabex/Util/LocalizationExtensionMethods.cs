@@ -5,7 +5,7 @@ using System.Text;
 using Midabex.Configuration;
 using Midabex.Happenings;
 using Midabex.Model;
-using Midabex.Model.Policies;
+using static Midabex.Model.Policies;
 using SmartLocalization;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
@@ -309,7 +309,7 @@ namespace Midabex.Util
 
 		public static string GetDificultadSocialAlias(this LanguageManager localization, EnmDificultad dificultad)
 		{
-			return localization.GetTextValue(dificultad == EnmDificultad.Easy ? "Social.AliasModoFacil" : "Social.AliasModoDificil");
+			return localization.GetTextValue(dificultad == EnmDificultad.Facil ? "Social.AliasModoFacil" : "Social.AliasModoDificil");
 		}
 		
 		#endregion

@@ -12,8 +12,8 @@ using UnityEngine;
 
 using Midabex.Configuration;
 using Midabex.Happenings;
-using Midabex.Model.Policies;
-using Midabex.Model.SimulationModel;
+using static Midabex.Model.Policies;
+using static Midabex.Model.SimulationModel;
 
 namespace Midabex.Util
 {

@@ -1,5 +1,5 @@
 using Midabex.Configuration;
-using Midabex.Model.Policies;
+using static Midabex.Model.Policies;
 using UnityEngine;
 
 namespace Assets.Scripts.Analytics
