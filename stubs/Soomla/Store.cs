@@ -69,20 +69,32 @@ namespace Soomla.Store
         internal abstract void Buy(VirtualGood good, string payload);
     }
 
-    public class PurchaseWithMarket : PurchaseType
+    // A product of the market. Its price text comes from the market's product details, which this market never gives.
+    public class MarketItem
     {
         public string ProductId { get; }
         public double Price { get; }
+        public string MarketPriceAndCurrency { get; }
 
-        public PurchaseWithMarket(string productId, double price)
+        internal MarketItem(string productId, double price)
         {
             ProductId = productId;
             Price = price;
         }
+    }
+
+    public class PurchaseWithMarket : PurchaseType
+    {
+        public MarketItem MarketItem { get; }
+
+        public PurchaseWithMarket(string productId, double price)
+        {
+            MarketItem = new MarketItem(productId, price);
+        }
 
         internal override void Buy(VirtualGood good, string payload)
         {
-            SoomlaStore.BuyMarketItem(ProductId, payload);
+            SoomlaStore.BuyMarketItem(MarketItem.ProductId, payload);
         }
     }
 
@@ -120,6 +132,8 @@ namespace Soomla.Store
     public static class StoreEvents
     {
         public static Action OnSoomlaStoreInitialized = delegate { };
+        // Never raised: the market stand-in gives no product details.
+        public static Action<List<MarketItem>> OnMarketItemsRefreshFinished = delegate { };
         public static Action<PurchasableVirtualItem> OnMarketPurchaseStarted = delegate { };
         // Never raised: the market stand-in takes no payment.
         public static Action<PurchasableVirtualItem, string, Dictionary<string, string>> OnMarketPurchase = delegate { };
@@ -154,7 +168,7 @@ namespace Soomla.Store
         {
             if (goods != null)
                 foreach (VirtualGood good in goods.Values)
-                    if (good.PurchaseType is PurchaseWithMarket market && market.ProductId == productId) return good;
+                    if (good.PurchaseType is PurchaseWithMarket market && market.MarketItem.ProductId == productId) return good;
             throw new VirtualItemNotFoundException("ProductId", productId);
         }
     }
@@ -198,6 +212,17 @@ namespace Soomla.Store
             StoreInfo.SetStoreAssets(storeAssets);
             Debug.Log("Soomla Store: initialized, assets version " + storeAssets.GetVersion());
             StoreEvents.OnSoomlaStoreInitialized();
+        }
+
+        // The market stand-in needs no billing service kept open: starting and stopping it is only logged.
+        public static void StartIabServiceInBg()
+        {
+            Debug.Log("Soomla Store: billing service started");
+        }
+
+        public static void StopIabServiceInBg()
+        {
+            Debug.Log("Soomla Store: billing service stopped");
         }
 
         // The purchase starts and the market answers unpaid: it ends cancelled.
