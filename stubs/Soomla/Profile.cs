@@ -64,20 +64,21 @@ namespace Soomla.Profile
     public static class ProfileEvents
     {
         public static Action OnSoomlaProfileInitialized = delegate { };
-        // Raised by no call the game makes (rating page, cancelled login): present for its subscribers.
-        public static Action OnUserRatingEvent = delegate { };
-        public static Action<Provider, bool, string> OnLoginCancelled = delegate { };
         public static Action<UserProfile> OnUserProfileUpdated = delegate { };
         public static Action<Provider, bool, string> OnLoginStarted = delegate { };
         public static Action<UserProfile, bool, string> OnLoginFinished = delegate { };
         public static Action<Provider, string, bool, string> OnLoginFailed = delegate { };
         public static Action<Provider> OnLogoutStarted = delegate { };
         public static Action<Provider> OnLogoutFinished = delegate { };
-        public static Action<Provider, string> OnLogoutFailed = delegate { };
         public static Action<Provider, SocialActionType, string> OnSocialActionStarted = delegate { };
         public static Action<Provider, SocialActionType, string> OnSocialActionFinished = delegate { };
-        public static Action<Provider, SocialActionType, string> OnSocialActionCancelled = delegate { };
         public static Action<Provider, SocialActionType, string, string> OnSocialActionFailed = delegate { };
+        // Raised by nothing here (no rating page, no user to cancel, a local logout cannot fail): present for their
+        // subscribers.
+        public static Action OnUserRatingEvent = delegate { };
+        public static Action<Provider, bool, string> OnLoginCancelled = delegate { };
+        public static Action<Provider, string> OnLogoutFailed = delegate { };
+        public static Action<Provider, SocialActionType, string> OnSocialActionCancelled = delegate { };
     }
 
     public static class SoomlaProfile
