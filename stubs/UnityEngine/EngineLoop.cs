@@ -80,7 +80,7 @@ namespace UnityEngine
             coroutines.Clear(); invokes.Clear(); Scenes.Clear(); SceneOrder.Clear();
             pendingLevel = null; pendingOp = null;
             FrameTime = 0.02f;
-            Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Application.Reset(); Resources.Reset();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Application.Reset(); Resources.Reset(); Social.Reset();
         }
 
         static void Broadcast(string message)

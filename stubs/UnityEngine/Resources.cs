@@ -116,7 +116,8 @@ namespace UnityEngine
                 return list;
             }
             if (e.ValueKind != JsonValueKind.Object) return JsonSerializer.Deserialize(e.GetRawText(), t);
-            var obj = Activator.CreateInstance(t, true);
+            var obj = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             Populate(obj, e, typeof(object));
             return obj;
         }
