@@ -79,4 +79,115 @@ public class MissionTests
         Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<ChinchetaComponent>() != null));
         Assert.True(sim.TimeManagement.CurrentTimeSeconds - segundos > 6);
     }
+
+    [Fact]
+    public void TheMapShowsTheChosenTerritoryOrTheEmpireWithTheirStatisticsAndTooltips()
+    {
+        var sim = StartMission();
+        var castilla = sim.Territories[(int)Territorio.Castilla];
+        EngineLoop.Step();
+        Assert.Equal("Empire", Find<Text>("NombreEstado").text);
+        Assert.Equal(sim.GetPorcentajeFielesDeCarlos(), Find<Slider>("Canvas/PanelSliderFidelidad/SliderFidelidad").value, 3);
+        Assert.Equal(sim.GetPorcentajeFielesDeCarlos(), Find<Slider>("SliderFidelidadMapa").value, 3);
+        Assert.Null(GameObject.Find("MarcadorMax"));
+        Click("BotonEstadisticas");
+        Assert.True(Current(GameScene.EstadisticasImperio));
+        Assert.Equal("Catholics", Find<Text>("CanvasEstadisticasImperio/TrianguloReligion/TextGrande").text);
+        Assert.Equal("Win the faith of 60% of Castile.", Find<Text>("CanvasEstadisticasImperio/Objetivos").text);
+
+        Find<Toggle>("Castilla").isOn = true;
+        EngineLoop.Step();
+        Assert.Equal("Castile", Find<Text>("NombreEstado").text);
+        Assert.Equal("Atrib_Catolicos", HUDManager.Instance.ImageReligion.sprite.name);
+        Assert.Equal("Militar_2", HUDManager.Instance.IconoMilitar.sprite.name);
+        Assert.Equal(castilla.PorcentajeFieles, Find<Slider>("Canvas/PanelSliderFidelidad/SliderFidelidad").value, 3);
+        Assert.Equal(0.6f, Find<Slider>("MarcadorMax").value);
+        Click("BotonEstadisticas");
+        Assert.True(Current(GameScene.Estadisticas));
+        Assert.Equal("Castile", Find<Text>("CanvasEstadisticas/Nombre").text);
+        Assert.Equal(Mathf.RoundToInt(100 * castilla.PorcentajeFieles) + "%", Find<Text>("CanvasEstadisticas/Fieles").text);
+
+        var puntos = Find<EventTrigger>("PuntosDePoder");
+        puntos.OnPointerDown(new PointerEventData(null) { position = new Vector2(100, 100) });
+        Assert.Equal("Power points", Find<Text>("Canvas/Tooltips/Tooltip/Text").text);
+        Assert.Equal(new Vector2(100, 130), ((RectTransform)Find<Transform>("Tooltip")).anchoredPosition);
+        puntos.OnPointerUp(new PointerEventData(null));
+        Assert.Null(GameObject.Find("Tooltip"));
+    }
+
+    [Fact]
+    public void AFallingTerritorySmokesAndIsLostUnderItsThreshold()
+    {
+        var sim = StartMission(m =>
+        {
+            m.PerderTerritorios = true;
+            m.FidelidadParaPerder = 0.27f;
+            m.DificultadFacil.Atributos.ValorInicialPoliticaInterior.StartingValue = -10;
+        });
+        var causas = new System.Collections.Generic.List<SimulationEndEventArgs.EndCause>();
+        sim.SimulationShouldEnd += (s, e) => causas.Add(e.Cause);
+        var castilla = sim.Territories[(int)Territorio.Castilla];
+        var humo = Find<TerritoryAnimationController>("Animation_Castilla");
+        Assert.True(RunUntil(() => humo.conHumo));
+        Assert.True(Find<TerritoryComponent>("Castilla").Burning);
+        Assert.True(humo.GetComponent<Animator>().GetBool("Humo"));
+        Assert.True(castilla.DeCarlos);
+
+        Assert.True(RunUntil(() => !castilla.DeCarlos));
+        Assert.True(castilla.PorcentajeFieles < 0.27f);
+        Assert.True(Current(GameScene.FinalReto));
+        Assert.Equal("Castile is lost", Find<Text>("CanvasFinalReto/Titulo").text);
+        EngineLoop.Step();
+        Assert.Contains(SimulationEndEventArgs.EndCause.FailCondition, causas);
+        Assert.True(RunUntil(() => !humo.conHumo));
+    }
+
+    [Fact]
+    public void AChallengeIsPaidOnScreenAndItsResultAppliedOnCloseAndADispatchWaitsForItsPolicy()
+    {
+        var despacho = (Midabex.Happenings.GameHappeningDescription)null;
+        var sim = StartMission(m =>
+        {
+            despacho = Resources.Load<Midabex.Happenings.GameHappeningDescription>("Sucesos/DespachoComercio");
+            despacho.Preconds.list.Add(new Midabex.Happenings.GameHapenningPrecondition
+                { Tipo = Midabex.Happenings.GameHapenningPrecondition.PrecondType.HasPolicy, Tree = Policies.EnmPolicyTree.Comercio, Subtree = Policies.EnmPolicySubtree.Ninguno });
+        });
+        var castilla = sim.Territories[(int)Territorio.Castilla];
+        Assert.True(RunUntil(() => Current(GameScene.InfoReto)));
+        Assert.Equal(new DateTime(1517, 2, 1), sim.TimeManagement.GetCurrentDate().Date);
+        Assert.StartsWith("A new school in ", Find<Text>("CanvasInfoReto/Titulo").text);
+        Assert.Equal("Pay 5 power points", Find<Text>("CanvasInfoReto/Objetivo").text);
+        EngineLoop.Step();
+        Assert.True(Find<Button>("CanvasInfoReto/ButtonSumar").interactable);
+        float pp = sim.PuntosDePoderDisponibles;
+        Click("CanvasInfoReto/ButtonSumar");
+        Assert.Equal(pp - 5, sim.PuntosDePoderDisponibles);
+        Assert.True(Current(GameScene.FinalReto));
+        Assert.Equal("The challenge is won.", Find<Text>("CanvasFinalReto/ContenidoDefault/Global").text);
+        Assert.Equal(1, sim.RoundInfo.GetChallengeSuccess());
+        float fieles = castilla.TotalFieles;
+        Click("CanvasFinalReto/ButtonCerrar");
+        Assert.True(Current(GameScene.Canvas));
+        EngineLoop.Step();
+        Assert.True(castilla.TotalFieles >= fieles + 0.05f * castilla.Poblacion);
+        Assert.Equal(0, Find<Transform>("PanelRetos").childCount);
+
+        Assert.True(RunUntil(() => sim.TimeManagement.GetCurrentDate() > new DateTime(1517, 4, 1)));
+        Assert.Empty(sim.Despachos);
+        sim.Policies.FindPolicy(Policies.EnmPolicyTree.Comercio, Policies.EnmPolicySubtree.Ninguno, 0).Approve();
+        Assert.True(RunUntil(() => sim.Despachos.Count == 1));
+        Assert.Equal("Suceso.DespachoComercio", sim.Despachos[0].Nombre.key);
+    }
+
+    [Fact]
+    public void TheRandomExecutorFiresAtItsProbabilityAndAnUnpaidChallengeFailsAtItsDeadline()
+    {
+        var sim = StartMission(m => m.HappeningsExecutor = new GameHappeningExecutorConfigurator
+            { Tipo = ExecutorType.RandomExecutor, MaxActiveEvents = 3, MaximumTimeBetweenEvents = 1000, ProbabilityOfHappening = 1 });
+        Assert.True(RunUntil(() => Current(GameScene.InfoReto)));
+        Assert.Equal(new DateTime(1517, 2, 1), sim.TimeManagement.GetCurrentDate().Date);
+        Assert.True(RunUntil(() => Current(GameScene.FinalReto)));
+        Assert.Equal("The challenge is lost.", Find<Text>("CanvasFinalReto/ContenidoDefault/Global").text);
+        Assert.Equal(0, sim.RoundInfo.GetChallengeSuccess());
+    }
 }

@@ -76,7 +76,7 @@ public static class GameScene
         panelFidelidad.SliderFidelidad = Child(panelFidelidad.gameObject, "SliderFidelidad", typeof(Slider)).GetComponent<Slider>();
         panelFidelidad.MarcadorMin = Child(panelFidelidad.gameObject, "MarcadorMin", typeof(Slider)).GetComponent<Slider>();
         panelFidelidad.MarcadorMax = Child(panelFidelidad.gameObject, "MarcadorMax", typeof(Slider)).GetComponent<Slider>();
-        Child(Canvas, "SliderFidelidad", typeof(Slider), typeof(SliderFidelidadController));
+        Child(Canvas, "SliderFidelidadMapa", typeof(Slider), typeof(SliderFidelidadController));
         Child(Canvas, "NombreEstado", typeof(Text), typeof(NombreEstadoController));
         var tiempo = Child(Canvas, "SliderTiempo", typeof(Slider));
         tiempo.GetComponent<Slider>().fillRect = (RectTransform)Child(tiempo, "Fill", typeof(Image)).transform;

@@ -105,7 +105,7 @@ namespace Midabex.Model
             if (_activeEvents + WarReserved >= _maxActiveEvents) return;
 
             bool probRequired = currentTime - _lastEventTime > _maximumTimeBetweenEvents ||
-                                UnityEngine.Random.value >= _probabilityHappening;
+                                UnityEngine.Random.value < _probabilityHappening;
             if (!probRequired) return;
             int eventIndex = UnityEngine.Random.Range(0, regularList.Count);
             if (eventIndex >= regularList.Count)
