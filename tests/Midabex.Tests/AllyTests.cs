@@ -1,0 +1,32 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static MissionTests;
+using Territorio = Midabex.Model.SimulationModel.TerritoryNames;
+
+public class AllyTests
+{
+    [Fact]
+    public void ChosenAlliesShowInThePanelTellAboutThemselvesAndBringTheirTacks()
+    {
+        var sim = StartMission(m => GameMgr.Instance.GameConfiguration.ProbabilityChinchetaPersonaje = 1, "Elcano");
+        var castilla = sim.Territories[(int)Territorio.Castilla];
+        Assert.Equal(0.2f, castilla.PuntosDePoderModifier);
+        Assert.True(Find<Animator>("Canvas/PanelAliados/Aliado0").GetBool("HasPersonaje"));
+        Assert.False(Find<Animator>("Canvas/PanelAliados/Aliado1").GetBool("HasPersonaje"));
+        Assert.Equal("AliadoVacio", Find<Image>("Canvas/PanelAliados/Aliado1").sprite.name);
+
+        Click("Canvas/PanelAliados/Aliado0");
+        Assert.True(Current(GameScene.Personaje));
+        Assert.Equal("Characters", Find<Text>("CanvasPersonaje/Titulo").text);
+        Assert.Null(GameObject.Find("CanvasPersonaje/Subtitulo"));
+        Assert.Equal("Juan Sebastian Elcano", Find<Text>("CanvasPersonaje/Descripcion/Nombre").text);
+        EngineLoop.Step();
+        Assert.Equal("Castile", Find<Transform>("CanvasPersonaje/Descripcion/Ventajas").GetChild(0).GetComponentInChildren<Text>().text);
+
+        ChinchetaComponent chincheta = null;
+        Assert.True(RunUntil(() => (chincheta = Object.FindObjectOfType<ChinchetaComponent>()) != null));
+        Assert.Equal("Chincheta_Elcano", chincheta.ChinchetaImage.sprite.name);
+    }
+}
