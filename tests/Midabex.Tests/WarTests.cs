@@ -30,6 +30,7 @@ public class WarTests
         var aragon = sim.Territories[(int)Territorio.Aragon];
         Assert.Null(GameObject.Find("IndicadorGuerra"));
         DeclareWar(sim, Territorio.Aragon);
+        Find<CapaNubesController>("CapaNubes").Probability = 1;
         Assert.Equal(95f, sim.PuntosDePoderDisponibles);
         EngineLoop.Step();
         Assert.NotNull(GameObject.Find("IndicadorGuerra"));
