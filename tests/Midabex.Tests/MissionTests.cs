@@ -190,4 +190,20 @@ public class MissionTests
         Assert.Equal("The challenge is lost.", Find<Text>("CanvasFinalReto/ContenidoDefault/Global").text);
         Assert.Equal(0, sim.RoundInfo.GetChallengeSuccess());
     }
+
+    [Fact]
+    public void TheModelsTimeScaleHastensTheClockUntilItEndsTheMissionAtItsDuration()
+    {
+        var sim = StartMission();
+        var causas = new System.Collections.Generic.List<SimulationEndEventArgs.EndCause>();
+        sim.SimulationShouldEnd += (s, e) => causas.Add(e.Cause);
+        GameMgr.Instance.GameModel.TimeScale = 50;
+        Assert.True(EngineLoop.RunUntil(() => causas.Count > 0, 100));
+        Assert.Equal(SimulationEndEventArgs.EndCause.Time, causas[0]);
+        Assert.True(sim.TimeManagement.GetCurrentDate() >= new DateTime(1520, 12, 31));
+        EngineLoop.Step();
+        Assert.Equal(1f, Find<Slider>("SliderTiempo").value);
+        Assert.Equal(Color.red, Find<Image>("Canvas/SliderTiempo/Fill").color);
+        Assert.True(Find<Image>("AvisoGuerra").color.a < 1);
+    }
 }
