@@ -21,4 +21,9 @@ namespace UnityEngine
             return new Quaternion(x / n, y / n, z / n, w / n);
         }
     }
+
+    public partial class NavMeshAgent
+    {
+        public void Resume() => m_Stopped = false;
+    }
 }

@@ -30,6 +30,7 @@ namespace Push.AI
 			}
 			else
 			{
+				m_Agent.Resume();
 				m_Agent.destination = m_Objetive.position;
 			}
 		}

@@ -52,7 +52,7 @@ namespace Push.AI
 		private void FixedUpdate ()
 		{
 			//Update direction if needed, do movement and make rotation
-			m_CharacterController.SimpleMove(m_Direction * m_Speed * Time.deltaTime);
+			m_CharacterController.SimpleMove(m_Direction * m_Speed);
 
 			if ((m_PathPoints[m_NextPointIndex].position - transform.position).sqrMagnitude <= m_SqrDeltaDist)
 			{
