@@ -82,5 +82,20 @@ namespace Push.Tests
 			Assert.Equal(50f, u.m_FPS, 3);
 			Assert.Equal(2, u.m_FPSScale);
 		}
+	
+		[Fact]
+		public void ASecondGameApplicationIsDestroyedWhenAskedAndTheFirstStays()
+		{
+			EngineLoop.Reset();
+			GameApplication app = PushScene.Build();
+			GameObject other = new GameObject("Other");
+			other.SetActive(false);
+			other.AddComponent<GameApplication>().m_DestroyGameObjectIfAlreadyExisting = true;
+			other.SetActive(true);
+			EngineLoop.Run(1);
+
+			Assert.True(other == null);
+			Assert.Same(app, GameApplication.Singleton);
+		}
 	}
 }

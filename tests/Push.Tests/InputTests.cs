@@ -56,6 +56,7 @@ namespace Push.Tests
 		{
 			InputManager input = Start();
 			Assert.True(input.AddState("menu", GameInput.JUMP | InputCode.PAUSE));
+			Assert.False(input.AddState("menu", InputCode.ALL));
 			Input.SetKey(KeyCode.Space, true);
 			Input.SetButton("Fire1", true);
 			Input.SetAxis("Horizontal", -0.5f);
@@ -65,6 +66,7 @@ namespace Push.Tests
 			Assert.Equal(-0.5f, input.GetAxis(GameInput.MOVE));
 
 			input.PushState("menu");
+			input.SetState("credits");
 			Assert.Equal("menu", input.CurrentInputState);
 			Assert.True(input.GetButton(GameInput.JUMP));
 			Assert.False(input.GetButton(GameInput.FIRE));

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Push.App;
 using UnityEngine;
 using Xunit;
@@ -73,6 +74,20 @@ namespace Push.Tests
 			Assert.True(EngineLoop.RunUntil(() => app.LastSceneLoaded == "Room", 20));
 			Assert.Equal("Level1", Application.loadedLevelName);
 			Assert.NotNull(GameObject.Find("Level1"));
+		}
+	
+		[Fact]
+		public void ALoadAskedWhileALevelIsLoadingIsRefused()
+		{
+			GameApplication app = BuildGame();
+			EngineLoop.Run(1);
+
+			app.LoadScene("Level1", false, null, false);
+			List<string> log = PushScene.Log(() => app.LoadScene("Room", false, null, false));
+			EngineLoop.Run(3);
+
+			Assert.Contains("Warning: [PUSH] Level Level1 is currently loading, you cannot load a new one during this process.", log);
+			Assert.Equal("Level1", Application.loadedLevelName);
 		}
 	}
 }
