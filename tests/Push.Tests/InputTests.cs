@@ -62,6 +62,7 @@ namespace Push.Tests
 			Input.SetAxis("Horizontal", -0.5f);
 			EngineLoop.Step();
 			Assert.True(input.GetButtonDown(GameInput.JUMP));
+			Assert.True(input.AnyButtonDown);
 			Assert.True(input.GetButton(GameInput.FIRE));
 			Assert.Equal(-0.5f, input.GetAxis(GameInput.MOVE));
 

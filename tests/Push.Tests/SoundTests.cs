@@ -50,7 +50,7 @@ namespace Push.Tests
 		}
 
 		[Fact]
-		public void ASoundIsPausedResumedAndStoppedByTheNameItWasPlayedWith()
+		public void SoundsArePausedResumedAndStoppedByTheNameTheyWerePlayedWithOrAll()
 		{
 			SoundManager sm = Start();
 			sm.PlaySound2D("Sounds/Silence", SoundType.SFX, -1f, true);
@@ -65,6 +65,12 @@ namespace Push.Tests
 			EngineLoop.Run(1);
 			Assert.False(sm.IsAnyPlaying());
 			Assert.Null(GameObject.Find("Silence"));
+
+			sm.PlaySound2D("Sounds/Silence", SoundType.SFX, -1f, true);
+			sm.PlaySound2D("Sounds/Short", SoundType.DIALOG, -1f, true);
+			sm.StopAllSounds();
+			EngineLoop.Run(1);
+			Assert.False(sm.IsAnyPlaying());
 		}
 
 		[Fact]
