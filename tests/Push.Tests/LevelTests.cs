@@ -48,7 +48,7 @@ namespace Push.Tests
 		}
 	
 		[Fact]
-		public void AdditiveLevelsAreTrackedByTheirRootAndUnloaded()
+		public void AdditiveLevelsAreTrackedByTheirRootReloadedAndUnloaded()
 		{
 			GameApplication app = BuildGame();
 			EngineLoop.Run(1);
@@ -56,10 +56,14 @@ namespace Push.Tests
 			app.LoadSceneAdditive("Room", true);
 			Assert.True(EngineLoop.RunUntil(() => app.LastSceneLoaded == "Room", 5));
 			GameObject room = GameObject.Find("Room");
+			app.LoadSceneAdditive("Room", false);
+			EngineLoop.Run(10);
+			GameObject reloaded = GameObject.Find("Room");
+			Assert.True(room == null);
 			app.UnloadScene("Room");
 			EngineLoop.Run(1);
 
-			Assert.True(room == null);
+			Assert.True(reloaded == null);
 			Assert.NotNull(GameObject.Find("Push"));
 		}
 

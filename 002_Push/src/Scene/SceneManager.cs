@@ -38,6 +38,7 @@ namespace Push.Scene
 			if(m_LoadedLevels.ContainsKey(name))
 			{
 				_UnloadScene(m_LoadedLevels[name]);
+				m_LoadedLevels.Remove(name);
 			}
 			
 			return _LoadSceneAdditive(name, async);
