@@ -741,9 +741,6 @@ namespace Push
                 if(soundFadeController)
                     // resume SoundFadeController
                     soundFadeController.SetPause(false);
-                else
-                    // restore playback volume
-                    source.AudioSource.volume = GetVolume(source.SoundType);
 
                 // play sound only when AudioSource and Component are enabled
                 if( source.AudioSource.enabled && source.AudioSource.gameObject.activeInHierarchy){

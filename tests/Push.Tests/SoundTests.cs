@@ -53,7 +53,7 @@ namespace Push.Tests
 		public void SoundsArePausedResumedAndStoppedByTheNameTheyWerePlayedWithOrAll()
 		{
 			SoundManager sm = Start();
-			sm.PlaySound2D("Sounds/Silence", SoundType.SFX, -1f, true);
+			sm.PlaySound2D("Sounds/Silence", SoundType.SFX, 0.3f, true);
 			EngineLoop.Run(2);
 
 			sm.PauseSound("Sounds/Silence");
@@ -61,6 +61,7 @@ namespace Push.Tests
 			Assert.False(sm.IsPlaying("Silence"));
 			sm.ResumeSound("Sounds/Silence");
 			Assert.True(sm.IsPlaying("Silence"));
+			Assert.Equal(0.3f, Source("Silence").volume);
 			sm.StopSound("Sounds/Silence");
 			EngineLoop.Run(1);
 			Assert.False(sm.IsAnyPlaying());
