@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -62,6 +63,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
+            FillSerialized(c, 0);
             if (c is Transform t)
             {
                 if (components.Count > 0) { var old = (Transform)components[0]; t.CopyFrom(old); components[0] = t; old.destroyed = true; }
@@ -69,6 +71,24 @@ namespace UnityEngine
             }
             else components.Add(c);
             return c;
+        }
+
+        // As Unity's serializer does, a serialized field of a serializable class, a list or an array is never null
+        static void FillSerialized(object o, int depth)
+        {
+            for (var t = o.GetType(); t != null && t != typeof(Object) && depth < 5; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var ft = f.FieldType;
+                    if (!Object.IsSerialized(f) || f.GetValue(o) != null || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft)) continue;
+                    if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        var v = Activator.CreateInstance(ft);
+                        f.SetValue(o, v);
+                        FillSerialized(v, depth + 1);
+                    }
+                }
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
