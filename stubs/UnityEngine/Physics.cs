@@ -1,15 +1,29 @@
-// Stand-in for the Unity engine (not rebuilt): physics queries (no physics world: nothing is hit), colliders and the movers
-// (NavMeshAgent walks straight to its destination, CharacterController moves on flat ground).
+// Stand-in for the Unity engine (not rebuilt): physics queries against colliders, each a sphere of radius 0.5 around its
+// object (a ray that starts inside a collider does not hit it, as in Unity), and the movers (NavMeshAgent walks straight to its
+// destination, CharacterController moves on flat ground).
+using System.Linq;
+
 namespace UnityEngine
 {
     public static partial class Physics
     {
-        public static bool Linecast(Vector3 start, Vector3 end) => false;
+        public static bool Linecast(Vector3 start, Vector3 end) => Raycast(start, end - start, out _, (end - start).magnitude, -1);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
-            return false;
+            Vector3 dir = direction.normalized;
+            float best = maxDistance;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
+            {
+                // Nearest crossing of the ray with the sphere: |origin + dir*t - centre| = r
+                Vector3 oc = origin - c.transform.position;
+                float b = oc.x * dir.x + oc.y * dir.y + oc.z * dir.z, cc = oc.sqrMagnitude - Collider.Radius * Collider.Radius;
+                if (cc <= 0f || b * b - cc < 0f) continue;
+                float t = -b - (float)System.Math.Sqrt(b * b - cc);
+                if (t >= 0f && t <= best) { best = t; hitInfo.collider = c; }
+            }
+            return hitInfo.collider != null;
         }
     }
 
@@ -25,7 +39,7 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
     }
 
-    public partial class Collider : Component { }
+    public partial class Collider : Component { internal const float Radius = 0.5f; }
 
     public partial class CharacterController : Collider
     {

@@ -17,6 +17,41 @@ namespace Push.Tests
 		}
 
 		[Fact]
+		public void TheNearestInteractiveInViewIsHighlightedUntilItLeavesTheView()
+		{
+			EngineLoop.Reset();
+			GameObject player = new GameObject("Player");
+			player.tag = "Player";
+			PushScene.Build(push => push.GetComponent<InteractionManager>().m_VisibilityLayers = 1);
+			Properties door = NewInteractive("Door", true);
+			door.gameObject.AddComponent<Collider>();
+			Material doorMaterial = door.gameObject.AddComponent<Renderer>().material;
+			doorMaterial.color = Color.green;
+			door.transform.position = new Vector3(0, 0, 2);
+			Properties chest = NewInteractive("Chest", true);
+			chest.gameObject.AddComponent<Collider>();
+			chest.transform.position = new Vector3(0, 0, -2);
+			InteractionRenderer highlight = new GameObject("Highlight").AddComponent<InteractionRenderer>();
+			highlight.m_Color = Color.red;
+			EngineLoop.Run(15);
+
+			Assert.Equal(door.gameObject, InteractionManager.Singleton.NearInteractive);
+			Assert.Equal(Color.red, doorMaterial.color);
+
+			// A wall between the player and the door hides it; the chest behind the player is out of the view cone
+			GameObject wall = new GameObject("Wall");
+			wall.AddComponent<Collider>();
+			wall.transform.position = new Vector3(0, 0, 1);
+			EngineLoop.Run(15);
+			Assert.Null(InteractionManager.Singleton.NearInteractive);
+			Assert.Equal(Color.green, doorMaterial.color);
+
+			player.transform.forward = new Vector3(0, 0, -1);
+			EngineLoop.Run(15);
+			Assert.Equal(chest.gameObject, InteractionManager.Singleton.NearInteractive);
+		}
+
+		[Fact]
 		public void InteractiveObjectsAreCandidatesWhileEnabledAndRenderersListen()
 		{
 			EngineLoop.Reset();
