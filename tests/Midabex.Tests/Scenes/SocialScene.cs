@@ -30,8 +30,8 @@ public static class SocialScene
 
     /// <summary>
     /// Starts the game on a new device (with the PlayerPrefs given; the menu downloads the contest from the URLs given)
-    /// and runs it to the menu. The Soomla Profile
-    /// stand-in's posts, failing providers and the former runs' subscriptions are dropped, and Play Games signed out.
+    /// and runs it to the menu. The Soomla Profile stand-in's posts, failing providers and the former runs'
+    /// subscriptions are dropped, and Play Games signed out.
     /// </summary>
     public static void StartGame(Dictionary<string, int> prefs = null, params string[] contestUrls)
     {
