@@ -73,15 +73,16 @@ namespace UnityEngine
             return c;
         }
 
-        // As Unity's serializer does, a serialized field of a serializable class, a list or an array is never null
+        // As Unity's serializer does, a serialized string, array or field of a serializable class (lists too) is never null
         static void FillSerialized(object o, int depth)
         {
             for (var t = o.GetType(); t != null && t != typeof(Object) && depth < 5; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var ft = f.FieldType;
-                    if (!Object.IsSerialized(f) || f.GetValue(o) != null || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft)) continue;
-                    if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    if (!Object.IsSerialized(f) || f.GetValue(o) != null || typeof(Object).IsAssignableFrom(ft)) continue;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
                     {
                         var v = Activator.CreateInstance(ft);
