@@ -235,12 +235,12 @@ namespace Soomla.Store
             StoreEvents.OnMarketPurchaseCancelled(good);
         }
 
-        // Nothing was ever bought on the market, so nothing is restored.
+        // Nothing was ever bought on the market, so nothing is restored; the market answers on the next frame.
         public static void RestoreTransactions()
         {
             if (!MarketReady()) return;
             StoreEvents.OnRestoreTransactionsStarted();
-            StoreEvents.OnRestoreTransactionsFinished(true);
+            new GameObject("SoomlaMarketAnswer").AddComponent<MarketAnswer>().Answer = () => StoreEvents.OnRestoreTransactionsFinished(true);
         }
 
         static bool MarketReady()
@@ -249,6 +249,18 @@ namespace Soomla.Store
             Debug.LogError("Soomla Store: the market is asked before the store is initialized");
             StoreEvents.OnUnexpectedStoreError(0);
             return false;
+        }
+    }
+
+    // The billing service's answer, raised on a later frame as the service's callbacks are.
+    class MarketAnswer : MonoBehaviour
+    {
+        internal Action Answer;
+
+        void Update()
+        {
+            Answer();
+            Destroy(gameObject);
         }
     }
 }

@@ -12,7 +12,8 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract partial class UnityEventBase
     {
-        readonly List<Delegate> m_Calls = new List<Delegate>();
+        // Serialized as persistent calls are: a clone's listeners call the clone's objects (see Object.CloneValue).
+        [SerializeField] List<Delegate> m_Calls = new List<Delegate>();
 
         protected void Add(Delegate call) => m_Calls.Add(call);
         protected void Remove(Delegate call) => m_Calls.Remove(call);

@@ -86,6 +86,7 @@ namespace UnityEngine
         {
             if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            if (v is Delegate d) return CloneListener(d, map);
             if (depth > 7) return v;
             if (v is Array a)
             {
@@ -105,6 +106,20 @@ namespace UnityEngine
                 ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             CopyFields(v, copy, map, depth + 1);
             return copy;
+        }
+
+        // A listener on an object of the clone, or on a closure over such objects, is bound to their clones.
+        static Delegate CloneListener(Delegate d, Dictionary<object, object> map)
+        {
+            object target = d.Target;
+            if (target is Object o) target = map.TryGetValue(o, out var m) ? m : o;
+            else if (target != null)
+            {
+                target = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
+                foreach (var f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (f.GetValue(target) is Object fo && map.TryGetValue(fo, out var fm)) f.SetValue(target, fm);
+            }
+            return target == d.Target ? d : Delegate.CreateDelegate(d.GetType(), target, d.Method);
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
