@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.Scripts.Misc;
 using Midabex.Configuration;
 using Midabex.Model;
 using Midabex.Store;
@@ -20,8 +21,8 @@ public class ShopTests
         return UnityEngine.Object.FindObjectOfType<ShopMenuController>();
     }
 
-    // Starts the game with the data of a device (and the daily gift in the menu when asked) and runs it to the menu.
-    internal static void StartGame(string dataPath, bool dailyGift = false)
+    // Starts the game with the data of a device (the daily gift in the menu and the milestone dates if given) and runs it to the menu.
+    internal static void StartGame(string dataPath, bool dailyGift = false, params DateTime[] milestoneDates)
     {
         EngineLoop.Reset();
         // The billing service's events outlive a run's objects: the next run's store listens alone.
@@ -32,6 +33,9 @@ public class ShopTests
         Application.persistentDataPath = dataPath;
         if (dailyGift) ShopScene.Register(DailyGiftScene.Build); else ShopScene.Register();
         SplashScene.Load();
+        EngineLoop.Step();
+        if (milestoneDates.Length > 0)
+            MilestonesController.Instance.MilestoneDates.dates = milestoneDates.Select(d => new MilestoneDate { dia = d.Day, mes = d.Month, anyo = d.Year }).ToList();
         Assert.True(EngineLoop.RunUntil(() => GUIManager.Instance != null, 3000));
         EngineLoop.Step();
     }

@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Misc;
+using Midabex.Configuration;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static ShopTests;
+
+public class MilestoneTests
+{
+    static readonly DateTime Hoy = DateTime.Now.Date;
+
+    static string Device() => Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+    static Button Dia(int dia) => GameObject.Find("Dia" + dia).GetComponent<Button>();
+
+    static string MilestoneText() => GameObject.Find("Milestone").GetComponentInChildren<Text>().text;
+
+    [Fact]
+    public void MilestoneAndDayComeFromTheDatesAndTurningTheClockBackRevokesTheDailyGifts()
+    {
+        string device = Device();
+        StartGame(device, false, Hoy.AddDays(-3), Hoy.AddDays(4));
+        GUIManager.Instance.SetCurrentGUIName(ShopScene.TIENDA);
+        EngineLoop.Run(2);
+        Assert.Equal("Último: FIRST_RELEASE + 4\nRegalando " + Nombre("Pizarro"), MilestoneText());
+        Assert.False(ToggleOf("Pizarro").interactable);
+        Dia(3).onClick.Invoke();
+        Assert.False(Dia(3).interactable);
+        Assert.True(Dia(4).interactable);
+        Assert.True(GameMgr.Instance.StoreController.getDailyGiftProgress((GameMilestone)1, 3));
+
+        PlayerPrefs.SetString("MilestonesUltimaFecha", DateTime.Now.AddDays(1).Ticks.ToString());
+        PlayerPrefs.Save();
+        StartGame(device, false, Hoy.AddDays(-10), Hoy.AddDays(-3));
+        GUIManager.Instance.SetCurrentGUIName(ShopScene.TIENDA);
+        EngineLoop.Run(2);
+        Assert.True(MilestonesController.Instance.IsTramposo());
+        Assert.Equal("Último: 1 + 4\nSin personaje regalado", MilestoneText());
+        Assert.True(ToggleOf("Pizarro").interactable);
+        Assert.False(Dia(3).interactable);
+        Assert.Equal(0, GameMgr.Instance.StoreController.getDailyGiftProgressCount((GameMilestone)1));
+    }
+
+    [Fact]
+    public void EachDayOfTheWeekBeforeTheMilestoneMarksTheGiftAndTheFullWeekGivesItsCharacter()
+    {
+        string device = Device();
+        for (int dia = 1; dia <= 7; dia++)
+        {
+            StartGame(device, true, Hoy.AddDays(1 - dia), Hoy.AddDays(8 - dia));
+            if (dia == 7) break;
+            Assert.Equal(DailyGiftScene.CANVAS, GUIManager.Instance.CurrentGUIName);
+            var panel = UnityEngine.Object.FindObjectOfType<PanelDiasController>();
+            Assert.True(EngineLoop.RunUntil(() => !panel.SliderAnimation.enabled, 1000));
+            Assert.Equal(dia, panel.Slider.value);
+            Assert.Equal(ShopScene.Sprite("EscudoActivo"), GameObject.Find("Escudo" + dia).GetComponent<Image>().sprite);
+            Assert.Equal(dia > 5, panel.FeedbackText.fontStyle == FontStyle.Bold);
+            Assert.Equal(Nombre("Pizarro"), GameObject.Find("Nombre").GetComponent<Text>().text);
+        }
+        Assert.Null(GUIManager.Instance.CurrentGUIName);
+        Assert.Equal(PersonajeConfiguration.EstadoPersonaje.Regalado, Personaje("Pizarro").GetEstado());
+
+        StartGame(device, true, Hoy.AddDays(-2), Hoy.AddDays(5));
+        Assert.Null(GUIManager.Instance.CurrentGUIName);
+    }
+}
