@@ -66,19 +66,21 @@ public class ShopTests
         Assert.True(ToggleOf("Isabel").GetComponent<TogglePersonajeController>().ImageOverlay.gameObject.activeSelf);
         Assert.False(ToggleOf("Elcano").GetComponent<TogglePersonajeController>().ImageOverlay.gameObject.activeSelf);
 
-        ToggleOf("Isabel").isOn = true;
-        EngineLoop.Step();
+        ToggleOf("Elcano").isOn = true;
         Assert.False(ToggleOf("Cortes").isOn);
+        Assert.Equal("http://info.example/carlos-v/personajes", shop.OpenUrlComponent.Url);
+        ToggleOf("Tiziano").isOn = true;
+        EngineLoop.Step();
         Assert.StartsWith(SmartLocalization.LanguageManager.Instance.GetTextValue("GUI.Tienda.RegaloEpoca").Substring(0, 10),
             GameObject.Find("Descripcion").GetComponent<Text>().text);
         var ventaja = UnityEngine.Object.FindObjectsOfType<VentajaPersonajeController>().Single();
-        Assert.Equal("Portugal", ventaja.TextTerritorio.text);
-        Assert.Single(ventaja.PanelEfectosController.transform.Cast<Transform>());
+        Assert.Equal("Milan", ventaja.TextTerritorio.text);
+        Assert.Equal("fieles", ventaja.PanelEfectosController.transform.Cast<Transform>().Single().GetComponent<Image>().sprite.name);
         Assert.Equal(SmartLocalization.LanguageManager.Instance.GetTextValue("GUI.Tienda.Bloqueado"),
             GameObject.Find("ButtonSeleccionar").GetComponentInChildren<Text>().text);
 
         Click("ButtonInfo");
-        Assert.Equal("http://info.example/carlos-v/personajes", Application.LastOpenedURL);
+        Assert.Equal(Personaje("Tiziano").InfoUrl, Application.LastOpenedURL);
     }
 
     [Fact]
