@@ -60,10 +60,10 @@ public class MilestoneTests
             Assert.Equal(dia > 5, panel.FeedbackText.fontStyle == FontStyle.Bold);
             Assert.Equal(Nombre("Pizarro"), GameObject.Find("Nombre").GetComponent<Text>().text);
         }
-        Assert.Null(GUIManager.Instance.CurrentGUIName);
+        Assert.Equal(MenuScene.CANVAS, GUIManager.Instance.CurrentGUIName);
         Assert.Equal(PersonajeConfiguration.EstadoPersonaje.Regalado, Personaje("Pizarro").GetEstado());
 
         StartGame(device, true, Hoy.AddDays(-2), Hoy.AddDays(5));
-        Assert.Null(GUIManager.Instance.CurrentGUIName);
+        Assert.Equal(MenuScene.CANVAS, GUIManager.Instance.CurrentGUIName);
     }
 }

@@ -31,7 +31,7 @@ public class ShopTests
         StoreEvents.OnMarketPurchaseCancelled = delegate { };
         StoreEvents.OnRestoreTransactionsFinished = delegate { };
         Application.persistentDataPath = dataPath;
-        if (dailyGift) ShopScene.Register(DailyGiftScene.Build); else ShopScene.Register();
+        if (dailyGift) MenuScene.Register(ShopScene.Build, ShopScene.Nag, DailyGiftScene.Build); else MenuScene.Register(ShopScene.Build, ShopScene.Nag);
         SplashScene.Load();
         EngineLoop.Step();
         if (milestoneDates.Length > 0)

@@ -1,29 +1,19 @@
 using System;
-using System.Linq;
 using Midabex.Util;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The shop's objects in the menu scene, as the scene holds them: the GUIs "Tienda" (characters, description, buttons and
-/// the debug panel of purchases and daily gifts) and "NagScreen" (the offer), under the menu's GUIManager.
+/// the debug panel of purchases and daily gifts) and "NagScreen" (the offer), for the menu's GUIManager (MenuScene.Register).
 /// </summary>
 public static class ShopScene
 {
     public const string TIENDA = "Tienda";
     public const string NAG = "NagScreen";
 
-    // The menu scene with the shop's GUIs and those of other builders (the daily gift's); the GUIs are kept hidden.
-    public static void Register(params Func<IManagedGUI>[] more)
-    {
-        EngineLoop.Scenes[GameMgr.SCENE_MENU] = () =>
-        {
-            var manager = Inactive("GUIManager").AddComponent<GUIManager>();
-            manager.GUIS = new[] { Build(), Inactive(NAG).AddComponent<SimpleManagedGUI>() };
-            foreach (var gui in more) manager.GUIS = manager.GUIS.Append(gui()).ToArray();
-            manager.gameObject.SetActive(true);
-        };
-    }
+    // The offer for players who bought nothing.
+    public static IManagedGUI Nag() => Inactive(NAG).AddComponent<SimpleManagedGUI>();
 
     // A scene sprite by name: Bloqueado, Usado, Candado, EscudoActivo, EscudoInactivo.
     public static Sprite Sprite(string name)
@@ -31,7 +21,7 @@ public static class ShopScene
         return Array.Find(Resources.LoadAll<Sprite>("Tienda_SPRITE"), s => s.name == name);
     }
 
-    static IManagedGUI Build()
+    public static IManagedGUI Build()
     {
         var tienda = Inactive(TIENDA);
         var gui = tienda.AddComponent<SimpleManagedGUI>();
