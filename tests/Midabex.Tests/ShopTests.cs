@@ -41,7 +41,7 @@ public class ShopTests
     }
 
     internal static Toggle ToggleOf(string personaje) =>
-        UnityEngine.Object.FindObjectsOfType<Toggle>().Single(t => t.GetComponent<TogglePersonajeController>().TextTitulo.text == Nombre(personaje));
+        UnityEngine.Object.FindObjectsOfType<TogglePersonajeController>().Single(t => t.TextTitulo.text == Nombre(personaje)).GetComponent<Toggle>();
 
     internal static string Nombre(string personaje) => Personaje(personaje).Nombre;
 
