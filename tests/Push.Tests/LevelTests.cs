@@ -87,7 +87,7 @@ namespace Push.Tests
 			EngineLoop.Run(1);
 
 			app.LoadScene("Level1", false, null, false);
-			List<string> log = PushScene.Log(() => app.LoadScene("Room", false, null, false));
+			List<string> log = TestLog.Log(() => app.LoadScene("Room", false, null, false));
 			EngineLoop.Run(3);
 
 			Assert.Contains("Warning: [PUSH] Level Level1 is currently loading, you cannot load a new one during this process.", log);

@@ -12,7 +12,7 @@ namespace Push.Tests
         public void VerboseApplicationWritesPushMessages()
         {
             EngineLoop.Reset();
-            List<string> log = PushScene.Log(() => PushScene.Build());
+            List<string> log = TestLog.Log(() => PushScene.Build());
             Assert.Contains(log, l => l.StartsWith("Log: [PUSH] Version"));
             Assert.Contains(log, l => l.StartsWith("Warning: [PUSH] Player not added"));
         }
@@ -22,7 +22,7 @@ namespace Push.Tests
         {
             EngineLoop.Reset();
             PushScene.Build(push => push.GetComponent<GameApplication>().m_PushVerbosity = false);
-            List<string> log = PushScene.Log(() =>
+            List<string> log = TestLog.Log(() =>
             {
                 Logger.Log("door opened");
                 Logger.LogWarning("door stuck");

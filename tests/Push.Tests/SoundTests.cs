@@ -125,7 +125,7 @@ namespace Push.Tests
 				sm.PlaySound2D("Sounds/Silence");
 			}
 			float length = 1f;
-			List<string> log = PushScene.Log(() => length = sm.PlaySound3D("Sounds/Short"));
+			List<string> log = TestLog.Log(() => length = sm.PlaySound3D("Sounds/Short"));
 
 			Assert.Equal(0f, length);
 			Assert.Contains(log, l => l.StartsWith("Error") && l.Contains("hasn´t more free AudioSources"));

@@ -12,7 +12,7 @@ namespace Push.Tests
 		{
 			EngineLoop.Reset();
 			PushScene.Build();
-			List<string> log = PushScene.Log(() => PushInit.Initialize(PushPlatform.WINDOWS));
+			List<string> log = TestLog.Log(() => PushInit.Initialize(PushPlatform.WINDOWS));
 
 			IVibration vibration = VibrationHelper.Singleton.Vibration;
 			Assert.IsType<Vibration_UnsupportedPlatform>(vibration);
