@@ -1,5 +1,6 @@
 using System;
 using Midabex.Model;
+using Midabex.Util;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -36,8 +37,8 @@ public static class GameScene
         var reto = Child(Prefabs, "Reto", typeof(Image), typeof(Button), typeof(RetoExecutionComponent));
         var retoComponent = reto.GetComponent<RetoExecutionComponent>();
         retoComponent.RetoButtonImage = reto.GetComponent<Image>();
-        retoComponent.BarraTiempoImage = Child(reto, "BarraTiempo", typeof(Image)).GetComponent<Image>();
-        retoComponent.BarraObjetivoImage = Child(reto, "BarraObjetivo", typeof(Image)).GetComponent<Image>();
+        retoComponent.BarraTiempoImage = Add<Image>(reto, "BarraTiempo");
+        retoComponent.BarraObjetivoImage = Add<Image>(reto, "BarraObjetivo");
 
         Canvas = Inactive(CANVAS);
         ((RectTransform)Canvas.transform).sizeDelta = new Vector2(1024, 768);
@@ -67,75 +68,74 @@ public static class GameScene
         var hud = Child(Canvas, "HUD", typeof(HUDManager));
         ((RectTransform)hud.transform).sizeDelta = new Vector2(200, 100);
         var hudManager = hud.GetComponent<HUDManager>();
-        hudManager.ImageReligion = Child(hud, "Religion", typeof(Image)).GetComponent<Image>();
-        hudManager.ImageEstamentos = Child(hud, "Estamentos", typeof(Image)).GetComponent<Image>();
-        hudManager.ImageEconomia = Child(hud, "Economia", typeof(Image)).GetComponent<Image>();
-        hudManager.IconoMilitar = Child(hud, "Militar", typeof(Image)).GetComponent<Image>();
+        hudManager.ImageReligion = Add<Image>(hud, "Religion");
+        hudManager.ImageEstamentos = Add<Image>(hud, "Estamentos");
+        hudManager.ImageEconomia = Add<Image>(hud, "Economia");
+        hudManager.IconoMilitar = Add<Image>(hud, "Militar");
 
-        var panelFidelidad = Child(Canvas, "PanelSliderFidelidad", typeof(PanelSliderFidelidadController)).GetComponent<PanelSliderFidelidadController>();
-        panelFidelidad.SliderFidelidad = Child(panelFidelidad.gameObject, "SliderFidelidad", typeof(Slider)).GetComponent<Slider>();
-        panelFidelidad.MarcadorMin = Child(panelFidelidad.gameObject, "MarcadorMin", typeof(Slider)).GetComponent<Slider>();
-        panelFidelidad.MarcadorMax = Child(panelFidelidad.gameObject, "MarcadorMax", typeof(Slider)).GetComponent<Slider>();
+        var panelFidelidad = Add<PanelSliderFidelidadController>(Canvas, "PanelSliderFidelidad");
+        panelFidelidad.SliderFidelidad = Add<Slider>(panelFidelidad.gameObject, "SliderFidelidad");
+        panelFidelidad.MarcadorMin = Add<Slider>(panelFidelidad.gameObject, "MarcadorMin");
+        panelFidelidad.MarcadorMax = Add<Slider>(panelFidelidad.gameObject, "MarcadorMax");
         Child(Canvas, "SliderFidelidadMapa", typeof(Slider), typeof(SliderFidelidadController));
         Child(Canvas, "NombreEstado", typeof(Text), typeof(NombreEstadoController));
         var tiempo = Child(Canvas, "SliderTiempo", typeof(Slider));
         tiempo.GetComponent<Slider>().fillRect = (RectTransform)Child(tiempo, "Fill", typeof(Image)).transform;
         tiempo.AddComponent<SliderTiempoController>();
-        var puntos = Child(Canvas, "PuntosDePoder", typeof(Text), typeof(PuntosDePoderController), typeof(EventTrigger), typeof(TooltipActivator));
-        puntos.GetComponent<TooltipActivator>().TooltipText = "Power points";
+        var puntos = Child(Canvas, "PuntosDePoder", typeof(Text), typeof(PuntosDePoderController), typeof(TooltipActivator));
         var activator = puntos.GetComponent<TooltipActivator>();
-        puntos.GetComponent<EventTrigger>().triggers.Add(Entry(EventTriggerType.PointerDown, activator.PointerDown));
-        puntos.GetComponent<EventTrigger>().triggers.Add(Entry(EventTriggerType.PointerUp, activator.PointerUp));
+        activator.TooltipText = "Power points";
+        puntos.GetComponent<EventTrigger>().AddEvent(EventTriggerType.PointerDown, activator.PointerDown);
+        puntos.GetComponent<EventTrigger>().AddEvent(EventTriggerType.PointerUp, activator.PointerUp);
 
-        var nubes = Child(Canvas, "CapaNubes", typeof(CapaNubesController));
+        var nubes = Add<CapaNubesController>(Canvas, "CapaNubes");
         ((RectTransform)nubes.transform).sizeDelta = new Vector2(1024, 768);
-        nubes.GetComponent<CapaNubesController>().PrefabNube = nube;
-        nubes.GetComponent<CapaNubesController>().PrefabMancha = mancha;
-        var guerra = Child(Canvas, "IndicadorGuerra", typeof(ColorAnimator));
-        guerra.GetComponent<ColorAnimator>().StartColor = Color.white;
-        guerra.GetComponent<ColorAnimator>().EndColor = Color.red;
-        guerra.GetComponent<ColorAnimator>().Period = 1;
-        var aviso = Child(Canvas, "AvisoGuerra", typeof(Image), typeof(ImageAlphaChanged));
-        aviso.GetComponent<ImageAlphaChanged>().image = aviso.GetComponent<Image>();
+        nubes.PrefabNube = nube;
+        nubes.PrefabMancha = mancha;
+        var guerra = Add<ColorAnimator>(Canvas, "IndicadorGuerra");
+        guerra.StartColor = Color.white;
+        guerra.EndColor = Color.red;
+        guerra.Period = 1;
+        var aviso = Add<ImageAlphaChanged>(Canvas, "AvisoGuerra");
+        aviso.image = aviso.gameObject.AddComponent<Image>();
 
-        var chinchetas = Child(Canvas, "CapaChinchetas", typeof(ChinchetaController));
-        chinchetas.GetComponent<ChinchetaController>().ChinchetaPrefab = chincheta;
-        chinchetas.GetComponent<ChinchetaController>().CapaChincheta = chinchetas;
-        var efecto = Child(Canvas, "EfectoPuntosPoder", typeof(EffectPuntosPoderController)).GetComponent<EffectPuntosPoderController>();
+        var chinchetas = Add<ChinchetaController>(Canvas, "CapaChinchetas");
+        chinchetas.ChinchetaPrefab = chincheta;
+        chinchetas.CapaChincheta = chinchetas.gameObject;
+        var efecto = Add<EffectPuntosPoderController>(Canvas, "EfectoPuntosPoder");
         efecto.PrefabNumero = numero;
         efecto.Destino = (RectTransform)puntos.transform;
 
-        var tooltips = Child(Canvas, "Tooltips", typeof(TooltipManager));
+        var tooltips = Add<TooltipManager>(Canvas, "Tooltips");
         ((RectTransform)tooltips.transform).sizeDelta = new Vector2(1024, 768);
-        var tooltip = Child(tooltips, "Tooltip", typeof(TooltipController));
-        ((RectTransform)tooltip.transform).sizeDelta = new Vector2(100, 40);
-        tooltip.GetComponent<TooltipController>().TextTooltip = Child(tooltip, "Text", typeof(Text)).GetComponent<Text>();
-        tooltip.SetActive(false);
-        tooltips.GetComponent<TooltipManager>().TooltipController = tooltip.GetComponent<TooltipController>();
-        tooltips.GetComponent<TooltipManager>().TooltipOffset = new Vector2(0, 30);
+        tooltips.TooltipController = Add<TooltipController>(tooltips.gameObject, "Tooltip");
+        ((RectTransform)tooltips.TooltipController.transform).sizeDelta = new Vector2(100, 40);
+        tooltips.TooltipController.TextTooltip = Text(tooltips.TooltipController.gameObject, "Text");
+        tooltips.TooltipController.gameObject.SetActive(false);
+        tooltips.TooltipOffset = new Vector2(0, 30);
 
         // Popups.
         InfoReto = Inactive("CanvasInfoReto");
         var info = InfoReto.AddComponent<CanvasInfoRetoController>();
-        info.ImageEscudo = Child(InfoReto, "Escudo", typeof(Image)).GetComponent<Image>();
+        info.ImageEscudo = Add<Image>(InfoReto, "Escudo");
         info.TextTitulo = Text(InfoReto, "Titulo");
         info.TextDescripcion = Text(InfoReto, "Descripcion");
         info.TextRecompensa = Text(InfoReto, "Recompensa");
         info.TextFecha = Text(InfoReto, "Fecha");
-        info.SliderObjetivo = Child(InfoReto, "SliderObjetivo", typeof(Slider)).GetComponent<Slider>();
-        info.ButtonSumar = Child(InfoReto, "ButtonSumar", typeof(Button)).GetComponent<Button>();
+        info.SliderObjetivo = Add<Slider>(InfoReto, "SliderObjetivo");
+        info.ButtonSumar = Add<Button>(InfoReto, "ButtonSumar");
         info.ButtonSumar.onClick.AddListener(info.OnButtonSumar);
         info.TextObjetivo = Text(InfoReto, "Objetivo");
         info.TextPuntosUsados = Text(InfoReto, "PuntosUsados");
 
         FinalReto = Inactive("CanvasFinalReto");
         var final = FinalReto.AddComponent<CanvasFinalRetoController>();
-        final.ImageEscudo = Child(FinalReto, "Escudo", typeof(Image)).GetComponent<Image>();
+        final.ImageEscudo = Add<Image>(FinalReto, "Escudo");
         final.TextTitulo = Text(FinalReto, "Titulo");
-        final.ButtonCerrar = Child(FinalReto, "ButtonCerrar", typeof(Button)).GetComponent<Button>();
+        final.ButtonCerrar = Add<Button>(FinalReto, "ButtonCerrar");
         final.ButtonCerrar.onClick.AddListener(final.OnButtonPressed);
-        var contenido = Child(FinalReto, "ContenidoDefault", typeof(FinalContenidoDefaultController)).GetComponent<FinalContenidoDefaultController>();
-        contenido.ImageDescripcion = Child(contenido.gameObject, "Imagen", typeof(Image)).GetComponent<Image>();
+        var contenido = Add<FinalContenidoDefaultController>(FinalReto, "ContenidoDefault");
+        contenido.ImageDescripcion = Add<Image>(contenido.gameObject, "Imagen");
         contenido.TextGlobal = Text(contenido.gameObject, "Global");
         contenido.TextResultado = Text(contenido.gameObject, "Resultado");
         contenido.TextObjetivos = Text(contenido.gameObject, "Objetivos");
@@ -143,17 +143,16 @@ public static class GameScene
         contenido.SpriteFailure = sprite("Fracaso");
         contenido.SpritePeace = sprite("Paz");
         contenido.SpriteWonWar = sprite("Victoria");
-        var batalla = Child(FinalReto, "ContenidoBatalla", typeof(FinalContenidoBatallaController)).GetComponent<FinalContenidoBatallaController>();
-        batalla.SliderAnimation = Child(batalla.gameObject, "Dado", typeof(SliderAnimation)).GetComponent<SliderAnimation>();
+        var batalla = Add<FinalContenidoBatallaController>(FinalReto, "ContenidoBatalla");
+        batalla.SliderAnimation = Add<SliderAnimation>(batalla.gameObject, "Dado");
         batalla.SliderAnimation.Speed = 2;
         batalla.TextoResultado = Text(batalla.gameObject, "Resultado");
         batalla.TextoObjetivos = Text(batalla.gameObject, "Objetivos");
         final.FinalContenidoDefaultController = contenido;
         final.FinalContenidoBatallaController = batalla;
 
-        var retos = Child(Canvas, "PanelRetos", typeof(RetosMgr));
-        var retosMgr = retos.GetComponent<RetosMgr>();
-        retosMgr.PanelRetos = retos.transform;
+        var retosMgr = Add<RetosMgr>(Canvas, "PanelRetos");
+        retosMgr.PanelRetos = retosMgr.transform;
         retosMgr.RetoPrefab = reto;
         retosMgr.CanvasInfoRetoController = info;
         retosMgr.CanvasFinalRetoController = final;
@@ -170,7 +169,7 @@ public static class GameScene
         estadisticas.TextNombre = Text(Estadisticas, "Nombre");
         estadisticas.TextDescripcion = Text(Estadisticas, "Descripcion");
         estadisticas.TextFieles = Text(Estadisticas, "Fieles");
-        estadisticas.IconoMilitar = Child(Estadisticas, "Militar", typeof(Image)).GetComponent<Image>();
+        estadisticas.IconoMilitar = Add<Image>(Estadisticas, "Militar");
         estadisticas.TrianguloReligion = Triangulo(Estadisticas, SimulationModel.AttributeDomains.Religion);
         estadisticas.TrianguloEconomia = Triangulo(Estadisticas, SimulationModel.AttributeDomains.Economia);
         estadisticas.TrianguloEstamentos = Triangulo(Estadisticas, SimulationModel.AttributeDomains.Estamentos);
@@ -186,16 +185,16 @@ public static class GameScene
         var popup = Personaje.AddComponent<CanvasEpochGiftController>();
         popup.Title = Text(Personaje, "Titulo");
         popup.Subtitle = Text(Personaje, "Subtitulo");
-        var ventaja = Child(Prefabs, "VentajaPersonaje", typeof(VentajaPersonajeController)).GetComponent<VentajaPersonajeController>();
+        var ventaja = Add<VentajaPersonajeController>(Prefabs, "VentajaPersonaje");
         ventaja.TextTerritorio = Text(ventaja.gameObject, "Territorio");
-        ventaja.PanelEfectosController = Child(ventaja.gameObject, "Efectos", typeof(PanelEfectosController)).GetComponent<PanelEfectosController>();
+        ventaja.PanelEfectosController = Add<PanelEfectosController>(ventaja.gameObject, "Efectos");
         ventaja.PanelEfectosController.PrefabEfecto = Child(Prefabs, "Efecto", typeof(Image), typeof(TooltipActivator));
         Child(ventaja.PanelEfectosController.PrefabEfecto, "Cantidad", typeof(Image));
-        var descripcion = Child(Personaje, "Descripcion", typeof(PanelDescripcionPersonajeController)).GetComponent<PanelDescripcionPersonajeController>();
+        var descripcion = Add<PanelDescripcionPersonajeController>(Personaje, "Descripcion");
         descripcion.TextNombre = Text(descripcion.gameObject, "Nombre");
-        descripcion.ImagePersonaje = Child(descripcion.gameObject, "Imagen", typeof(Image)).GetComponent<Image>();
+        descripcion.ImagePersonaje = Add<Image>(descripcion.gameObject, "Imagen");
         descripcion.TextDescripcion = Text(descripcion.gameObject, "Texto");
-        descripcion.ContenedorVentajasController = Child(descripcion.gameObject, "Ventajas", typeof(ContenedorVentajasController)).GetComponent<ContenedorVentajasController>();
+        descripcion.ContenedorVentajasController = Add<ContenedorVentajasController>(descripcion.gameObject, "Ventajas");
         descripcion.ContenedorVentajasController.PrefabVentajaPersonaje = ventaja.gameObject;
         descripcion.SpriteBloqueado = sprite("Bloqueado");
         popup.DescripcionPersonaje = descripcion;
@@ -222,28 +221,23 @@ public static class GameScene
             root.SetActive(true);
     }
 
-    static EventTrigger.Entry Entry(EventTriggerType id, UnityEngine.Events.UnityAction<BaseEventData> call)
-    {
-        var entry = new EventTrigger.Entry { eventID = id };
-        entry.callback.AddListener(call);
-        return entry;
-    }
-
     static ContenedorTrianguloController Triangulo(GameObject parent, SimulationModel.AttributeDomains atributo)
     {
-        var go = Child(parent, "Triangulo" + atributo, typeof(ContenedorTrianguloController));
-        var triangulo = go.GetComponent<ContenedorTrianguloController>();
+        var triangulo = Add<ContenedorTrianguloController>(parent, "Triangulo" + atributo);
+        var go = triangulo.gameObject;
         triangulo.Atributo = atributo;
-        triangulo.ImageGrande = Child(go, "ImageGrande", typeof(Image)).GetComponent<Image>();
+        triangulo.ImageGrande = Add<Image>(go, "ImageGrande");
         triangulo.TextGrande = Text(go, "TextGrande");
-        triangulo.ImageIz = Child(go, "ImageIz", typeof(Image)).GetComponent<Image>();
+        triangulo.ImageIz = Add<Image>(go, "ImageIz");
         triangulo.TextIz = Text(go, "TextIz");
-        triangulo.ImageDer = Child(go, "ImageDer", typeof(Image)).GetComponent<Image>();
+        triangulo.ImageDer = Add<Image>(go, "ImageDer");
         triangulo.TextDer = Text(go, "TextDer");
         return triangulo;
     }
 
-    static Text Text(GameObject parent, string name) => Child(parent, name, typeof(Text)).GetComponent<Text>();
+    static Text Text(GameObject parent, string name) => Add<Text>(parent, name);
+
+    static T Add<T>(GameObject parent, string name) where T : Component => Child(parent, name, typeof(T)).GetComponent<T>();
 
     // A root object whose components wake together when it is activated, as a scene's objects do.
     static GameObject Inactive(string name)
