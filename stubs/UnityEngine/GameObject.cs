@@ -62,6 +62,7 @@ namespace UnityEngine
         internal Component Add(Type type, bool replaceTransform)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            Object.FillSerialized(c);
             c.go = this;
             if (c is Transform t)
             {

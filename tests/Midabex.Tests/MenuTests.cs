@@ -76,4 +76,53 @@ public class MenuTests
         Assert.Contains(log, message => message.EndsWith("event ModoEmperador/Normal//0"));
         Assert.Equal("Youth", Find("P1").GetComponentInChildren<Text>().text);
     }
+
+    // Runs the game to the missions in the given difficulty, with the last period coming in the next chapter and the
+    // first mission passed with the given score (none: not passed).
+    static void OpenMissions(string boton, int puntos = 0)
+    {
+        StartGame();
+        var config = GameMgr.Instance.GameConfiguration;
+        config.Periodos[3].DisponibleDesde = GameMgr.Instance.Milestone + 1;
+        if (puntos > 0)
+        {
+            var record = config.Periodos[0].Misiones.List[0].GetDifficultyConfiguration(boton == "BotonRey" ? EnmDificultad.Facil : EnmDificultad.Normal);
+            record.Superado = true;
+            record.Puntuacion = puntos;
+        }
+        Click(boton);
+        EngineLoop.Run(2);
+    }
+
+    static Transform[] Misiones() => Find("Campanas").transform.Cast<Transform>().ToArray();
+
+    static string Texto(Transform t, string child) => t.Find(child).GetComponent<Text>().text;
+
+    [Fact]
+    public void TabsOpenWithTheMilestoneAndTheListShowsEachMissionsProgress()
+    {
+        OpenMissions("BotonEmperador", 5000);
+
+        var p4 = Find("P4");
+        Assert.Equal("Coming soon", p4.GetComponentInChildren<Text>().text);
+        Assert.False(p4.GetComponent<Toggle>().interactable);
+        Assert.True(Find("P3").GetComponent<Toggle>().interactable);
+        Assert.Equal(Periodo.EnumPeriodId.P1, GameMgr.Instance.CurrentEpochData.Id);
+
+        var misiones = Misiones();
+        Assert.Equal(new[] { "The arrival", "The Crown of Aragon" }, misiones.Select(m => Texto(m, "Nombre")));
+        Assert.Equal("Emperor", Texto(misiones[0], "Dificultad"));
+        Assert.Equal("5000", Texto(misiones[0], "Puntos"));
+        Assert.All(misiones[0].Find("Logros").GetComponentsInChildren<Image>(), star => Assert.Equal("estrella_on", star.sprite.name));
+        Assert.False(misiones[1].Find("Puntos").GetComponent<Text>().enabled);
+        Assert.False(misiones[1].Find("Candado").gameObject.activeSelf);
+        Assert.True(misiones[1].GetComponent<Toggle>().isOn);
+        Assert.Equal("Win the faith of 60% of Aragon.", Find("Objetivo").GetComponent<Text>().text);
+        Assert.True(Find("BotonEmpezar").GetComponent<Button>().interactable);
+
+        Click("P2");
+        Assert.Equal(Periodo.EnumPeriodId.P2, GameMgr.Instance.CurrentEpochData.Id);
+        Assert.Equal(new[] { "Naples" }, Misiones().Select(m => Texto(m, "Nombre")));
+        Assert.Equal("Win the faith of 50% of Naples.", Find("Objetivo").GetComponent<Text>().text);
+    }
 }

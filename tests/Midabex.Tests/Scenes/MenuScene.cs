@@ -39,7 +39,6 @@ public static class MenuScene
             Boton(canvas, "BotonInfo", () => manager.SetCurrentGUIName(INFO));
             var logo = Child(canvas, "Logo", typeof(Button), typeof(RepetitionEvent)).GetComponent<RepetitionEvent>();
             logo.GetComponent<Button>().onClick.AddListener(logo.Repetition);
-            logo.OnRepeat = new UnityEngine.Events.UnityEvent();
             logo.OnRepeat.AddListener(() => manager.SetCurrentGUIName(DEBUG));
 
             var info = Inactive(INFO);
