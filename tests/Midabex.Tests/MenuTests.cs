@@ -33,9 +33,11 @@ public class MenuTests
     static GameObject Find(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
 
     // The player taps a button or a toggle; the game runs a frame.
-    static void Click(string name)
+    static void Click(string name) => Tap(Find(name).transform);
+
+    static void Tap(Transform t)
     {
-        ((IPointerClickHandler)Find(name).GetComponent<Selectable>()).OnPointerClick(new PointerEventData(EventSystem.current));
+        ((IPointerClickHandler)t.GetComponent<Selectable>()).OnPointerClick(new PointerEventData(EventSystem.current));
         EngineLoop.Step();
     }
 
@@ -124,5 +126,40 @@ public class MenuTests
         Assert.Equal(Periodo.EnumPeriodId.P2, GameMgr.Instance.CurrentEpochData.Id);
         Assert.Equal(new[] { "Naples" }, Misiones().Select(m => Texto(m, "Nombre")));
         Assert.Equal("Win the faith of 50% of Naples.", Find("Objetivo").GetComponent<Text>().text);
+
+        Click("BotonEmpezar");
+        Assert.Equal(GameMgr.SCENE_LOAD, Application.loadedLevelName);
+        Assert.Equal("Mision3", GameMgr.Instance.NextMissionConfiguration.name);
+    }
+
+    [Fact]
+    public void ASecondClickInTimeStartsTheMissionThroughTheLoadingScreen()
+    {
+        OpenMissions("BotonRey");
+        var mision = Misiones()[0];
+        Assert.True(Misiones()[1].Find("Candado").gameObject.activeSelf);
+        Assert.False(Misiones()[1].GetComponent<Toggle>().interactable);
+        Assert.Equal("King", Texto(mision, "Dificultad"));
+        Assert.False(Find("PanelDescripcion").transform.parent.Find("PanelEpochGift").gameObject.activeSelf);
+
+        System.Threading.Thread.Sleep(600);
+        Tap(mision);
+        Assert.Equal(MisionesScene.NAME, Application.loadedLevelName);
+        Tap(mision);
+        Assert.Equal(GameMgr.SCENE_LOAD, Application.loadedLevelName);
+        EngineLoop.Run(30);
+        Assert.Contains(Find("Consejo").GetComponent<Text>().text, new[] { "Gathering the court...", "Crossing the sea..." });
+        Assert.Equal("Loading..", Find("Cargando").GetComponent<Text>().text);
+
+        Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_GAME, 200));
+        var model = UnityEngine.Object.FindObjectOfType<GameModel>();
+        Assert.Same(model, GameMgr.Instance.GameModel);
+        Assert.Equal("Mision1", model.Configuration.name);
+        Assert.Equal(Periodo.EnumPeriodId.P1, GameMgr.Instance.CurrentEpochData.Id);
+
+        model.GetComponent<LoadNextScene>().Load(false);
+        EngineLoop.Run(2);
+        Assert.Equal(MisionesScene.NAME, Application.loadedLevelName);
+        Assert.True(Misiones()[0].GetComponent<Toggle>().isOn);
     }
 }
