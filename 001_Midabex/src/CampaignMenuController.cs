@@ -75,12 +75,8 @@ public class CampaignMenuController : GUIController {
 				int actualStars = period.GetTotalEstrellas (difficulty);
 
 				if (actualStars >= maxStars) {
-					MidabexStoreController charlieStoreController = MidabexStoreController.Instance;
-					bool success = charlieStoreController.giftPeriodCharacter (period.PeriodId);
-					if (success) {
-						PanelPeriodosConfigurator.ActivatePeriod (period.PeriodId);
-						return;
-					}
+					PanelPeriodosConfigurator.ActivatePeriod (period.PeriodId);
+					return;
 				}
 			}
 		}

@@ -103,7 +103,7 @@ public class MenuTests
     [Fact]
     public void TabsOpenWithTheMilestoneAndTheListShowsEachMissionsProgress()
     {
-        OpenMissions("BotonEmperador", 5000);
+        OpenMissions("BotonRey", 5000);
 
         var p4 = Find("P4");
         Assert.Equal("Coming soon", p4.GetComponentInChildren<Text>().text);
@@ -113,7 +113,8 @@ public class MenuTests
 
         var misiones = Misiones();
         Assert.Equal(new[] { "The arrival", "The Crown of Aragon" }, misiones.Select(m => Texto(m, "Nombre")));
-        Assert.Equal("Emperor", Texto(misiones[0], "Dificultad"));
+        Assert.Equal("King", Texto(misiones[0], "Dificultad"));
+        Assert.False(Find("PanelDescripcion").transform.parent.Find("PanelEpochGift").gameObject.activeSelf);
         Assert.Equal("5000", Texto(misiones[0], "Puntos"));
         Assert.All(misiones[0].Find("Logros").GetComponentsInChildren<Image>(), star => Assert.Equal("estrella_on", star.sprite.name));
         Assert.False(misiones[1].Find("Puntos").GetComponent<Text>().enabled);
@@ -139,8 +140,6 @@ public class MenuTests
         var mision = Misiones()[0];
         Assert.True(Misiones()[1].Find("Candado").gameObject.activeSelf);
         Assert.False(Misiones()[1].GetComponent<Toggle>().interactable);
-        Assert.Equal("King", Texto(mision, "Dificultad"));
-        Assert.False(Find("PanelDescripcion").transform.parent.Find("PanelEpochGift").gameObject.activeSelf);
 
         System.Threading.Thread.Sleep(600);
         Tap(mision);
@@ -161,5 +160,24 @@ public class MenuTests
         EngineLoop.Run(2);
         Assert.Equal(MisionesScene.NAME, Application.loadedLevelName);
         Assert.True(Misiones()[0].GetComponent<Toggle>().isOn);
+    }
+
+    [Fact]
+    public void TheFirstMissionAndTheEpochsStarsGiveTheirCharactersInThePopup()
+    {
+        OpenMissions("BotonEmperador", 5000);
+        var personajes = GameMgr.Instance.GameConfiguration.Personajes;
+        var popup = Find(MisionesScene.GIFT).transform;
+        Assert.Equal(MisionesScene.GIFT, GUIManager.Instance.CurrentGUIName);
+        Assert.Equal("A gift", Texto(popup, "Titulo"));
+        Assert.Equal("Adrian of Utrecht", Texto(popup, "PanelDescripcion/Nombre"));
+        Assert.Equal(PersonajeConfiguration.EstadoPersonaje.Regalado, personajes.getFirstMissionGift().Estado);
+
+        EngineLoop.Run(100);
+        Assert.Equal(PersonajeConfiguration.EstadoPersonaje.Regalado, personajes.getByPeriodGift(Periodo.EnumPeriodId.P1).Estado);
+        Assert.Equal(3f, Find("Slider").GetComponent<Slider>().value);
+        Assert.All(Find("Estrellas").GetComponentsInChildren<Image>().Where(i => i.name.StartsWith("Estrella")), star => Assert.Equal(Color.red, star.color));
+        Assert.Equal("Epoch gift", Texto(popup, "Titulo"));
+        Assert.Equal("Isabella of Portugal", Texto(popup, "PanelDescripcion/Nombre"));
     }
 }
