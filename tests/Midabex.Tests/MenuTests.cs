@@ -180,4 +180,51 @@ public class MenuTests
         Assert.Equal("Epoch gift", Texto(popup, "Titulo"));
         Assert.Equal("Isabella of Portugal", Texto(popup, "PanelDescripcion/Nombre"));
     }
+
+    [Fact]
+    public void TapsOutsideTheTimeOpenNoDebugCanvasAndItsProxyTakesItAwayWhenGone()
+    {
+        StartGame();
+        var gui = GUIManager.Instance;
+        Click("Logo");
+        Click("Logo");
+        EngineLoop.Run(60);
+        Click("Logo");
+        Assert.Equal(MenuScene.CANVAS, gui.CurrentGUIName);
+        Click("Logo");
+        Click("Logo");
+        Assert.Equal(MenuScene.DEBUG, gui.CurrentGUIName);
+
+        UnityEngine.Object.Destroy(Find("DebugProxy"));
+        EngineLoop.Step();
+        Assert.Equal(MenuScene.CANVAS, gui.CurrentGUIName);
+        gui.SetCurrentGUIName(MenuScene.DEBUG);
+        Assert.Null(gui.CurrentGUI);
+    }
+
+    // The application's animator plays its states: leaving the splash (whose screen, kept under GameMgr, is its first
+    // child), the menu, the game.
+    [Fact]
+    public void TheAppStatesLoadTheirScenes()
+    {
+        StartGame();
+        var animator = GameMgr.Instance.gameObject.AddComponent<Animator>();
+        var splash = new GameObject("SplashUI");
+        splash.transform.SetParent(GameMgr.Instance.transform);
+        splash.transform.SetAsFirstSibling();
+        new SplashScreenSubmachine().OnStateMachineExit(animator, 0);
+        EngineLoop.Step();
+        Assert.True(splash == null);
+
+        new MenuState().OnStateEnter(animator, new AnimatorStateInfo(), 0);
+        EngineLoop.Step();
+        Assert.Equal(GameMgr.SCENE_SPLASH_SCREEN, Application.loadedLevelName);
+        Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        Assert.True(GameMgr.Instance);
+
+        GameMgr.Instance.NextMissionConfiguration = GameMgr.Instance.GameConfiguration.Periodos[0].Misiones.List[0];
+        new GameState().OnStateEnter(animator, new AnimatorStateInfo(), 0);
+        EngineLoop.Run(2);
+        Assert.Same(GameMgr.Instance.NextMissionConfiguration, UnityEngine.Object.FindObjectOfType<GameModel>().Configuration);
+    }
 }
