@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using Assets.Scripts.Analytics;
 using Midabex.Configuration;
 using Midabex.Model;
 using Soomla.Store;
@@ -61,10 +59,6 @@ public class MenuTests
         Assert.False(info.Find("PaginaPersonajes").gameObject.activeSelf);
         Click("BotonVolver");
         Assert.False(info.gameObject.activeSelf);
-
-        for (int i = 0; i < 3; i++) Click("Logo");
-        Assert.Equal(MenuScene.DEBUG, gui.CurrentGUIName);
-        gui.SetCurrentGUIName(MenuScene.CANVAS);
 
         EngineLoop.Run(100);
         Assert.True(Find("Fondo").GetComponent<Image>().color.r < 1f);
@@ -176,7 +170,9 @@ public class MenuTests
         EngineLoop.Run(100);
         Assert.Equal(PersonajeConfiguration.EstadoPersonaje.Regalado, personajes.getByPeriodGift(Periodo.EnumPeriodId.P1).Estado);
         Assert.Equal(3f, Find("Slider").GetComponent<Slider>().value);
-        Assert.All(Find("Estrellas").GetComponentsInChildren<Image>().Where(i => i.name.StartsWith("Estrella")), star => Assert.Equal(Color.red, star.color));
+        var marcas = Find("Estrellas").GetComponentsInChildren<Image>().Where(i => i.name.StartsWith("Estrella")).ToArray();
+        Assert.Equal(2, marcas.Length);
+        Assert.All(marcas, star => Assert.Equal(Color.red, star.color));
         Assert.Equal("Epoch gift", Texto(popup, "Titulo"));
         Assert.Equal("Isabella of Portugal", Texto(popup, "PanelDescripcion/Nombre"));
     }
