@@ -29,6 +29,9 @@ namespace UnityEngine
             { if (File.Exists(file + ".wav")) asset = AudioClip.FromWav(file + ".wav"); }
             else if (type == typeof(Sprite) || type == typeof(Texture2D) || type == typeof(Texture))
             {
+                var sheet = Path.GetDirectoryName(path);
+                if (type == typeof(Sprite) && sheet != "" && File.Exists(Path.Combine(Root, sheet) + ".txt"))
+                    return LoadAll(sheet, type).FirstOrDefault(s => s.name == Path.GetFileName(path));
                 if (Directory.GetParent(file).Exists && Directory.GetFiles(Directory.GetParent(file).FullName, Path.GetFileName(file) + ".*").Any())
                     asset = type == typeof(Sprite) ? (Object)new Sprite() : new Texture2D();
             }
@@ -84,9 +87,7 @@ namespace UnityEngine
             loaded[key] = so;
             using (var doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
                 Populate(so, doc.RootElement, typeof(ScriptableObject));
-            EngineLoop.assets.Add(so);
-            Messages.Call(so, "Awake");
-            Messages.Call(so, "OnEnable");
+            so.Loaded();
             return so;
         }
         static void Populate(object target, JsonElement json, Type stop)
@@ -127,7 +128,6 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
-        public byte[] bytes => m_Bytes;
         public string text => new StreamReader(new MemoryStream(m_Bytes), true).ReadToEnd();
         public override string ToString() => text;
     }
