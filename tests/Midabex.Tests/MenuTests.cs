@@ -22,7 +22,12 @@ public class MenuTests
         MenuScene.Register();
         MisionesScene.Register();
         LoadSceneScene.Register();
-        EngineLoop.Scenes[GameMgr.SCENE_GAME] = () => new GameObject("GameModel", typeof(GameModel), typeof(LoadNextScene));
+        // The game's scene, with the end screen's continue button.
+        EngineLoop.Scenes[GameMgr.SCENE_GAME] = () =>
+        {
+            GameScene.Build();
+            new GameObject("BotonContinuar", typeof(LoadNextScene));
+        };
         SplashScene.Load();
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
         EngineLoop.Run(2);
@@ -150,7 +155,7 @@ public class MenuTests
         Assert.Equal("Mision1", model.Configuration.name);
         Assert.Equal(Periodo.EnumPeriodId.P1, GameMgr.Instance.CurrentEpochData.Id);
 
-        model.GetComponent<LoadNextScene>().Load(false);
+        Find("BotonContinuar").GetComponent<LoadNextScene>().Load(false);
         EngineLoop.Run(2);
         Assert.Equal(MisionesScene.NAME, Application.loadedLevelName);
         Assert.True(Misiones()[0].GetComponent<Toggle>().isOn);
