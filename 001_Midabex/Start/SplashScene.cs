@@ -27,6 +27,7 @@ public static class SplashScene
         var gameMgrObject = Inactive("GameMgr");
         var gameMgr = gameMgrObject.AddComponent<GameMgr>();
         gameMgr.GameConfiguration = Resources.Load<GameConfiguration>("GameConfiguration");
+        gameMgr.CurrentEpochData = new EpochData();
         gameMgr.SoomlaPrefabs = new GameObject[0];
         gameMgr.GoogleAnalyticsPrefab = Prefab("GAv3", typeof(GoogleAnalyticsV3));
         gameMgrObject.AddComponent<MidabexStoreController>();

@@ -1,0 +1,62 @@
+using Midabex.Audio;
+using Midabex.Configuration;
+using Midabex.Model;
+using Midabex.Model.FreeMode;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The free-mode panel of the Menu scene (the generator, the map's territory toggles, the territory HUD, the generate
+/// and play buttons) and the Game scene's model, as the scenes would hold them.
+/// </summary>
+public static class FreeModeScene
+{
+    public static void Register()
+    {
+        EngineLoop.Scenes[GameMgr.SCENE_MENU] = BuildMenu;
+        EngineLoop.Scenes[GameMgr.SCENE_GAME] = () => new GameObject("GameModel", typeof(GameModel));
+    }
+
+    static void BuildMenu()
+    {
+        var panel = new GameObject("ModoLibre", typeof(RectTransform));
+        panel.SetActive(false);
+        var generador = panel.AddComponent<FreeModeConfigurationComponent>();
+        generador.ConfiguracionBase = Resources.Load<RoundConfiguration>("Mision1");
+
+        var hud = Child(panel, "HUD");
+        var hudManager = hud.AddComponent<FreeModeHUDManager>();
+        hudManager.ImageReligion = Child(hud, "Religion", typeof(Image)).GetComponent<Image>();
+        hudManager.ImageEstamentos = Child(hud, "Estamentos", typeof(Image)).GetComponent<Image>();
+        hudManager.ImageEconomia = Child(hud, "Economia", typeof(Image)).GetComponent<Image>();
+        hudManager.IconoMilitar = Child(hud, "Militar", typeof(Image)).GetComponent<Image>();
+        hudManager.SliderFidelity = Child(hud, "Fidelidad", typeof(Slider)).GetComponent<Slider>();
+
+        var mapa = Child(panel, "Mapa", typeof(ToggleGroup));
+        foreach (var territorio in new[] { SimulationModel.TerritoryNames.Castilla, SimulationModel.TerritoryNames.Francia })
+        {
+            var go = Child(mapa, territorio.ToString(), typeof(Toggle), typeof(FreeModeTerritoryComponent));
+            go.GetComponent<Toggle>().group = mapa.GetComponent<ToggleGroup>();
+            go.GetComponent<FreeModeTerritoryComponent>().TerritoryName = territorio;
+        }
+
+        var generar = Child(panel, "BotonGenerar", typeof(Button), typeof(DeactivateButton), typeof(PlayEffect));
+        generar.GetComponent<Button>().onClick.AddListener(generador.GenerateConfiguration);
+        generar.GetComponent<Button>().onClick.AddListener(generar.GetComponent<PlayEffect>().ButtonNormal);
+
+        var jugar = Child(panel, "BotonJugar", typeof(Button), typeof(PlayButtonActivator), typeof(PlayEffect), typeof(LoadSceneComponent));
+        jugar.GetComponent<LoadSceneComponent>().SceneName = GameMgr.SCENE_GAME;
+        jugar.GetComponent<Button>().onClick.AddListener(jugar.GetComponent<PlayEffect>().ButtonPlay);
+        jugar.GetComponent<Button>().onClick.AddListener(() => jugar.GetComponent<LoadSceneComponent>().LoadScene(false));
+
+        panel.SetActive(true);
+    }
+
+    static GameObject Child(GameObject parent, string name, params System.Type[] components)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        foreach (var c in components) go.AddComponent(c);
+        return go;
+    }
+}
