@@ -10,6 +10,7 @@ using Xunit;
 
 public class FreeModeTests
 {
+    // The start-up up to the menu with its free-mode panel; one frame wakes the panel's buttons.
     static void StartUp()
     {
         EngineLoop.Reset();
@@ -17,26 +18,90 @@ public class FreeModeTests
         SplashScene.Load();
         FreeModeScene.Register();
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        EngineLoop.Step();
+    }
+
+    static Button Boton(string name)
+    {
+        return GameObject.Find(name).GetComponent<Button>();
+    }
+
+    static void AssertBalanced(RoundConfiguration round)
+    {
+        var territorios = round.Territories.Cast<TerritoryConfiguration>().ToList();
+        foreach (var valores in new Func<TerritoryConfiguration, int>[] { t => (int)t.Religion, t => (int)t.Economia, t => (int)t.Estamentos })
+        {
+            var cuenta = Enumerable.Range(0, 3).Select(v => territorios.Count(t => valores(t) == v)).ToList();
+            Assert.InRange(cuenta.Max() - cuenta.Min(), 0, 1);
+        }
     }
 
     [Fact]
-    public void AGeneratedMissionIsShownAndPlayed()
+    public void AGeneratedMissionIsShownAndPlayedAsAFreeRound()
     {
-        Debug.Logged += (t, m) => Console.WriteLine("LOG " + t + " " + m);
         StartUp();
-        var jugar = GameObject.Find("BotonJugar").GetComponent<Button>();
-        EngineLoop.Step();
-        Console.WriteLine("gen " + FreeModeConfigurationComponent.Instance.Generating + " interact " + jugar.interactable);
+        var jugar = Boton("BotonJugar");
         Assert.True(EngineLoop.RunUntil(() => jugar.interactable, 200));
-        Console.WriteLine("frames " + Time.frameCount);
-        var config = FreeModeConfigurationComponent.Instance.LastConfigurationGenerated;
-        foreach (var t in config.Territories) Console.WriteLine(t.Name + " " + t.Religion + " " + t.Economia + " " + t.Estamentos);
+
+        var ronda = FreeModeConfigurationComponent.Instance.LastConfigurationGenerated;
+        Assert.Equal(RoundConfiguration.EnmConfigurationType.Free, ronda.ConfigurationType);
+        AssertBalanced(ronda);
+        var francia = ronda.Territories.GetTerritoryConfiguration(SimulationModel.TerritoryNames.Francia);
+
         GameObject.Find("Francia").GetComponent<Toggle>().isOn = true;
         var hud = FreeModeHUDManager.Instance;
-        Console.WriteLine(hud.ImageReligion.sprite?.name + " " + hud.ImageEconomia.sprite?.name + " " + hud.IconoMilitar.sprite?.name + " " + hud.SliderFidelity.value + " " + hud.IsHUDActive);
+        Assert.True(hud.IsHUDActive);
+        Assert.Equal("Atrib_" + francia.Religion, hud.ImageReligion.sprite.name);
+        Assert.Equal("Atrib_" + francia.Estamentos, hud.ImageEstamentos.sprite.name);
+        Assert.Equal("Atrib_" + francia.Economia, hud.ImageEconomia.sprite.name);
+        Assert.Equal("Militar_3", hud.IconoMilitar.sprite.name);
+        Assert.Equal(100000f / 15000000f, hud.SliderFidelity.value, 6);
+
         jugar.onClick.Invoke();
-        EngineLoop.Run(5);
-        Console.WriteLine(Application.loadedLevelName + " " + GameMgr.Instance.GameModel.Simulation.ConfigurationType);
-        foreach (var t in GameMgr.Instance.GameModel.Simulation.Territories) Console.WriteLine(t.Name + " " + t.Religion + " " + t.Economia + " " + t.Estamentos);
+        EngineLoop.Run(2);
+        Assert.Equal(GameMgr.SCENE_GAME, Application.loadedLevelName);
+        var simulation = GameMgr.Instance.GameModel.Simulation;
+        Assert.Equal(RoundConfiguration.EnmConfigurationType.Free, simulation.ConfigurationType);
+        var territorio = simulation.Territories[(int)SimulationModel.TerritoryNames.Francia];
+        Assert.Equal(francia.Religion, territorio.Religion);
+        Assert.Equal(francia.Economia, territorio.Economia);
+        Assert.Equal(francia.Estamentos, territorio.Estamentos);
+        EngineLoop.Run(100);
+        Assert.InRange(simulation.TimeManagement.CurrentTimeSeconds, 1.9f, 2.1f);
+    }
+
+    [Fact]
+    public void AnotherMissionKeepsTheButtonsOffWhileItIsGeneratedAndLeavesTheBaseAsItWas()
+    {
+        StartUp();
+        var generador = FreeModeConfigurationComponent.Instance;
+        Assert.True(EngineLoop.RunUntil(() => !generador.Generating, 200));
+        var primera = generador.LastConfigurationGenerated;
+        int avisos = 0;
+        generador.NewConfigurationGenerated += (s, e) => avisos++;
+
+        // A round may come out balanced at once; the player presses again until one takes frames.
+        int pulsaciones = 0;
+        do
+        {
+            Boton("BotonGenerar").onClick.Invoke();
+            pulsaciones++;
+            EngineLoop.Step();
+        } while (!generador.Generating && pulsaciones < 10);
+        Assert.True(generador.Generating);
+        Assert.False(Boton("BotonGenerar").interactable);
+        Assert.False(Boton("BotonJugar").interactable);
+
+        Assert.True(EngineLoop.RunUntil(() => Boton("BotonGenerar").interactable && Boton("BotonJugar").interactable, 200));
+        Assert.Equal(pulsaciones, avisos);
+        var segunda = generador.LastConfigurationGenerated;
+        Assert.NotSame(primera, segunda);
+        Assert.Same(segunda, GameMgr.Instance.NextMissionConfiguration);
+        AssertBalanced(segunda);
+
+        var castilla = Resources.Load<RoundConfiguration>("Mision1").Territories.GetTerritoryConfiguration(SimulationModel.TerritoryNames.Castilla);
+        Assert.Equal(RoundConfiguration.EnmConfigurationType.Campaign, Resources.Load<RoundConfiguration>("Mision1").ConfigurationType);
+        Assert.Equal((SimulationModel.EnmReligion.Catolicos, SimulationModel.EnmEconomia.Interior, SimulationModel.EnmEstamentos.Nobleza),
+            (castilla.Religion, castilla.Economia, castilla.Estamentos));
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using Midabex.Audio;
@@ -9,47 +8,91 @@ using Xunit;
 
 public class SoundTests
 {
-    static string Dump(string group)
+    // The start-up up to the menu, whose free-mode panel leads to the game.
+    static DalteVexSoundManager StartUp()
     {
-        var t = GameObject.Find("GameMgr").transform.Find("SoundPlayers/" + group);
-        return string.Join(" | ", t.Cast<Transform>().Select(c => { var s = c.GetComponent<AudioSource>(); return c.gameObject.activeSelf + " " + s.clip?.name + " loop=" + s.loop + " vol=" + s.volume + " playing=" + s.isPlaying + " stopping=" + c.GetComponent<AudioClipPlayer>().IsStopping; }));
-    }
-
-    [Fact]
-    public void Explore()
-    {
-        Debug.Logged += (t, m) => { if (t != LogType.Log) Console.WriteLine("LOG " + t + " " + m); };
         EngineLoop.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         SplashScene.Load();
         FreeModeScene.Register();
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
-        Console.WriteLine("menu: " + Dump("MusicPlayers"));
+        return DalteVexSoundManager.Instance;
+    }
+
+    // The sources of a pool of players that are in use.
+    static AudioSource[] Playing(string pool)
+    {
+        return GameObject.Find("GameMgr").transform.Find("SoundPlayers/" + pool).Cast<Transform>()
+            .Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<AudioSource>()).ToArray();
+    }
+
+    static void Play()
+    {
         var jugar = GameObject.Find("BotonJugar").GetComponent<Button>();
+        EngineLoop.Step();
         Assert.True(EngineLoop.RunUntil(() => jugar.interactable, 200));
-        var sound = DalteVexSoundManager.Instance;
-        sound.WarMusicTracks = new[] { new AudioClipAndVolume { Audio = Resources.Load<AudioClip>("Audio/Efecto"), Volume = 0.5f } };
+        jugar.onClick.Invoke();
+        EngineLoop.Step();
+    }
+
+    [Fact]
+    public void MusicFollowsTheScenesAndTheWars()
+    {
+                var sound = StartUp();
+        var guerra = Resources.Load<AudioClip>("Audio/Efecto");
+        sound.WarMusicTracks = new[] { new AudioClipAndVolume { Audio = guerra, Volume = 0.5f } };
+
+        var menu = Assert.Single(Playing("MusicPlayers"));
+        Assert.True(menu.loop);
+        Assert.Equal(1f, menu.volume);
+
+        Play();
+        var efecto = Assert.Single(Playing("FxPlayers"));
+        Assert.True(efecto.isPlaying && efecto.pitch >= 0.9f && efecto.pitch <= 1.1f);
+        var juego = Assert.Single(Playing("MusicPlayers"), s => s != menu);
+        Assert.False(juego.loop);
+        Assert.True(menu.GetComponent<AudioClipPlayer>().IsStopping);
+
+        EngineLoop.Run(200);
+        Assert.Empty(Playing("FxPlayers"));
+        Assert.Equal(new[] { juego }, Playing("MusicPlayers"));
+
+        // The shuffle goes on with another track when one ends (30 s).
+        EngineLoop.Run(1400);
+        Assert.True(juego.isPlaying && juego.time < 5f);
+
+        var simulation = GameMgr.Instance.GameModel.Simulation;
+        simulation.StartWar(SimulationModel.TerritoryNames.Francia);
+        EngineLoop.Run(300);
+        var musicaGuerra = Assert.Single(Playing("MusicPlayers"));
+        Assert.Same(guerra, musicaGuerra.clip);
+        Assert.True(musicaGuerra.loop);
+        Assert.Equal(0.5f, musicaGuerra.volume);
+
+        simulation.SignPeace(SimulationModel.TerritoryNames.Francia);
+        EngineLoop.Run(300);
+        Assert.False(Assert.Single(Playing("MusicPlayers")).loop);
+    }
+
+    [Fact]
+    public void MutedMusicFadesOutAndWhatStartsMeanwhileStaysSilentUntilUnmuted()
+    {
+        var sound = StartUp();
+        var menu = Playing("MusicPlayers")[0];
+
         sound.Mute(1f);
         EngineLoop.Run(10);
-        Console.WriteLine("muting: " + Dump("MusicPlayers") + sound.IsMutted);
+        Assert.True(sound.IsMutted);
+        Assert.InRange(menu.volume, 0.01f, 0.99f);
         EngineLoop.Run(50);
-        Console.WriteLine("muted: " + Dump("MusicPlayers"));
+        Assert.Equal(0f, menu.volume);
+
+        Play();
+        var juego = Assert.Single(Playing("MusicPlayers"), s => s != menu);
+        Assert.Equal(0f, juego.volume);
+
         sound.Unmute(0f);
-        Console.WriteLine("unmuted: " + Dump("MusicPlayers"));
-        jugar.onClick.Invoke();
-        Console.WriteLine("fx: " + Dump("FxPlayers"));
-        EngineLoop.Run(3);
-        Console.WriteLine("game: " + Dump("MusicPlayers"));
-        EngineLoop.Run(200);
-        Console.WriteLine("game4s: " + Dump("MusicPlayers") + " fx: " + Dump("FxPlayers"));
-        EngineLoop.Run(1400);
-        Console.WriteLine("game32s: " + Dump("MusicPlayers"));
-        var wars = GameMgr.Instance.GameModel.Simulation;
-        wars.StartWar(SimulationModel.TerritoryNames.Francia);
-        EngineLoop.Run(300);
-        Console.WriteLine("war: " + Dump("MusicPlayers"));
-        wars.SignPeace(SimulationModel.TerritoryNames.Francia);
-        EngineLoop.Run(300);
-        Console.WriteLine("peace: " + Dump("MusicPlayers"));
+        Assert.False(sound.IsMutted);
+        Assert.Equal(1f, juego.volume);
     }
 }
