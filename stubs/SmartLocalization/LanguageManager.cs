@@ -15,6 +15,8 @@ namespace SmartLocalization
 
         Dictionary<string, string> texts = new Dictionary<string, string>();
 
+        public event System.Action<LanguageManager> OnChangeLanguage;
+
         public static LanguageManager Instance
         {
             get
@@ -30,7 +32,7 @@ namespace SmartLocalization
             }
         }
 
-        // Loads the language's file; without one the current language stays.
+        // Loads the language's file and tells OnChangeLanguage's listeners; without one the current language stays.
         public void ChangeLanguage(string languageCode)
         {
             TextAsset file = Resources.Load<TextAsset>("Localization/" + languageCode);
@@ -45,6 +47,7 @@ namespace SmartLocalization
                 int eq = line.IndexOf('=');
                 if (eq > 0) texts[line.Substring(0, eq)] = line.Substring(eq + 1).TrimEnd('\r').Replace("\\n", "\n");
             }
+            if (OnChangeLanguage != null) OnChangeLanguage(this);
         }
 
         // Null for a missing key.
