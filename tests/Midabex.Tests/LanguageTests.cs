@@ -42,4 +42,24 @@ public class LanguageTests
         var isabel = GameMgr.Instance.GameConfiguration.Personajes.Personajes.First(p => p.Tipo == PersonajeConfiguration.TipoPersonaje.RegaloEpoca);
         Assert.Equal("Regalo por las estrellas de Juventud", idioma.GetMessageForPersonajeDescription(isabel));
     }
+
+    [Fact]
+    public void AResultWithoutTextInTheLanguageIsLeftBlankWithAWarning()
+    {
+        StartUp();
+        GameObject.Find("es").GetComponent<Button>().onClick.Invoke();
+        string aviso = null;
+        Action<LogType, string> registro = (tipo, texto) => { if (tipo == LogType.Warning) aviso = texto; };
+        Debug.Logged += registro;
+        try
+        {
+            Assert.Equal("", LanguageManager.Instance.GetResultString(
+                new GameHappeningResult { Tipo = GameHappeningResult.GameHappeningResultType.GameOver }, null));
+        }
+        finally
+        {
+            Debug.Logged -= registro;
+        }
+        Assert.Contains("Enum.GameHappeningResultType.GameOver", aviso);
+    }
 }
