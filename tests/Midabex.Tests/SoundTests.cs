@@ -95,4 +95,23 @@ public class SoundTests
         Assert.False(sound.IsMutted);
         Assert.Equal(1f, juego.volume);
     }
+
+    [Fact]
+    public void PayButtonsSoundOneOfThePayEffectsAndABurstBeyondTheTenPlayersLeavesTheRestOut()
+    {
+        var sound = StartUp();
+        var pagos = new[] { DalteVexSoundManager.Fx.ButtonPay, DalteVexSoundManager.Fx.ButtonPay2, DalteVexSoundManager.Fx.ButtonPay3, DalteVexSoundManager.Fx.ButtonPay4 };
+        for (int i = 0; i < pagos.Length; i++) sound.FxTracks.tracks[(int)pagos[i]].Volume = 0.1f * (i + 1);
+        var boton = new GameObject("Pagar", typeof(Button), typeof(PlayEffect));
+        boton.GetComponent<Button>().onClick.AddListener(boton.GetComponent<PlayEffect>().ButtonPay);
+
+        for (int i = 0; i < 12; i++) boton.GetComponent<Button>().onClick.Invoke();
+        var sonando = Playing("FxPlayers");
+        Assert.Equal(10, sonando.Length);
+        Assert.All(sonando, s => Assert.Contains(s.volume, new[] { 0.1f, 0.2f, 0.3f }));
+        Assert.True(sonando.Select(s => s.volume).Distinct().Count() > 1);
+
+        EngineLoop.Run(60);
+        Assert.Empty(Playing("FxPlayers"));
+    }
 }

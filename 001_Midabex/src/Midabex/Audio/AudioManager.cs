@@ -185,7 +185,7 @@ namespace Midabex.Audio
             if (player == null || (track.Audio as AudioClip) == null || track.Audio.loadState != AudioDataLoadState.Loaded)
             {
                 if (onEnd != null) onEnd(track);
-                _fxPlayers.Unget(player);
+                if (player != null) _fxPlayers.Unget(player);
                 return;
             }
 
