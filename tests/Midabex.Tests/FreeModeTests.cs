@@ -17,6 +17,7 @@ public class FreeModeTests
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         SplashScene.Load();
         FreeModeScene.Register();
+        GameScene.Register();
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
         EngineLoop.Step();
     }

@@ -15,6 +15,7 @@ public class SoundTests
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         SplashScene.Load();
         FreeModeScene.Register();
+        GameScene.Register();
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
         return DalteVexSoundManager.Instance;
     }
@@ -113,5 +114,35 @@ public class SoundTests
 
         EngineLoop.Run(60);
         Assert.Empty(Playing("FxPlayers"));
+    }
+
+    [Fact]
+    public void TheFireLoopPlaysOnTheSecondChannelWhileATerritoryBurnsAndStopsWhenTheMissionEnds()
+    {
+        MissionTests.StartMission(m =>
+        {
+            m.PerderTerritorios = true;
+            m.FidelidadParaPerder = 0.27f;
+            m.DificultadFacil.Atributos.ValorInicialPoliticaInterior.StartingValue = -10;
+        });
+        var fuego = DalteVexSoundManager.Instance.FxTracks.tracks[32].Audio;
+        var castilla = MissionTests.Find<TerritoryComponent>("Castilla");
+        Assert.Empty(Playing("MusicPlayersChannel2"));
+
+        Assert.True(EngineLoop.RunUntil(() => castilla.Burning, 3000));
+        EngineLoop.Step();
+        var canal2 = Assert.Single(Playing("MusicPlayersChannel2"));
+        Assert.Same(fuego, canal2.clip);
+        Assert.True(canal2.loop && canal2.isPlaying);
+        Assert.Single(Playing("MusicPlayers"));
+
+        // Losing the territory ends the mission: the fire fades out though the territory still burns.
+        Assert.True(EngineLoop.RunUntil(() => !castilla.Territory.DeCarlos, 3000));
+        EngineLoop.Step();
+        Assert.True(castilla.Burning);
+        Assert.True(canal2.GetComponent<AudioClipPlayer>().IsStopping);
+        EngineLoop.Run(10);
+        Assert.True(castilla.Burning);
+        Assert.Empty(Playing("MusicPlayersChannel2"));
     }
 }

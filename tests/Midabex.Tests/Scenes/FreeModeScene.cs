@@ -6,15 +6,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The free-mode panel of the Menu scene (the generator, the map's territory toggles, the territory HUD, the generate
-/// and play buttons) and the Game scene's model, as the scenes would hold them.
+/// The free-mode panel of the Menu scene, as the scene would hold it: the generator, the map's territory toggles, the
+/// territory HUD, the generate and play buttons.
 /// </summary>
 public static class FreeModeScene
 {
     public static void Register()
     {
         EngineLoop.Scenes[GameMgr.SCENE_MENU] = BuildMenu;
-        EngineLoop.Scenes[GameMgr.SCENE_GAME] = () => new GameObject("GameModel", typeof(GameModel));
     }
 
     static void BuildMenu()
