@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Midabex.Audio;
 using System.IO;
 using Assets.Scripts.Analytics;
 using UnityEngine;
@@ -55,5 +57,33 @@ public class SplashLogoTests
         MidabexAnalyticsController.Instance.enabled = true;
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 20));
         Assert.True(GameMgr.Instance.Initialized);
+    }
+
+    [Fact]
+    public void APanelsInitializerSetsUpItsStarAndItsStartEventAnimatesIt()
+    {
+        Load();
+        StarPanelScene.Register();
+        Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        EngineLoop.Step();
+
+        Assert.True(GameObject.Find("Estrella").GetComponent<Animator>().GetBool("ShowStar"));
+        var efectos = GameObject.Find("GameMgr").transform.Find("SoundPlayers/FxPlayers").Cast<Transform>().Where(t => t.gameObject.activeSelf);
+        Assert.Same(DalteVexSoundManager.Instance.FxTracks.tracks[(int)DalteVexSoundManager.Fx.StarOne].Audio, Assert.Single(efectos).GetComponent<AudioSource>().clip);
+    }
+
+    [Fact]
+    public void ACloudCrossesTheMapAndIsRemovedWhenItsAnimationEnds()
+    {
+        MissionTests.StartMission();
+        var capa = Object.FindObjectOfType<CapaNubesController>();
+        capa.MaxElements = 0;
+        capa.CreateNube();
+        var nube = Object.FindObjectOfType<NubeController>();
+        EngineLoop.Run(10);
+        Assert.InRange(((RectTransform)nube.transform).anchoredPosition.x, nube.StartPosition.x + 1, nube.EndPosition.x - 1);
+
+        Assert.True(EngineLoop.RunUntil(() => nube == null, 3000));
+        Assert.Empty(Object.FindObjectsOfType<NubeController>());
     }
 }
