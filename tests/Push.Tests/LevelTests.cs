@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Push.App;
 using UnityEngine;
 using Xunit;
@@ -47,7 +48,7 @@ namespace Push.Tests
 		}
 	
 		[Fact]
-		public void AdditiveLevelsAreTrackedByTheirRootAndUnloaded()
+		public void AdditiveLevelsAreTrackedByTheirRootReloadedAndUnloaded()
 		{
 			GameApplication app = BuildGame();
 			EngineLoop.Run(1);
@@ -55,10 +56,14 @@ namespace Push.Tests
 			app.LoadSceneAdditive("Room", true);
 			Assert.True(EngineLoop.RunUntil(() => app.LastSceneLoaded == "Room", 5));
 			GameObject room = GameObject.Find("Room");
+			app.LoadSceneAdditive("Room", false);
+			EngineLoop.Run(10);
+			GameObject reloaded = GameObject.Find("Room");
+			Assert.True(room == null);
 			app.UnloadScene("Room");
 			EngineLoop.Run(1);
 
-			Assert.True(room == null);
+			Assert.True(reloaded == null);
 			Assert.NotNull(GameObject.Find("Push"));
 		}
 
@@ -73,6 +78,20 @@ namespace Push.Tests
 			Assert.True(EngineLoop.RunUntil(() => app.LastSceneLoaded == "Room", 20));
 			Assert.Equal("Level1", Application.loadedLevelName);
 			Assert.NotNull(GameObject.Find("Level1"));
+		}
+	
+		[Fact]
+		public void ALoadAskedWhileALevelIsLoadingIsRefused()
+		{
+			GameApplication app = BuildGame();
+			EngineLoop.Run(1);
+
+			app.LoadScene("Level1", false, null, false);
+			List<string> log = TestLog.Log(() => app.LoadScene("Room", false, null, false));
+			EngineLoop.Run(3);
+
+			Assert.Contains("Warning: [PUSH] Level Level1 is currently loading, you cannot load a new one during this process.", log);
+			Assert.Equal("Level1", Application.loadedLevelName);
 		}
 	}
 }

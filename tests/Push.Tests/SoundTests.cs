@@ -50,10 +50,10 @@ namespace Push.Tests
 		}
 
 		[Fact]
-		public void ASoundIsPausedResumedAndStoppedByTheNameItWasPlayedWith()
+		public void SoundsArePausedResumedAndStoppedByTheNameTheyWerePlayedWithOrAll()
 		{
 			SoundManager sm = Start();
-			sm.PlaySound2D("Sounds/Silence", SoundType.SFX, -1f, true);
+			sm.PlaySound2D("Sounds/Silence", SoundType.SFX, 0.3f, true);
 			EngineLoop.Run(2);
 
 			sm.PauseSound("Sounds/Silence");
@@ -61,10 +61,17 @@ namespace Push.Tests
 			Assert.False(sm.IsPlaying("Silence"));
 			sm.ResumeSound("Sounds/Silence");
 			Assert.True(sm.IsPlaying("Silence"));
+			Assert.Equal(0.3f, Source("Silence").volume);
 			sm.StopSound("Sounds/Silence");
 			EngineLoop.Run(1);
 			Assert.False(sm.IsAnyPlaying());
 			Assert.Null(GameObject.Find("Silence"));
+
+			sm.PlaySound2D("Sounds/Silence", SoundType.SFX, -1f, true);
+			sm.PlaySound2D("Sounds/Short", SoundType.DIALOG, -1f, true);
+			sm.StopAllSounds();
+			EngineLoop.Run(1);
+			Assert.False(sm.IsAnyPlaying());
 		}
 
 		[Fact]
@@ -118,7 +125,7 @@ namespace Push.Tests
 				sm.PlaySound2D("Sounds/Silence");
 			}
 			float length = 1f;
-			List<string> log = PushScene.Log(() => length = sm.PlaySound3D("Sounds/Short"));
+			List<string> log = TestLog.Log(() => length = sm.PlaySound3D("Sounds/Short"));
 
 			Assert.Equal(0f, length);
 			Assert.Contains(log, l => l.StartsWith("Error") && l.Contains("hasn´t more free AudioSources"));
