@@ -145,4 +145,30 @@ public class SoundTests
         Assert.True(castilla.Burning);
         Assert.Empty(Playing("MusicPlayersChannel2"));
     }
+
+    [Fact]
+    public void TheMissionsTrackTakesOverFromTheMenusOverThreeSeconds()
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        SplashScene.Load();
+        MenuScene.Register();
+        MisionesScene.Register();
+        Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        var misiones = Resources.Load<AudioClip>("Audio/Efecto");
+        DalteVexSoundManager.Instance.MissionsMusicTracks = new[] { new AudioClipAndVolume { Audio = misiones } };
+        var menu = Assert.Single(Playing("MusicPlayers"));
+
+        GameObject.Find("BotonRey").GetComponent<Button>().onClick.Invoke();
+        Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == MisionesScene.NAME, 10));
+        EngineLoop.Run(75);
+        var nueva = Assert.Single(Playing("MusicPlayers"), s => s != menu);
+        Assert.Same(misiones, nueva.clip);
+        Assert.True(nueva.loop);
+        Assert.InRange(menu.volume, 0.4f, 0.6f);
+        Assert.InRange(nueva.volume, 0.4f, 0.6f);
+        EngineLoop.Run(80);
+        Assert.Equal(new[] { nueva }, Playing("MusicPlayers"));
+        Assert.Equal(1f, nueva.volume);
+    }
 }
