@@ -10,15 +10,16 @@ public class CheatTests
         EngineLoop.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         SplashScene.Load();
-        DebugPanelScene.Register();
+        MenuScene.Register(DebugPanelScene.Build);
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        EngineLoop.Step();
+        GUIManager.Instance.SetCurrentGUIName(DebugPanelScene.NAME);
     }
 
     [Fact]
     public void InADebugBuildTheCheatsGoAwayAndTheDebugButtonsStay()
     {
         StartUp();
-        Assert.Null(GameObject.Find("Nota").GetComponent<CommentComponent>());
         Assert.NotNull(GameObject.Find("Trucos"));
         EngineLoop.Step();
 
@@ -28,7 +29,7 @@ public class CheatTests
         Assert.NotNull(suelto);
         Assert.Null(suelto.GetComponent<CheatButton>());
         Assert.Null(GameObject.Find("GameCenter"));
-        Assert.NotNull(GameObject.Find("Nota"));
+        Assert.Null(GameObject.Find("Nota").GetComponent<CommentComponent>());
         Assert.NotNull(GameObject.Find("ReiniciarCompras"));
     }
 

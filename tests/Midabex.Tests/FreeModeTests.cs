@@ -16,9 +16,11 @@ public class FreeModeTests
         EngineLoop.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         SplashScene.Load();
-        FreeModeScene.Register();
+        MenuScene.Register(FreeModeScene.Build);
         GameScene.Register();
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        EngineLoop.Step();
+        GUIManager.Instance.SetCurrentGUIName(FreeModeScene.NAME);
         EngineLoop.Step();
     }
 

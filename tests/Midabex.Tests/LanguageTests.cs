@@ -17,8 +17,10 @@ public class LanguageTests
         EngineLoop.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         SplashScene.Load();
-        LanguageScene.Register();
+        MenuScene.Register(LanguageScene.Build);
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        EngineLoop.Step();
+        GUIManager.Instance.SetCurrentGUIName(LanguageScene.NAME);
         EngineLoop.Step();
     }
 

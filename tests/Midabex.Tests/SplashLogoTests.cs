@@ -63,8 +63,10 @@ public class SplashLogoTests
     public void APanelsInitializerSetsUpItsStarAndItsStartEventAnimatesIt()
     {
         Load();
-        StarPanelScene.Register();
+        MenuScene.Register(StarPanelScene.Build);
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        EngineLoop.Step();
+        GUIManager.Instance.SetCurrentGUIName(StarPanelScene.NAME);
         EngineLoop.Step();
 
         Assert.True(GameObject.Find("Estrella").GetComponent<Animator>().GetBool("ShowStar"));

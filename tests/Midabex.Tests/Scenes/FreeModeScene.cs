@@ -4,22 +4,20 @@ using Midabex.Model;
 using Midabex.Model.FreeMode;
 using UnityEngine;
 using UnityEngine.UI;
+using static ShopScene;
 
 /// <summary>
-/// The free-mode panel of the Menu scene, as the scene would hold it: the generator, the map's territory toggles, the
-/// territory HUD, the generate and play buttons.
+/// The free-mode GUI "ModoLibre" in the menu scene, as the scene would hold it: the generator, the map's territory
+/// toggles, the territory HUD, the generate and play buttons; for the menu's GUIManager (MenuScene.Register).
 /// </summary>
 public static class FreeModeScene
 {
-    public static void Register()
-    {
-        EngineLoop.Scenes[GameMgr.SCENE_MENU] = BuildMenu;
-    }
+    public const string NAME = "ModoLibre";
 
-    static void BuildMenu()
+    public static IManagedGUI Build()
     {
-        var panel = new GameObject("ModoLibre", typeof(RectTransform));
-        panel.SetActive(false);
+        var panel = Inactive(NAME);
+        var gui = panel.AddComponent<SimpleManagedGUI>();
         var generador = panel.AddComponent<FreeModeConfigurationComponent>();
         generador.ConfiguracionBase = Resources.Load<RoundConfiguration>("Mision1");
 
@@ -48,14 +46,6 @@ public static class FreeModeScene
         jugar.GetComponent<Button>().onClick.AddListener(jugar.GetComponent<PlayEffect>().ButtonPlay);
         jugar.GetComponent<Button>().onClick.AddListener(() => jugar.GetComponent<LoadSceneComponent>().LoadScene(false));
 
-        panel.SetActive(true);
-    }
-
-    static GameObject Child(GameObject parent, string name, params System.Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent.transform, false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
+        return gui;
     }
 }

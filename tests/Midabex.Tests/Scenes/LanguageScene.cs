@@ -1,22 +1,22 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static ShopScene;
 
-/// <summary>The Menu scene's language buttons: a LanguageSelector starting in English and a button per language.</summary>
+/// <summary>
+/// The language GUI "Idiomas" in the menu scene: a LanguageSelector starting in English and a button per language; for the
+/// menu's GUIManager (MenuScene.Register).
+/// </summary>
 public static class LanguageScene
 {
-    public static void Register()
+    public const string NAME = "Idiomas";
+
+    public static IManagedGUI Build()
     {
-        EngineLoop.Scenes[GameMgr.SCENE_MENU] = () =>
-        {
-            var idiomas = new GameObject("Idiomas", typeof(RectTransform));
-            var selector = idiomas.AddComponent<LanguageSelector>();
-            selector.initialLanguage = "en";
-            foreach (var idioma in new[] { "en", "es" })
-            {
-                var boton = new GameObject(idioma, typeof(RectTransform), typeof(Button));
-                boton.transform.SetParent(idiomas.transform, false);
-                boton.GetComponent<Button>().onClick.AddListener(() => selector.ChangeLanguage(idioma));
-            }
-        };
+        var idiomas = Inactive(NAME);
+        var selector = idiomas.AddComponent<LanguageSelector>();
+        selector.initialLanguage = "en";
+        foreach (var idioma in new[] { "en", "es" })
+            Child(idiomas, idioma, typeof(Button)).GetComponent<Button>().onClick.AddListener(() => selector.ChangeLanguage(idioma));
+        return idiomas.AddComponent<SimpleManagedGUI>();
     }
 }

@@ -1,34 +1,23 @@
 using Midabex.Audio;
 using UnityEngine;
 using UnityEngine.UI;
+using static ShopScene;
 
 /// <summary>
-/// A Menu panel with a star: the panel's ComponentInitializer sets the star up and its LifecycleEvents start the star's
-/// animation, as the inspector wires them.
+/// A menu GUI "PanelEstrella" with a star: the panel's ComponentInitializer sets the star up and its LifecycleEvents start
+/// the star's animation, as the inspector wires them; for the menu's GUIManager (MenuScene.Register).
 /// </summary>
 public static class StarPanelScene
 {
-    public static void Register()
+    public const string NAME = "PanelEstrella";
+
+    public static IManagedGUI Build()
     {
-        EngineLoop.Scenes[GameMgr.SCENE_MENU] = () =>
-        {
-            var panel = new GameObject("PanelEstrella", typeof(RectTransform));
-            panel.SetActive(false);
-            var estrella = new GameObject("Estrella", typeof(RectTransform), typeof(Animator), typeof(Image), typeof(EstrellaController));
-            estrella.transform.SetParent(panel.transform, false);
-            var controller = estrella.GetComponent<EstrellaController>();
-            controller.AnimationSound = DalteVexSoundManager.Fx.StarOne;
-            var initializer = panel.AddComponent<ComponentInitializer>();
-            initializer.Components = new InitializedMonoBehaviour[0];
-            initializer.GuiControllers = new GUIController[] { controller };
-            var events = panel.AddComponent<LifecycleEvents>();
-            events.OnAwake = new UnityEngine.Events.UnityEvent();
-            events.OnStart = new UnityEngine.Events.UnityEvent();
-            events.OnStart.AddListener(controller.StartAnimation);
-            events.OnOnEnable = new UnityEngine.Events.UnityEvent();
-            events.OnOnDisable = new UnityEngine.Events.UnityEvent();
-            events.OnOnDestroy = new UnityEngine.Events.UnityEvent();
-            panel.SetActive(true);
-        };
+        var panel = Inactive(NAME);
+        var estrella = Child(panel, "Estrella", typeof(Animator), typeof(Image), typeof(EstrellaController)).GetComponent<EstrellaController>();
+        estrella.AnimationSound = DalteVexSoundManager.Fx.StarOne;
+        panel.AddComponent<ComponentInitializer>().GuiControllers = new GUIController[] { estrella };
+        panel.AddComponent<LifecycleEvents>().OnStart.AddListener(estrella.StartAnimation);
+        return panel.AddComponent<SimpleManagedGUI>();
     }
 }
