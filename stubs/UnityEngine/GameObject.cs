@@ -62,6 +62,7 @@ namespace UnityEngine
         internal Component Add(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            Object.FillSerialized(c);
             c.go = this;
             FillSerialized(c, 0);
             if (c is Transform t)
