@@ -62,7 +62,6 @@ namespace UnityEngine
         internal Component Add(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
-            Object.FillSerialized(c);
             c.go = this;
             FillSerialized(c, 0);
             if (c is Transform t)
@@ -74,21 +73,23 @@ namespace UnityEngine
             return c;
         }
 
-        // As Unity's serializer does, a serialized string, array or field of a serializable class (lists too) is never null
+        // As Unity's serializer does, a serialized string, array, list or field of a serializable class of the game is never null
         static void FillSerialized(object o, int depth)
         {
-            for (var t = o.GetType(); t != null && t != typeof(Object) && depth < 5; t = t.BaseType)
+            for (var t = o.GetType(); t != null && t != typeof(Object) && depth < 8; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var ft = f.FieldType;
+                    bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
                     if (!Object.IsSerialized(f) || f.GetValue(o) != null || typeof(Object).IsAssignableFrom(ft)) continue;
                     if (ft == typeof(string)) f.SetValue(o, "");
                     else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                    else if (list || (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !ft.IsGenericType && ft.Assembly != typeof(object).Assembly
+                        && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null))
                     {
-                        var v = Activator.CreateInstance(ft);
+                        var v = Activator.CreateInstance(ft, true);
                         f.SetValue(o, v);
-                        FillSerialized(v, depth + 1);
+                        if (!list) FillSerialized(v, depth + 1);
                     }
                 }
         }
