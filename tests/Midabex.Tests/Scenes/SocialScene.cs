@@ -160,7 +160,7 @@ public static class SocialScene
         historia.Message = Text("Social.FinMision.Mensaje");
         historia.StoryName = Text("Social.FinMision.Historia");
 
-        var partida = Inactive("Partida", typeof(GameProgressController), typeof(GameFinishController));
+        var partida = Inactive("Partida", typeof(GameFinishController));
         partida.AddComponent<AchievementController>().Logros = Logros;
         partida.GetComponent<GameFinishController>().CanvasFinalController = canvasFinal;
 
