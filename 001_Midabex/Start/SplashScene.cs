@@ -34,6 +34,7 @@ public static class SplashScene
         gameMgrObject.AddComponent<MidabexAnalyticsController>();
         gameMgrObject.AddComponent<MidabexProfileController>();
         gameMgrObject.AddComponent<MilestonesController>();
+        gameMgrObject.AddComponent<GameProgressController>();
         var sound = gameMgrObject.AddComponent<DalteVexSoundManager>();
         var music = new[] { new AudioClipAndVolume { Audio = Resources.Load<AudioClip>("Audio/Musica") } };
         sound.MenuMusicTracks = sound.MissionsMusicTracks = sound.GameMusicTracks = sound.WarMusicTracks = music;

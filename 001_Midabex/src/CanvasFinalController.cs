@@ -50,7 +50,7 @@ public class CanvasFinalController : GUIController
         EnmDificultad dificultad = GameMgr.Instance.Dificultad;
         RoundConfiguration configuration = GameMgr.Instance.GameModel.Configuration;
 
-        MidabexAnalyticsController.Instance.SendMissionEnded(dificultad, configuration.name, finPartida.Puntos, finPartida.Puntos);
+        MidabexAnalyticsController.Instance.SendMissionEnded(dificultad, configuration.name, finPartida.Puntos, finPartida.Estrellas);
 
         TextTitulo.text = _languageManager.GetTextValue("Game.Fin.Titulo." + (finPartida.Exito?"Victoria": "Derrota"));
         TextObjetivos.text = finPartida.Explicacion;

@@ -74,5 +74,10 @@ namespace Midabex.Model
 			float deltaTime = Time.deltaTime;
 			Simulation.Update (deltaTime);
 		}
+
+		void OnApplicationQuit ()
+		{
+			SaveGame.Save (Simulation.GenerateSaveData (), Simulation.ConfigurationType);
+		}
 	}
 }

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Midabex.Configuration;
+using Midabex.Model;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static MissionTests;
+
+public class MissionEndTests
+{
+    // A mission of the first period in king mode, with the end screen and the mission list to go back to.
+    internal static SimulationModel Start(Action<RoundConfiguration> change = null, params string[] aliados)
+    {
+        Log.Clear();
+        Debug.Logged -= OnLogged;
+        Debug.Logged += OnLogged;
+        return StartMission(mision => { EndScreenScene.Register(); MisionesScene.Register(); change?.Invoke(mision); }, aliados);
+    }
+
+    internal static readonly List<string> Log = new List<string>();
+    static void OnLogged(LogType type, string text) => Log.Add(text);
+    static IEnumerable<string> Analytics(string evento) => Log.Where(l => l.Contains("): event " + evento));
+
+    static bool Finished() => GameFinishController.Instance.GameFinished;
+
+    [Fact]
+    public void TimeOverWithTheGoalMetShowsTheVictoryKeepsTheRecordAndTheMissionListShowsIt()
+    {
+        var sim = Start(null, "Cortes");
+        Time.timeScale = 100;
+        Assert.True(RunUntil(Finished));
+        var fin = GameFinishController.Instance.FinPartidaDescription;
+        var mision = GameMgr.Instance.NextMissionConfiguration;
+        Assert.True(fin.Exito);
+        Assert.Equal(sim.GetScore().Puntos, fin.Puntos);
+        Assert.True(Current(GameObject.Find(EndScreenScene.FINAL)));
+        Assert.Equal("Victory", Find<Text>("Titulo").text);
+        Assert.Equal(fin.Puntos + " points", Find<Text>("Puntos").text);
+        Assert.Equal("x1.1", Find<Text>("Multiplicador0").text);
+        Assert.Null(GameObject.Find("Multiplicador1"));
+
+        // The stars come one after another, as many as the score earns.
+        for (int i = 0; i < 5; i++) { EndScreenScene.PlayStars(); EngineLoop.Step(); }
+        var estrellas = Find<PanelEstrellasController>("PanelEstrellas").Estrellas;
+        Assert.Equal(fin.Estrellas, estrellas.Count(e => !e.GetComponent<Animator>().enabled));
+        Assert.Equal("estrella_on", estrellas[fin.Estrellas - 1].GetComponent<Image>().sprite.name);
+
+        Assert.Equal(mision.GetEstrellas(EnmDificultad.Facil), fin.Estrellas);
+        Assert.Contains(new KeyValuePair<string, long>(CharlieLeaderboards.Get(EnmDificultad.Facil, Periodo.EnumPeriodId.P1, 0), fin.Puntos), Social.ReportedScores);
+        Assert.EndsWith("event MisionFinalizada/Mision1/Facil." + fin.Estrellas + "/" + fin.Puntos, Analytics("MisionFinalizada").Single());
+        float segundos = sim.TimeManagement.CurrentTimeSeconds;
+        EngineLoop.Run(10);
+        Assert.Equal(segundos, sim.TimeManagement.CurrentTimeSeconds);
+        Assert.Single(Analytics("MisionFinalizada"));
+
+        Click("BotonContinuar");
+        Assert.True(RunUntil(() => Application.loadedLevelName == MisionesScene.NAME));
+        EngineLoop.Run(2);
+        var toggle = UnityEngine.Object.FindObjectsOfType<ToggleCampanaController>().Single(t => t.MainLabel.text == mision.Nombre);
+        Assert.Equal(fin.Puntos.ToString(), toggle.TextPuntos.text);
+        Assert.Equal(fin.Estrellas, toggle.PanelLogrosController.Stars.Count(s => s.sprite.name == "estrella_on"));
+    }
+}
