@@ -109,6 +109,7 @@ public class CanvasFinalRetoController : GUIController
 		TextTitulo.text = retoExecution.Name;
 
 		if (retoExecution.Description.Objetivo.Objetivo == GameChallengueGoal.GoalType.LlenarHucha) {
+			ButtonCerrar.interactable = false;
 			FinalContenidoBatallaController.AnimationComplete += FinalContenidoBatallaControllerOnAnimationComplete;
 			FinalContenidoBatallaController.SetRetoExecution((RetoLlenarHuchaExecution) retoExecution);
 			FinalContenidoDefaultController.gameObject.SetActive(false);

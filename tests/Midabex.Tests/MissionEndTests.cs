@@ -62,4 +62,68 @@ public class MissionEndTests
         Assert.Equal(fin.Puntos.ToString(), toggle.TextPuntos.text);
         Assert.Equal(fin.Estrellas, toggle.PanelLogrosController.Stars.Count(s => s.sprite.name == "estrella_on"));
     }
+
+    [Fact]
+    public void AFailConditionEndsTheMissionOnceInDefeatAndKeepsNoRecord()
+    {
+        var sim = Start(mision => { mision.PerderTerritorios = true; mision.FidelidadParaPerder = 0.5f; });
+        Assert.True(RunUntil(Finished));
+        var fin = GameFinishController.Instance.FinPartidaDescription;
+        Assert.False(fin.Exito);
+        Assert.Equal("No lands are left", fin.Explicacion);
+        Assert.Equal("Defeat", Find<Text>("Titulo").text);
+        Assert.Equal("No lands are left", Find<Text>("Objetivos").text);
+        Assert.False(GameObject.Find("PanelMultiplicadores"));
+        EngineLoop.Run(10);
+        Assert.Single(Analytics("MisionFinalizada"));
+        Assert.False(GameMgr.Instance.NextMissionConfiguration.Superado(EnmDificultad.Facil));
+        Assert.Empty(Social.ReportedScores);
+    }
+
+    [Fact]
+    public void QuittingEndsTheMissionInDefeatWithTheGoalsNotMetAndLeavesNoSave()
+    {
+        var sim = Start();
+        EngineLoop.Run(20);
+        Click("BotonSalir");
+        var fin = GameFinishController.Instance.FinPartidaDescription;
+        Assert.False(fin.Exito);
+        Assert.Equal(sim.SuccessConditions.Single().ToString(true), fin.Explicacion);
+        Assert.Equal("Defeat", Find<Text>("Titulo").text);
+        EngineLoop.Step();
+        Assert.False(GameMgr.Instance.GameModel);
+        GameMgr.Instance.ExitApplication();
+        Assert.False(SaveGame.ExistsSave(RoundConfiguration.EnmConfigurationType.Campaign));
+    }
+
+    [Fact]
+    public void ALostChallengeWhoseFailureIsGameOverEndsTheMissionWhenItsResultIsClosed()
+    {
+        Start(mision => mision.Sucesos.Sucesos = new List<Midabex.Happenings.GameHappeningDescription> { Resources.Load<Midabex.Happenings.GameHappeningDescription>("Sucesos/RetoRevuelta") });
+        Assert.True(RunUntil(() => Current(GameScene.FinalReto)));
+        var contenido = GameScene.FinalReto.GetComponentInChildren<FinalContenidoDefaultController>();
+        Assert.Equal("The challenge is lost.", contenido.TextGlobal.text);
+        Assert.Equal(" - The empire falls\n", contenido.TextObjetivos.text);
+        Assert.False(Finished());
+        Click("ButtonCerrar");
+        Assert.True(Finished());
+        Assert.Equal("Not paid", GameFinishController.Instance.FinPartidaDescription.Explicacion);
+        Assert.True(Current(GameObject.Find(EndScreenScene.FINAL)));
+    }
+
+    [Fact]
+    public void ALostChestChallengeShowsItsDiceBeforeTheGameOver()
+    {
+        Start(mision => mision.Sucesos.Sucesos = new List<Midabex.Happenings.GameHappeningDescription> { Resources.Load<Midabex.Happenings.GameHappeningDescription>("Sucesos/RetoCofre") });
+        Assert.True(RunUntil(() => Current(GameScene.FinalReto)));
+        var cerrar = Find<Button>("ButtonCerrar");
+        Assert.False(cerrar.interactable);
+        Assert.True(RunUntil(() => cerrar.interactable));
+        var batalla = GameScene.FinalReto.GetComponentInChildren<FinalContenidoBatallaController>();
+        Assert.Equal(0f, batalla.SliderAnimation.GetComponent<Slider>().value);
+        Assert.Equal("<color='red'>Failure</color>", batalla.TextoResultado.text);
+        Assert.Equal(" - The empire falls\n", batalla.TextoObjetivos.text);
+        Click("ButtonCerrar");
+        Assert.Equal("Chest not filled", GameFinishController.Instance.FinPartidaDescription.Explicacion);
+    }
 }
