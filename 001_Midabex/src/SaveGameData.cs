@@ -69,16 +69,16 @@ public class SaveData : ISerializable
 [Serializable]
 public class PolicySaveData
 {
-    public Midabex.Model.Policies.EnmPolicyTree Tree;
-    public Midabex.Model.Policies.EnmPolicySubtree Subtree;
+    public int Tree;
+    public int Subtree;
     public int Id;
 
     public static implicit operator PolicySaveData(Policy policy)
     {
         return new PolicySaveData
         {
-            Tree = policy.Tree,
-            Subtree = policy.Subtree,
+            Tree = (int) policy.Tree,
+            Subtree = (int) policy.Subtree,
             Id = policy.Id
         };
     }

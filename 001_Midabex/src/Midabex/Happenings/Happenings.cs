@@ -397,6 +397,8 @@ namespace Midabex.Happenings
 		
 		public void ExecutionEndedWithSuccess(GameHappeningDescription suceso)
 		{
+			sinDependencias.Remove(suceso);
+			abiertos.Remove(suceso);
 			int happeningID = graph.vid[suceso];
 			foreach(int id in graph.SuccessAdjacents(happeningID))
 			{
@@ -415,6 +417,8 @@ namespace Midabex.Happenings
 		
 		public void ExecutionEndedWithFailure(GameHappeningDescription suceso)
 		{
+			sinDependencias.Remove(suceso);
+			abiertos.Remove(suceso);
 			int happeningID = graph.vid[suceso];
 			foreach(int id in graph.FailureAdjacents(happeningID))
 			{

@@ -239,7 +239,7 @@ namespace Midabex.Model {
 			}
 
 			foreach (var policySaveData in saveData.Policies) {
-				Policy policy = Policies.FindPolicy(policySaveData.Tree, policySaveData.Subtree, policySaveData.Id);
+				Policy policy = Policies.FindPolicy((Policies.EnmPolicyTree) policySaveData.Tree, (Policies.EnmPolicySubtree) policySaveData.Subtree, policySaveData.Id);
 				if (!policy.Bought) {
 					policy.Activate();
 				}

@@ -1,0 +1,82 @@
+using System.Linq;
+using Midabex.Configuration;
+using Midabex.Model;
+using Midabex.Store;
+using UnityEngine;
+using Xunit;
+using static MissionTests;
+using Territorio = Midabex.Model.SimulationModel.TerritoryNames;
+
+public class SaveResumeTests
+{
+    const RoundConfiguration.EnmConfigurationType CAMPANA = RoundConfiguration.EnmConfigurationType.Campaign;
+
+    // The game starts again on the same device, with the menu that offers the saved game, and runs to the menu.
+    static void Restart()
+    {
+        string datos = Application.persistentDataPath;
+        EngineLoop.Reset();
+        Application.persistentDataPath = datos;
+        SplashScene.Load();
+        SaveGameScene.Register();
+        EndScreenScene.Register();
+        Assert.True(RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU));
+        EngineLoop.Run(2);
+    }
+
+    [Fact]
+    public void AMissionLeftRunningIsOfferedAtTheNextStartAndResumesWhereItWasLeft()
+    {
+        var sim = MissionEndTests.Start(mision => MidabexStoreController.Instance.giftFirstMissionCharacter(), "Adriano");
+        RetoExecutionComponent reto = null;
+        Assert.True(RunUntil(() => (reto = Object.FindObjectOfType<RetoExecutionComponent>()) != null));
+        reto.ShowRetoInfo();
+        Click("ButtonSumar");
+        Assert.True(RunUntil(() => Current(GameScene.FinalReto)));
+        Click("ButtonCerrar");
+        sim.Policies.FindPolicy(Policies.EnmPolicyTree.Cultura, Policies.EnmPolicySubtree.Ninguno, 0).Approve();
+        sim.StartWar(Territorio.Aragon);
+        EngineLoop.Run(20);
+        float segundos = sim.TimeManagement.CurrentTimeSeconds, puntos = sim.PuntosDePoderDisponibles;
+        float fieles = sim.Territories[(int)Territorio.Castilla].TotalFieles;
+        int batallas = sim.GetWar(Territorio.Aragon).Battles;
+        GameMgr.Instance.ExitApplication();
+        Assert.True(SaveGame.ExistsSave(CAMPANA));
+
+        Restart();
+        Assert.Equal(SaveGameScene.CONFIRMACION, GUIManager.Instance.CurrentGUIName);
+        Click("BotonContinuarPartida");
+        Assert.True(RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_GAME));
+        sim = GameMgr.Instance.GameModel.Simulation;
+        Assert.Equal(segundos, sim.TimeManagement.CurrentTimeSeconds);
+        Assert.Equal(puntos, sim.PuntosDePoderDisponibles);
+        Assert.Equal(fieles, sim.Territories[(int)Territorio.Castilla].TotalFieles);
+        Assert.True(sim.Policies.FindPolicy(Policies.EnmPolicyTree.Cultura, Policies.EnmPolicySubtree.Ninguno, 0).Bought);
+        Assert.Equal("Adriano", GameMgr.Instance.GameConfiguration.Personajes.Usados.Single().name);
+        Assert.Equal(batallas, sim.GetWar(Territorio.Aragon).Battles);
+        Assert.False(SaveGame.ExistsSave(CAMPANA));
+        EngineLoop.Run(300);
+        Assert.DoesNotContain(Object.FindObjectsOfType<RetoExecutionComponent>(), r => r.RetoExecution.Description.name == "RetoCultura");
+    }
+
+    [Fact]
+    public void ASavedGameDeclinedIsDroppedByTheNextNewMission()
+    {
+        MissionEndTests.Start();
+        EngineLoop.Run(20);
+        GameMgr.Instance.ExitApplication();
+
+        Restart();
+        Click("BotonCerrarPartida");
+        Assert.Equal(MenuScene.CANVAS, GUIManager.Instance.CurrentGUIName);
+        Assert.True(SaveGame.ExistsSave(CAMPANA));
+        GameMgr.Instance.NextMissionConfiguration = Resources.Load<RoundConfiguration>("Mision2");
+        GameMgr.Instance.LoadScene(GameMgr.SCENE_GAME);
+        Assert.True(RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_GAME));
+        Assert.Equal(0f, GameMgr.Instance.GameModel.Simulation.TimeManagement.CurrentTimeSeconds);
+        Assert.False(SaveGame.ExistsSave(CAMPANA));
+
+        Restart();
+        Assert.Equal(MenuScene.CANVAS, GUIManager.Instance.CurrentGUIName);
+    }
+}
