@@ -33,9 +33,11 @@ public class MenuTests
     static GameObject Find(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
 
     // The player taps a button or a toggle; the game runs a frame.
-    static void Click(string name)
+    static void Click(string name) => Tap(Find(name).transform);
+
+    static void Tap(Transform t)
     {
-        ((IPointerClickHandler)Find(name).GetComponent<Selectable>()).OnPointerClick(new PointerEventData(EventSystem.current));
+        ((IPointerClickHandler)t.GetComponent<Selectable>()).OnPointerClick(new PointerEventData(EventSystem.current));
         EngineLoop.Step();
     }
 
@@ -75,5 +77,154 @@ public class MenuTests
         Assert.Equal(EnmDificultad.Normal, GameMgr.Instance.Dificultad);
         Assert.Contains(log, message => message.EndsWith("event ModoEmperador/Normal//0"));
         Assert.Equal("Youth", Find("P1").GetComponentInChildren<Text>().text);
+    }
+
+    // Runs the game to the missions in the given difficulty, with the last period coming in the next chapter and the
+    // first mission passed with the given score (none: not passed).
+    static void OpenMissions(string boton, int puntos = 0)
+    {
+        StartGame();
+        var config = GameMgr.Instance.GameConfiguration;
+        config.Periodos[3].DisponibleDesde = GameMgr.Instance.Milestone + 1;
+        if (puntos > 0)
+        {
+            var record = config.Periodos[0].Misiones.List[0].GetDifficultyConfiguration(boton == "BotonRey" ? EnmDificultad.Facil : EnmDificultad.Normal);
+            record.Superado = true;
+            record.Puntuacion = puntos;
+        }
+        Click(boton);
+        EngineLoop.Run(2);
+    }
+
+    static Transform[] Misiones() => Find("Campanas").transform.Cast<Transform>().ToArray();
+
+    static string Texto(Transform t, string child) => t.Find(child).GetComponent<Text>().text;
+
+    [Fact]
+    public void TabsOpenWithTheMilestoneAndTheListShowsEachMissionsProgress()
+    {
+        OpenMissions("BotonRey", 5000);
+
+        var p4 = Find("P4");
+        Assert.Equal("Coming soon", p4.GetComponentInChildren<Text>().text);
+        Assert.False(p4.GetComponent<Toggle>().interactable);
+        Assert.True(Find("P3").GetComponent<Toggle>().interactable);
+        Assert.Equal(Periodo.EnumPeriodId.P1, GameMgr.Instance.CurrentEpochData.Id);
+
+        var misiones = Misiones();
+        Assert.Equal(new[] { "The arrival", "The Crown of Aragon" }, misiones.Select(m => Texto(m, "Nombre")));
+        Assert.Equal("King", Texto(misiones[0], "Dificultad"));
+        Assert.False(Find("PanelDescripcion").transform.parent.Find("PanelEpochGift").gameObject.activeSelf);
+        Assert.Equal("5000", Texto(misiones[0], "Puntos"));
+        Assert.All(misiones[0].Find("Logros").GetComponentsInChildren<Image>(), star => Assert.Equal("estrella_on", star.sprite.name));
+        Assert.False(misiones[1].Find("Puntos").GetComponent<Text>().enabled);
+        Assert.False(misiones[1].Find("Candado").gameObject.activeSelf);
+        Assert.True(misiones[1].GetComponent<Toggle>().isOn);
+        Assert.Equal("Win the faith of 60% of Aragon.", Find("Objetivo").GetComponent<Text>().text);
+        Assert.True(Find("BotonEmpezar").GetComponent<Button>().interactable);
+
+        Click("P2");
+        Assert.Equal(Periodo.EnumPeriodId.P2, GameMgr.Instance.CurrentEpochData.Id);
+        Assert.Equal(new[] { "Naples" }, Misiones().Select(m => Texto(m, "Nombre")));
+        Assert.Equal("Win the faith of 50% of Naples.", Find("Objetivo").GetComponent<Text>().text);
+
+        Click("BotonEmpezar");
+        Assert.Equal(GameMgr.SCENE_LOAD, Application.loadedLevelName);
+        Assert.Equal("Mision3", GameMgr.Instance.NextMissionConfiguration.name);
+    }
+
+    [Fact]
+    public void ASecondClickInTimeStartsTheMissionThroughTheLoadingScreen()
+    {
+        OpenMissions("BotonRey");
+        var mision = Misiones()[0];
+        Assert.True(Misiones()[1].Find("Candado").gameObject.activeSelf);
+        Assert.False(Misiones()[1].GetComponent<Toggle>().interactable);
+
+        System.Threading.Thread.Sleep(600);
+        Tap(mision);
+        Assert.Equal(MisionesScene.NAME, Application.loadedLevelName);
+        Tap(mision);
+        Assert.Equal(GameMgr.SCENE_LOAD, Application.loadedLevelName);
+        EngineLoop.Run(30);
+        Assert.Contains(Find("Consejo").GetComponent<Text>().text, new[] { "Gathering the court...", "Crossing the sea..." });
+        Assert.Equal("Loading..", Find("Cargando").GetComponent<Text>().text);
+
+        Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_GAME, 200));
+        var model = UnityEngine.Object.FindObjectOfType<GameModel>();
+        Assert.Same(model, GameMgr.Instance.GameModel);
+        Assert.Equal("Mision1", model.Configuration.name);
+        Assert.Equal(Periodo.EnumPeriodId.P1, GameMgr.Instance.CurrentEpochData.Id);
+
+        model.GetComponent<LoadNextScene>().Load(false);
+        EngineLoop.Run(2);
+        Assert.Equal(MisionesScene.NAME, Application.loadedLevelName);
+        Assert.True(Misiones()[0].GetComponent<Toggle>().isOn);
+    }
+
+    [Fact]
+    public void TheFirstMissionAndTheEpochsStarsGiveTheirCharactersInThePopup()
+    {
+        OpenMissions("BotonEmperador", 5000);
+        var personajes = GameMgr.Instance.GameConfiguration.Personajes;
+        var popup = Find(MisionesScene.GIFT).transform;
+        Assert.Equal(MisionesScene.GIFT, GUIManager.Instance.CurrentGUIName);
+        Assert.Equal("A gift", Texto(popup, "Titulo"));
+        Assert.Equal("Adrian of Utrecht", Texto(popup, "PanelDescripcion/Nombre"));
+        Assert.Equal(PersonajeConfiguration.EstadoPersonaje.Regalado, personajes.getFirstMissionGift().Estado);
+
+        EngineLoop.Run(100);
+        Assert.Equal(PersonajeConfiguration.EstadoPersonaje.Regalado, personajes.getByPeriodGift(Periodo.EnumPeriodId.P1).Estado);
+        Assert.Equal(3f, Find("Slider").GetComponent<Slider>().value);
+        Assert.All(Find("Estrellas").GetComponentsInChildren<Image>().Where(i => i.name.StartsWith("Estrella")), star => Assert.Equal(Color.red, star.color));
+        Assert.Equal("Epoch gift", Texto(popup, "Titulo"));
+        Assert.Equal("Isabella of Portugal", Texto(popup, "PanelDescripcion/Nombre"));
+    }
+
+    [Fact]
+    public void TapsOutsideTheTimeOpenNoDebugCanvasAndItsProxyTakesItAwayWhenGone()
+    {
+        StartGame();
+        var gui = GUIManager.Instance;
+        Click("Logo");
+        Click("Logo");
+        EngineLoop.Run(60);
+        Click("Logo");
+        Assert.Equal(MenuScene.CANVAS, gui.CurrentGUIName);
+        Click("Logo");
+        Click("Logo");
+        Assert.Equal(MenuScene.DEBUG, gui.CurrentGUIName);
+
+        UnityEngine.Object.Destroy(Find("DebugProxy"));
+        EngineLoop.Step();
+        Assert.Equal(MenuScene.CANVAS, gui.CurrentGUIName);
+        gui.SetCurrentGUIName(MenuScene.DEBUG);
+        Assert.Null(gui.CurrentGUI);
+    }
+
+    // The application's animator plays its states: leaving the splash (whose screen, kept under GameMgr, is its first
+    // child), the menu, the game.
+    [Fact]
+    public void TheAppStatesLoadTheirScenes()
+    {
+        StartGame();
+        var animator = GameMgr.Instance.gameObject.AddComponent<Animator>();
+        var splash = new GameObject("SplashUI");
+        splash.transform.SetParent(GameMgr.Instance.transform);
+        splash.transform.SetAsFirstSibling();
+        new SplashScreenSubmachine().OnStateMachineExit(animator, 0);
+        EngineLoop.Step();
+        Assert.True(splash == null);
+
+        new MenuState().OnStateEnter(animator, new AnimatorStateInfo(), 0);
+        EngineLoop.Step();
+        Assert.Equal(GameMgr.SCENE_SPLASH_SCREEN, Application.loadedLevelName);
+        Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
+        Assert.True(GameMgr.Instance);
+
+        GameMgr.Instance.NextMissionConfiguration = GameMgr.Instance.GameConfiguration.Periodos[0].Misiones.List[0];
+        new GameState().OnStateEnter(animator, new AnimatorStateInfo(), 0);
+        EngineLoop.Run(2);
+        Assert.Same(GameMgr.Instance.NextMissionConfiguration, UnityEngine.Object.FindObjectOfType<GameModel>().Configuration);
     }
 }
