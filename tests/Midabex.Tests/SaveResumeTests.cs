@@ -55,6 +55,12 @@ public class SaveResumeTests
         Assert.Equal("Adriano", GameMgr.Instance.GameConfiguration.Personajes.Usados.Single().name);
         Assert.Equal(batallas, sim.GetWar(Territorio.Aragon).Battles);
         Assert.False(SaveGame.ExistsSave(CAMPANA));
+        // The war's next battle comes after its wait, and the won challenge never again.
+        EngineLoop.Run(10);
+        Assert.Null(Object.FindObjectOfType<RetoExecutionComponent>());
+        RetoExecutionComponent batalla = null;
+        Assert.True(RunUntil(() => (batalla = Object.FindObjectOfType<RetoExecutionComponent>()) != null));
+        Assert.Equal(Territorio.Aragon, batalla.RetoExecution.LaunchedIn);
         EngineLoop.Run(300);
         Assert.DoesNotContain(Object.FindObjectsOfType<RetoExecutionComponent>(), r => r.RetoExecution.Description.name == "RetoCultura");
     }

@@ -228,7 +228,7 @@ namespace Midabex.Model {
 		}
 
 		public void LoadSaveData(SaveData saveData) {
-			TimeManagement.CurrentTimeSeconds = saveData.CurrentTimeSeconds;
+			TimeManagement.IncrementSeconds(saveData.CurrentTimeSeconds);
 			PuntosDePoderDisponibles = saveData.AvailablePP;
 			ConfigurationBonus = saveData.ConfigurationBonus;
 
