@@ -19,7 +19,7 @@ public class MissionEndTests
         return StartMission(mision => { EndScreenScene.Register(); MisionesScene.Register(); change?.Invoke(mision); }, aliados);
     }
 
-    internal static readonly List<string> Log = new List<string>();
+    static readonly List<string> Log = new List<string>();
     static void OnLogged(LogType type, string text) => Log.Add(text);
     static IEnumerable<string> Analytics(string evento) => Log.Where(l => l.Contains("): event " + evento));
 
@@ -37,6 +37,7 @@ public class MissionEndTests
         Assert.Equal(sim.GetScore().Puntos, fin.Puntos);
         Assert.True(Current(GameObject.Find(EndScreenScene.FINAL)));
         Assert.Equal("Victory", Find<Text>("Titulo").text);
+        Assert.Equal(sim.SuccessConditions.Single().ToString(true), Find<Text>("Objetivos").text);
         Assert.Equal(fin.Puntos + " points", Find<Text>("Puntos").text);
         Assert.Equal("x1.1", Find<Text>("Multiplicador0").text);
         Assert.Null(GameObject.Find("Multiplicador1"));
@@ -61,6 +62,10 @@ public class MissionEndTests
         var toggle = UnityEngine.Object.FindObjectsOfType<ToggleCampanaController>().Single(t => t.MainLabel.text == mision.Nombre);
         Assert.Equal(fin.Puntos.ToString(), toggle.TextPuntos.text);
         Assert.Equal(fin.Estrellas, toggle.PanelLogrosController.Stars.Count(s => s.sprite.name == "estrella_on"));
+
+        // The record outlives the game.
+        SaveResumeTests.Restart();
+        Assert.Equal(fin.Puntos, Resources.Load<RoundConfiguration>("Mision1").GetPuntuacion(EnmDificultad.Facil));
     }
 
     [Fact]

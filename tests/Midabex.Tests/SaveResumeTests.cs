@@ -12,7 +12,7 @@ public class SaveResumeTests
     const RoundConfiguration.EnmConfigurationType CAMPANA = RoundConfiguration.EnmConfigurationType.Campaign;
 
     // The game starts again on the same device, with the menu that offers the saved game, and runs to the menu.
-    static void Restart()
+    internal static void Restart()
     {
         string datos = Application.persistentDataPath;
         EngineLoop.Reset();
