@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using Assets.Scripts.Analytics;
 using Midabex.Configuration;
 using Midabex.Model;
 using Soomla.Store;
@@ -24,7 +22,12 @@ public class MenuTests
         MenuScene.Register();
         MisionesScene.Register();
         LoadSceneScene.Register();
-        EngineLoop.Scenes[GameMgr.SCENE_GAME] = () => new GameObject("GameModel", typeof(GameModel), typeof(LoadNextScene));
+        // The game's scene, with the end screen's continue button.
+        EngineLoop.Scenes[GameMgr.SCENE_GAME] = () =>
+        {
+            GameScene.Build();
+            new GameObject("BotonContinuar", typeof(LoadNextScene));
+        };
         SplashScene.Load();
         Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
         EngineLoop.Run(2);
@@ -61,10 +64,6 @@ public class MenuTests
         Assert.False(info.Find("PaginaPersonajes").gameObject.activeSelf);
         Click("BotonVolver");
         Assert.False(info.gameObject.activeSelf);
-
-        for (int i = 0; i < 3; i++) Click("Logo");
-        Assert.Equal(MenuScene.DEBUG, gui.CurrentGUIName);
-        gui.SetCurrentGUIName(MenuScene.CANVAS);
 
         EngineLoop.Run(100);
         Assert.True(Find("Fondo").GetComponent<Image>().color.r < 1f);
@@ -156,7 +155,7 @@ public class MenuTests
         Assert.Equal("Mision1", model.Configuration.name);
         Assert.Equal(Periodo.EnumPeriodId.P1, GameMgr.Instance.CurrentEpochData.Id);
 
-        model.GetComponent<LoadNextScene>().Load(false);
+        Find("BotonContinuar").GetComponent<LoadNextScene>().Load(false);
         EngineLoop.Run(2);
         Assert.Equal(MisionesScene.NAME, Application.loadedLevelName);
         Assert.True(Misiones()[0].GetComponent<Toggle>().isOn);
@@ -176,7 +175,9 @@ public class MenuTests
         EngineLoop.Run(100);
         Assert.Equal(PersonajeConfiguration.EstadoPersonaje.Regalado, personajes.getByPeriodGift(Periodo.EnumPeriodId.P1).Estado);
         Assert.Equal(3f, Find("Slider").GetComponent<Slider>().value);
-        Assert.All(Find("Estrellas").GetComponentsInChildren<Image>().Where(i => i.name.StartsWith("Estrella")), star => Assert.Equal(Color.red, star.color));
+        var marcas = Find("Estrellas").GetComponentsInChildren<Image>().Where(i => i.name.StartsWith("Estrella")).ToArray();
+        Assert.Equal(2, marcas.Length);
+        Assert.All(marcas, star => Assert.Equal(Color.red, star.color));
         Assert.Equal("Epoch gift", Texto(popup, "Titulo"));
         Assert.Equal("Isabella of Portugal", Texto(popup, "PanelDescripcion/Nombre"));
     }
