@@ -63,6 +63,10 @@ public class SaveResumeTests
         Assert.Equal(Territorio.Aragon, batalla.RetoExecution.LaunchedIn);
         EngineLoop.Run(300);
         Assert.DoesNotContain(Object.FindObjectsOfType<RetoExecutionComponent>(), r => r.RetoExecution.Description.name == "RetoCultura");
+
+        // Left again, the game still holds the challenge won before.
+        GameMgr.Instance.ExitApplication();
+        Assert.Equal(new[] { "RetoCultura" }, SaveGame.Load(CAMPANA).HappeningSuccess);
     }
 
     [Fact]

@@ -33,11 +33,11 @@ namespace Midabex.Model {
 
 		public ChallengeInfo[] ChallengeInfos;
 
-		private void AddSuccess(RetoExecution reto){
+		public void AddSuccess(GameHappeningDescription suceso){
 		
-			GameHappeningDescription.EnmHappeningPolicy idx = reto.Description.HappeningPolicy;
+			GameHappeningDescription.EnmHappeningPolicy idx = suceso.HappeningPolicy;
 			ChallengeInfos[(int)idx].Success++;
-			_happeningSuccess.AddLast(reto.HappeningName);
+			_happeningSuccess.AddLast(suceso.name);
 		}
 
 
@@ -52,7 +52,7 @@ namespace Midabex.Model {
 
 		    // Obtenemos politica y anotamos realizado. Number of events relative to possible challenges
 			if(reto.State == RetoExecution.EnmFinishType.Success)
-                AddSuccess(reto);
+                AddSuccess(reto.Description);
 			else
 				AddFailure(reto); 
 		}

@@ -251,6 +251,7 @@ namespace Midabex.Model {
 				GameHappeningDescription happening;
 				if (happeningByName.TryGetValue(happeningName, out happening)) {
 					happeningExecutor.GameHappeningEnded(happening, true);
+					RoundInfo.AddSuccess(happening);
 				}
 			}
 
