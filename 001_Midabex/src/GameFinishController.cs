@@ -45,7 +45,7 @@ public class GameFinishController : MonoBehaviour
         FinPartidaDescription = new FinPartidaDescription
         {
             Exito = exito,
-            Explicacion = e.Explanation ?? string.Join("\n", simulation.SuccessConditions
+            Explicacion = !string.IsNullOrEmpty(e.Explanation) ? e.Explanation : string.Join("\n", simulation.SuccessConditions
                 .Where(condition => exito || !condition.Check())
                 .Select(condition => condition.ToString(true)).ToArray()),
             Estrellas = score.Estrellas,
