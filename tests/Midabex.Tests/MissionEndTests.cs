@@ -71,7 +71,7 @@ public class MissionEndTests
     [Fact]
     public void AFailConditionEndsTheMissionOnceInDefeatAndKeepsNoRecord()
     {
-        var sim = Start(mision => { mision.PerderTerritorios = true; mision.FidelidadParaPerder = 0.5f; });
+        Start(mision => { mision.PerderTerritorios = true; mision.FidelidadParaPerder = 0.5f; });
         Assert.True(RunUntil(Finished));
         var fin = GameFinishController.Instance.FinPartidaDescription;
         Assert.False(fin.Exito);
