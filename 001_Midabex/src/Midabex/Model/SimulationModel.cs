@@ -228,7 +228,7 @@ namespace Midabex.Model {
 		}
 
 		public void LoadSaveData(SaveData saveData) {
-			TimeManagement.CurrentTimeSeconds = saveData.CurrentTimeSeconds;
+			TimeManagement.IncrementSeconds(saveData.CurrentTimeSeconds);
 			PuntosDePoderDisponibles = saveData.AvailablePP;
 			ConfigurationBonus = saveData.ConfigurationBonus;
 
@@ -239,7 +239,7 @@ namespace Midabex.Model {
 			}
 
 			foreach (var policySaveData in saveData.Policies) {
-				Policy policy = Policies.FindPolicy(policySaveData.Tree, policySaveData.Subtree, policySaveData.Id);
+				Policy policy = Policies.FindPolicy((Policies.EnmPolicyTree) policySaveData.Tree, (Policies.EnmPolicySubtree) policySaveData.Subtree, policySaveData.Id);
 				if (!policy.Bought) {
 					policy.Activate();
 				}
@@ -251,6 +251,7 @@ namespace Midabex.Model {
 				GameHappeningDescription happening;
 				if (happeningByName.TryGetValue(happeningName, out happening)) {
 					happeningExecutor.GameHappeningEnded(happening, true);
+					RoundInfo.AddSuccess(happening);
 				}
 			}
 
