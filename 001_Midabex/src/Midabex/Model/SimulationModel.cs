@@ -228,7 +228,8 @@ namespace Midabex.Model {
 		}
 
 		public void LoadSaveData(SaveData saveData) {
-			TimeManagement.IncrementSeconds(saveData.CurrentTimeSeconds);
+			TimeManagement.CurrentTimeSeconds = saveData.CurrentTimeSeconds;
+			TimeManagement.IncrementSeconds(0f);
 			PuntosDePoderDisponibles = saveData.AvailablePP;
 			ConfigurationBonus = saveData.ConfigurationBonus;
 
