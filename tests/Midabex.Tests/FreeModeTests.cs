@@ -11,7 +11,7 @@ using Xunit;
 public class FreeModeTests
 {
     // The start-up up to the menu with its free-mode panel; one frame wakes the panel's buttons.
-    static void StartUp()
+    internal static void StartUp()
     {
         EngineLoop.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

@@ -11,14 +11,7 @@ public class SoundTests
     // The start-up up to the menu, whose free-mode panel leads to the game.
     static DalteVexSoundManager StartUp()
     {
-        EngineLoop.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        SplashScene.Load();
-        MenuScene.Register(FreeModeScene.Build);
-        GameScene.Register();
-        Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU, 3000));
-        EngineLoop.Step();
-        GUIManager.Instance.SetCurrentGUIName(FreeModeScene.NAME);
+        FreeModeTests.StartUp();
         return DalteVexSoundManager.Instance;
     }
 

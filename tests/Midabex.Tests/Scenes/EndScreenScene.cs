@@ -3,6 +3,7 @@ using Midabex.Audio;
 using Midabex.Model;
 using UnityEngine;
 using UnityEngine.UI;
+using static ShopScene;
 
 /// <summary>
 /// The end of a mission in the "Game" scene, on top of the mission's objects (GameScene), as the scene holds them: the
@@ -78,19 +79,4 @@ public static class EndScreenScene
     }
 
     static Text Text(GameObject parent, string name) => Child(parent, name, typeof(Text)).GetComponent<Text>();
-
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent.transform, false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
-    }
 }

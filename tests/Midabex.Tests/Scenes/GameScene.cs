@@ -4,6 +4,7 @@ using Midabex.Util;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static ShopScene;
 
 /// <summary>
 /// The objects of the "Game" scene, as the scene holds them: the game model, the main canvas (the map with its
@@ -238,20 +239,4 @@ public static class GameScene
     static Text Text(GameObject parent, string name) => Add<Text>(parent, name);
 
     static T Add<T>(GameObject parent, string name) where T : Component => Child(parent, name, typeof(T)).GetComponent<T>();
-
-    // A root object whose components wake together when it is activated, as a scene's objects do.
-    static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent.transform, false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
-    }
 }

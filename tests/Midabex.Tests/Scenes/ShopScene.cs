@@ -92,10 +92,11 @@ public static class ShopScene
     }
 
     // A root object whose components wake together when it is activated, as a scene's objects do.
-    public static GameObject Inactive(string name)
+    public static GameObject Inactive(string name, params Type[] components)
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.SetActive(false);
+        foreach (var c in components) go.AddComponent(c);
         return go;
     }
 

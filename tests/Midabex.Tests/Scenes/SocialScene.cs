@@ -10,6 +10,7 @@ using Soomla.Profile;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using static ShopScene;
 
 /// <summary>
 /// The social, contest and Game Center objects of the "Menu" scene, and the end-of-mission screen of the "Game" scene
@@ -190,22 +191,5 @@ public static class SocialScene
         var action = go.AddComponent<T>();
         button.onClick.AddListener(action.LoginAndAction);
         return action;
-    }
-
-    // An object whose components wake together when it is activated, as a scene's objects do.
-    static GameObject Inactive(string name, params Type[] components)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
-    }
-
-    static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent.transform, false);
-        foreach (var c in components) go.AddComponent(c);
-        return go;
     }
 }
