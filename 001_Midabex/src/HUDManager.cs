@@ -105,11 +105,6 @@ public class HUDManager : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    public void HideHUD()
-    {
-        gameObject.SetActive(false);
-    }
-
     protected virtual void FireSelectedTerritoryChanged(PropertyChangedEventArgs<TerritoryComponent> e)
     {
         var handler = SelectedTerritoryChanged;

@@ -15,6 +15,7 @@ public class LocalizedString
 		{
 			return cached;
 		}
+		LanguageManager.Instance.OnChangeLanguage -= _OnChangeLanguage;
 		LanguageManager.Instance.OnChangeLanguage += _OnChangeLanguage;
 		OnChangeLanguage();
 		return cached;

@@ -135,8 +135,6 @@ namespace Soomla.Store
         // Never raised: the market stand-in gives no product details.
         public static Action<List<MarketItem>> OnMarketItemsRefreshFinished = delegate { };
         public static Action<PurchasableVirtualItem> OnMarketPurchaseStarted = delegate { };
-        // Never raised: the market stand-in takes no payment.
-        public static Action<PurchasableVirtualItem, string, Dictionary<string, string>> OnMarketPurchase = delegate { };
         public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled = delegate { };
         public static Action<PurchasableVirtualItem, string> OnItemPurchased = delegate { };
         public static Action<int> OnUnexpectedStoreError = delegate { };

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = defaultPersistent;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isEditor => false;
         public static string version { get; set; } = "1.0";
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; }
@@ -26,17 +25,11 @@ namespace UnityEngine
         /// <summary>The URL last given to OpenURL (the stand-in opens no browser).</summary>
         public static string LastOpenedURL { get; private set; }
         /// <summary>True once Quit() was called (the host ends its loop).</summary>
-        public static bool QuitRequested { get; private set; }
 
         public static void LoadLevel(string name) => Load(name, false);
-        public static void LoadLevel(int index) => Load(Name(index), false);
         public static void LoadLevelAdditive(string name) => Load(name, true);
-        public static void LoadLevelAdditive(int index) => Load(Name(index), true);
         public static AsyncOperation LoadLevelAsync(string name) => Load(name, false);
-        public static AsyncOperation LoadLevelAsync(int index) => Load(Name(index), false);
         public static AsyncOperation LoadLevelAdditiveAsync(string name) => Load(name, true);
-        public static AsyncOperation LoadLevelAdditiveAsync(int index) => Load(Name(index), true);
-        static string Name(int index) => index >= 0 && index < EngineLoop.SceneOrder.Count ? EngineLoop.SceneOrder[index] : null;
         static AsyncOperation Load(string name, bool additive)
         {
             if (name == null) { Debug.LogError("Level couldn't be loaded because it has not been added to the build settings."); return null; }
@@ -48,7 +41,6 @@ namespace UnityEngine
         public static void OpenURL(string url) => LastOpenedURL = url;
         public static void Quit()
         {
-            QuitRequested = true;
             foreach (var go in EngineLoop.objects.ToArray())
                 if (go && go.activeInHierarchy)
                     foreach (var mb in go.GetComponents<MonoBehaviour>()) Messages.Call(mb, "OnApplicationQuit");
@@ -58,7 +50,7 @@ namespace UnityEngine
         {
             dataPath = Environment.CurrentDirectory; persistentDataPath = defaultPersistent;
             platform = RuntimePlatform.LinuxPlayer; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            loadedLevelName = ""; loadedLevel = 0; LastOpenedURL = null; QuitRequested = false;
+            loadedLevelName = ""; loadedLevel = 0; LastOpenedURL = null;
         }
     }
 }

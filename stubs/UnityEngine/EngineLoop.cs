@@ -106,7 +106,7 @@ namespace UnityEngine
                     if (go && go.transform.parent == null && !go.keepOnLoad) go.DestroyNow();
             if (!SceneOrder.Contains(name)) SceneOrder.Add(name);
             int index = SceneOrder.IndexOf(name);
-            if (!pendingAdditive) { Application.loadedLevelName = name; Application.loadedLevel = index; Time.levelLoadTime = Time.time; }
+            if (!pendingAdditive) { Application.loadedLevelName = name; Application.loadedLevel = index; }
             if (Scenes.TryGetValue(name, out var build)) build();
             if (op != null) { op.isDone = true; op.progress = 1; }
             foreach (var go in objects.ToList())
@@ -145,7 +145,6 @@ namespace UnityEngine
 
     public partial class YieldInstruction { }
     public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-    public sealed partial class WaitForFixedUpdate : YieldInstruction { }
     public sealed partial class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
@@ -208,7 +207,6 @@ namespace UnityEngine
 
     public static partial class Time
     {
-        internal static float levelLoadTime;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
@@ -216,12 +214,10 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
         public static int renderedFrameCount => frameCount;
-        public static float fixedDeltaTime => EngineLoop.FrameTime;
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0;
+            deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
             timeScale = 1; frameCount = 0;
         }
     }

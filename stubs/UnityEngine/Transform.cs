@@ -92,8 +92,6 @@ namespace UnityEngine
             m_Parent.children.Insert(Mathf.Clamp(index, 0, m_Parent.children.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var c in new List<Transform>(children)) c.SetParent(null); }
     }
 
     public partial class RectTransform : Transform

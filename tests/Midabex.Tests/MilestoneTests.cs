@@ -65,5 +65,11 @@ public class MilestoneTests
 
         StartGame(device, true, Hoy.AddDays(-2), Hoy.AddDays(5));
         Assert.Equal(MenuScene.CANVAS, GUIManager.Instance.CurrentGUIName);
+
+        // Turning the clock back takes the week's character back, though its episode has aired: it is not bought
+        PlayerPrefs.SetString("MilestonesUltimaFecha", DateTime.Now.AddDays(1).Ticks.ToString());
+        PlayerPrefs.Save();
+        StartGame(device, false, Hoy.AddDays(-10), Hoy.AddDays(-3));
+        Assert.Equal(PersonajeConfiguration.EstadoPersonaje.SinComprar, Personaje("Pizarro").GetEstado());
     }
 }

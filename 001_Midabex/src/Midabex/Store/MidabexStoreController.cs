@@ -50,16 +50,7 @@ namespace Midabex.Store
                 personaje.PrecioReal = string.Format("{0:0.00} €", personaje.Precio);
             }
 
-            try
-            {
-                SoomlaStore.Initialize(new MidabexStoreAssetsImplementation());
-            }
-            catch (Exception e)
-            {
-                // Sin tienda se sigue jugando con lo que haya
-                Debug.LogException(e);
-                InitializationEnded = true;
-            }
+            SoomlaStore.Initialize(new MidabexStoreAssetsImplementation());
         }
 
         private void OnSoomlaStoreInitialized()
@@ -199,7 +190,7 @@ namespace Midabex.Store
         }
 
         /// <summary>
-        /// Quita las marcas de daily gift y los personajes de episodio aún no emitido (sólo pueden venir de ellas).
+        /// Quita las marcas de daily gift y los personajes de episodio que vinieron de ellas (semana completa o episodio aún no emitido).
         /// </summary>
         public void revokeDailyGifts()
         {
@@ -209,11 +200,12 @@ namespace Midabex.Store
                 {
                     continue;
                 }
+                bool regalado = getDailyGiftProgressCount(personaje.DisponibleDespuesDe) == DIAS_DAILY_GIFT;
                 for (int day = 1; day <= DIAS_DAILY_GIFT; day++)
                 {
                     Quitar(MidabexStoreAssetsImplementation.getDailyGiftVGName(personaje.DisponibleDespuesDe, day));
                 }
-                if (GameMgr.Instance.Milestone < personaje.DisponibleDespuesDe)
+                if (regalado || GameMgr.Instance.Milestone < personaje.DisponibleDespuesDe)
                 {
                     Quitar(personaje.GetFQMarketId());
                 }
