@@ -83,6 +83,7 @@ namespace UnityEngine
             pendingLevel = null; pendingOp = null;
             FrameTime = 0.02f;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Application.Reset(); Resources.Reset(); Social.Reset();
+            Random.rng = new System.Random(0); // a run after Reset repeats itself
         }
 
         static void Broadcast(string message)
