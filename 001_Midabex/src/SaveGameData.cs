@@ -23,6 +23,7 @@ public class SaveData : ISerializable
     
     public string RoundConfigurationName;
     public EnmDificultad Dificultad;
+    public Midabex.Configuration.Periodo.EnumPeriodId EpochId;
     public float CurrentTimeSeconds;
     public float AvailablePP;
     public float ConfigurationBonus;

@@ -10,11 +10,11 @@ using Xunit;
 
 public class FreeModeTests
 {
-    // The start-up up to the menu with its free-mode panel; one frame wakes the panel's buttons.
-    internal static void StartUp()
+    // The start-up (on a new device, or again on the one given) up to the menu with its free-mode panel; one frame wakes the panel's buttons.
+    internal static void StartUp(string datos = null)
     {
         EngineLoop.Reset();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Application.persistentDataPath = datos ?? Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         SplashScene.Load();
         MenuScene.Register(FreeModeScene.Build);
         GameScene.Register();

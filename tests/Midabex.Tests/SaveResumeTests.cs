@@ -10,6 +10,7 @@ using Territorio = Midabex.Model.SimulationModel.TerritoryNames;
 public class SaveResumeTests
 {
     const RoundConfiguration.EnmConfigurationType CAMPANA = RoundConfiguration.EnmConfigurationType.Campaign;
+    const RoundConfiguration.EnmConfigurationType LIBRE = RoundConfiguration.EnmConfigurationType.Free;
 
     // The game starts again on the same device, with the menu that offers the saved game, and runs to the menu.
     internal static void Restart()
@@ -67,6 +68,51 @@ public class SaveResumeTests
         // Left again, the game still holds the challenge won before.
         GameMgr.Instance.ExitApplication();
         Assert.Equal(new[] { "RetoCultura" }, SaveGame.Load(CAMPANA).HappeningSuccess);
+    }
+
+    [Fact]
+    public void AFreeRoundLeftRunningResumesAsAFreeRoundAndIsSavedAsOneAgain()
+    {
+        FreeModeTests.StartUp();
+        Assert.True(RunUntil(() => Find<UnityEngine.UI.Button>("BotonJugar").interactable));
+        Click("BotonJugar");
+        Assert.True(RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_GAME));
+        EngineLoop.Run(20);
+        var sim = GameMgr.Instance.GameModel.Simulation;
+        float segundos = sim.TimeManagement.CurrentTimeSeconds, puntos = sim.PuntosDePoderDisponibles;
+        var atributos = sim.Territories.Select(t => (t.Religion, t.Economia, t.Estamentos)).ToList();
+        GameMgr.Instance.ExitApplication();
+        Assert.True(SaveGame.ExistsSave(LIBRE));
+
+        FreeModeTests.StartUp(Application.persistentDataPath);
+        Click("BotonContinuarLibre");
+        Assert.True(RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_GAME));
+        sim = GameMgr.Instance.GameModel.Simulation;
+        Assert.Equal(LIBRE, sim.ConfigurationType);
+        Assert.Equal(segundos, sim.TimeManagement.CurrentTimeSeconds);
+        Assert.Equal(puntos, sim.PuntosDePoderDisponibles);
+        Assert.Equal(atributos, sim.Territories.Select(t => (t.Religion, t.Economia, t.Estamentos)));
+        Assert.NotSame(Resources.Load<RoundConfiguration>("Mision1"), GameMgr.Instance.NextMissionConfiguration);
+        GameMgr.Instance.ExitApplication();
+        Assert.True(SaveGame.ExistsSave(LIBRE));
+        Assert.False(SaveGame.ExistsSave(CAMPANA));
+    }
+
+    [Fact]
+    public void AMissionOfALaterPeriodResumesInItsPeriod()
+    {
+        MissionEndTests.Start();
+        GameMgr.Instance.NextMissionConfiguration = Resources.Load<RoundConfiguration>("Mision3");
+        GameMgr.Instance.CurrentEpochData.Id = Periodo.EnumPeriodId.P2;
+        GameMgr.Instance.LoadScene(GameMgr.SCENE_GAME);
+        EngineLoop.Run(20);
+        GameMgr.Instance.ExitApplication();
+
+        Restart();
+        Click("BotonContinuarPartida");
+        Assert.True(RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_GAME));
+        Assert.Equal(Periodo.EnumPeriodId.P2, GameMgr.Instance.CurrentEpochData.Id);
+        Assert.Equal(0, GameMgr.Instance.GetNumMision());
     }
 
     [Fact]

@@ -8,7 +8,7 @@ using static ShopScene;
 
 /// <summary>
 /// The free-mode GUI "ModoLibre" in the menu scene, as the scene would hold it: the generator, the map's territory
-/// toggles, the territory HUD, the generate and play buttons; for the menu's GUIManager (MenuScene.Register).
+/// toggles, the territory HUD, the generate and play buttons, the button that continues a saved free round; for the menu's GUIManager (MenuScene.Register).
 /// </summary>
 public static class FreeModeScene
 {
@@ -45,6 +45,10 @@ public static class FreeModeScene
         jugar.GetComponent<LoadSceneComponent>().SceneName = GameMgr.SCENE_GAME;
         jugar.GetComponent<Button>().onClick.AddListener(jugar.GetComponent<PlayEffect>().ButtonPlay);
         jugar.GetComponent<Button>().onClick.AddListener(() => jugar.GetComponent<LoadSceneComponent>().LoadScene(false));
+
+        var continuar = panel.AddComponent<LoadSaveGameComponent>();
+        continuar.ConfigurationType = RoundConfiguration.EnmConfigurationType.Free;
+        MenuScene.Boton(panel, "BotonContinuarLibre", continuar.LoadSaveGame);
 
         return gui;
     }

@@ -42,9 +42,16 @@ namespace Midabex.Model
 				gameMgr.LoadGame = RoundConfiguration.EnmConfigurationType.None;
 				SaveData saveData = SaveGame.Load (config);
 				string roundConfigName = saveData.RoundConfigurationName;
-				RoundConfiguration savedRound = Resources.Load<RoundConfiguration> (roundConfigName);
+				RoundConfiguration savedRound = Resources.Load<RoundConfiguration> (roundConfigName.Replace ("(Clone)", ""));
+				if (config == RoundConfiguration.EnmConfigurationType.Free)
+				{
+					savedRound = Instantiate (savedRound);
+					savedRound.ConfigurationType = config;
+				}
 				gameMgr.NextMissionConfiguration = savedRound;
 				gameMgr.Dificultad = saveData.Dificultad;
+				gameMgr.CurrentEpochData.Id = saveData.EpochId;
+				gameMgr.CurrentEpochData.Description = gameMgr.GameConfiguration.GetPeriodo (saveData.EpochId).Description;
 				PersonajeList personajes = gameMgr.GameConfiguration.Personajes;
 				personajes.RemoveAllUsados ();
 				foreach (string allyName in saveData.UsedAllies)

@@ -272,6 +272,7 @@ namespace Midabex.Model {
 			SaveData saveData = new SaveData() {
 				RoundConfigurationName = _configurationName,
 				Dificultad = GameMgr.Instance.Dificultad,
+				EpochId = GameMgr.Instance.CurrentEpochData.Id,
 
 				CurrentTimeSeconds = TimeManagement.CurrentTimeSeconds,
 				AvailablePP = PuntosDePoderDisponibles,
