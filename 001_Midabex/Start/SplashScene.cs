@@ -33,7 +33,8 @@ public static class SplashScene
         gameMgrObject.AddComponent<MidabexStoreController>();
         gameMgrObject.AddComponent<MidabexAnalyticsController>();
         gameMgrObject.AddComponent<MidabexProfileController>();
-        gameMgrObject.AddComponent<MilestonesController>();
+        // The release dates, a week apart: 1/1/2015 (FIRST_RELEASE) and 8/1/2015 (SECOND_RELEASE).
+        gameMgrObject.AddComponent<MilestonesController>().MilestoneDates.dates.Add(new MilestoneDate { dia = 8 });
         gameMgrObject.AddComponent<GameProgressController>();
         var sound = gameMgrObject.AddComponent<DalteVexSoundManager>();
         var music = new[] { new AudioClipAndVolume { Audio = Resources.Load<AudioClip>("Audio/Musica") } };

@@ -4,5 +4,6 @@
 /// </summary>
 public enum GameMilestone
 {
-    FIRST_RELEASE
+    FIRST_RELEASE,
+    SECOND_RELEASE
 }

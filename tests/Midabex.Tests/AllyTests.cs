@@ -29,4 +29,22 @@ public class AllyTests
         Assert.True(RunUntil(() => (chincheta = Object.FindObjectOfType<ChinchetaComponent>()) != null));
         Assert.Equal("Chincheta_Elcano", chincheta.ChinchetaImage.sprite.name);
     }
+
+    [Fact]
+    public void ACharacterTakenBackByTheDebugResetIsNoLongerAnAlly()
+    {
+        ShopTests.OpenShop();
+        GameMgr.Instance.StoreController.giftPeriodCharacter(Midabex.Configuration.Periodo.EnumPeriodId.P2);
+        foreach (var dia in Object.FindObjectsOfType<DebugButtonDias>()) dia.GetComponent<Button>().onClick.Invoke();
+        foreach (var personaje in new[] { "Tiziano", "Pizarro" })
+        {
+            ShopTests.ToggleOf(personaje).isOn = true;
+            ShopTests.Click("ButtonSeleccionar");
+        }
+        var usados = GameMgr.Instance.GameConfiguration.Personajes.Usados;
+        Assert.Equal(2, usados.Count);
+
+        ShopTests.Click("ButtonReiniciar");
+        Assert.Empty(usados);
+    }
 }

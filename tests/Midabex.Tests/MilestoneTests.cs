@@ -30,7 +30,7 @@ public class MilestoneTests
         Dia(3).onClick.Invoke();
         Assert.False(Dia(3).interactable);
         Assert.True(Dia(4).interactable);
-        Assert.True(GameMgr.Instance.StoreController.getDailyGiftProgress((GameMilestone)1, 3));
+        Assert.True(GameMgr.Instance.StoreController.getDailyGiftProgress(GameMilestone.SECOND_RELEASE, 3));
 
         PlayerPrefs.SetString("MilestonesUltimaFecha", DateTime.Now.AddDays(1).Ticks.ToString());
         PlayerPrefs.Save();
@@ -38,10 +38,26 @@ public class MilestoneTests
         GUIManager.Instance.SetCurrentGUIName(ShopScene.TIENDA);
         EngineLoop.Run(2);
         Assert.True(MilestonesController.Instance.IsTramposo());
-        Assert.Equal("Último: 1 + 4\nSin personaje regalado", MilestoneText());
+        Assert.Equal("Último: SECOND_RELEASE + 4\nSin personaje regalado", MilestoneText());
         Assert.True(ToggleOf("Pizarro").interactable);
         Assert.False(Dia(3).interactable);
-        Assert.Equal(0, GameMgr.Instance.StoreController.getDailyGiftProgressCount((GameMilestone)1));
+        Assert.Equal(0, GameMgr.Instance.StoreController.getDailyGiftProgressCount(GameMilestone.SECOND_RELEASE));
+    }
+
+    [Fact]
+    public void TheShippedReleaseDatesStartWithoutAGiftAndTheAiredEpisodesCharacterForSale()
+    {
+        var errores = new System.Collections.Generic.List<string>();
+        Action<LogType, string> registro = (type, text) => { if (type == LogType.Exception) errores.Add(text); };
+        Debug.Logged += registro;
+        StartGame(Device(), true);
+        EngineLoop.Run(2);
+        Debug.Logged -= registro;
+        Assert.Empty(errores);
+        Assert.Equal(MenuScene.CANVAS, GUIManager.Instance.CurrentGUIName);
+        Assert.Equal(GameMilestone.SECOND_RELEASE, GameMgr.Instance.Milestone);
+        Assert.Equal(PersonajeConfiguration.EstadoPersonaje.SinComprar, Personaje("Pizarro").GetEstado());
+        Assert.True(Personaje("Pizarro").IsBuyable());
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public class ShopTests
     // Starts the game on a new device and opens the shop from the menu.
     internal static ShopMenuController OpenShop()
     {
-        StartGame(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+        StartGame(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), false, DateTime.Now.Date.AddDays(-3), DateTime.Now.Date.AddDays(4));
         GUIManager.Instance.SetCurrentGUIName(ShopScene.TIENDA);
         EngineLoop.Run(2);
         return UnityEngine.Object.FindObjectOfType<ShopMenuController>();

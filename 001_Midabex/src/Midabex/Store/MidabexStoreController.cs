@@ -261,6 +261,7 @@ namespace Midabex.Store
                          || personaje.Estado == PersonajeConfiguration.EstadoPersonaje.Regalado)
                 {
                     personaje.Estado = PersonajeConfiguration.EstadoPersonaje.SinComprar;
+                    Personajes.SetSinUsar(personaje);
                 }
             }
         }
