@@ -30,13 +30,14 @@ namespace Push.Tests
 			Assert.Equal(28f, follower.transform.position.x, 0);
 		}
 
-		static PatrolRecorder NewPatrol(PatrolPath.PatrolMode mode, float z)
+		static PatrolRecorder NewPatrol(PatrolPath.PatrolMode mode, float z, bool animated = true)
 		{
 			GameObject guard = new GameObject("Guard" + mode);
 			guard.SetActive(false);
 			guard.transform.position = new Vector3(0f, 0f, z);
 			PatrolPath patrol = guard.AddComponent<PatrolPath>();
-			guard.AddComponent<UnityEngine.Animation>();
+			if (animated)
+				guard.AddComponent<UnityEngine.Animation>();
 			patrol.m_PatrolMode = mode;
 			patrol.m_Speed = 5f;
 			patrol.m_WalkAnim = "walk";
@@ -75,6 +76,19 @@ namespace Push.Tests
 			EngineLoop.Run(50);
 			Assert.Equal(2, loop.m_Completed);
 			Assert.Equal(14f, oneWay.transform.position.x, 0);
+		}
+
+		[Fact]
+		public void APatrolWithoutAnAnimationJustStopsAtItsEnd()
+		{
+			EngineLoop.Reset();
+			PushScene.Build();
+			PatrolRecorder guard = NewPatrol(PatrolPath.PatrolMode.ONE_WAY, 0f, false);
+			System.Collections.Generic.List<string> log = TestLog.Log(() => EngineLoop.Run(160));
+
+			Assert.Equal(1, guard.m_Completed);
+			Assert.False(guard.GetComponent<PatrolPath>().enabled);
+			Assert.DoesNotContain(log, line => line.StartsWith("Exception"));
 		}
 	}
 }

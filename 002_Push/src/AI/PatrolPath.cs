@@ -98,7 +98,8 @@ namespace Push.AI
 				{
 				case PatrolMode.ONE_WAY:
 					enabled = false;
-					m_AnimationComponent.Play(m_IdleAnim);
+					if (m_AnimationComponent != null)
+						m_AnimationComponent.Play(m_IdleAnim);
 					break;
 				case PatrolMode.PING_PONG:
 					m_GoingFordward = !m_GoingFordward;
