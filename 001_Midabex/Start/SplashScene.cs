@@ -38,7 +38,8 @@ public static class SplashScene
         gameMgrObject.AddComponent<GameProgressController>();
         var sound = gameMgrObject.AddComponent<DalteVexSoundManager>();
         var music = new[] { new AudioClipAndVolume { Audio = Resources.Load<AudioClip>("Audio/Musica") } };
-        sound.MenuMusicTracks = sound.MissionsMusicTracks = sound.GameMusicTracks = sound.WarMusicTracks = music;
+        sound.MenuMusicTracks = sound.MissionsMusicTracks = sound.GameMusicTracks = music;
+        sound.WarMusicTracks = new[] { new AudioClipAndVolume { Audio = Resources.Load<AudioClip>("Audio/Guerra") } };
         sound.FxTracks = new FxList();
         for (int i = 0; i < Enum.GetValues(typeof(DalteVexSoundManager.Fx)).Length; i++)
             sound.FxTracks.tracks.Add(new AudioClipAndVolume { Audio = Resources.Load<AudioClip>("Audio/Efecto") });

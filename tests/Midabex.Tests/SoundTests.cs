@@ -34,9 +34,8 @@ public class SoundTests
     [Fact]
     public void MusicFollowsTheScenesAndTheWars()
     {
-                var sound = StartUp();
-        var guerra = Resources.Load<AudioClip>("Audio/Efecto");
-        sound.WarMusicTracks = new[] { new AudioClipAndVolume { Audio = guerra, Volume = 0.5f } };
+        StartUp();
+        var guerra = Resources.Load<AudioClip>("Audio/Guerra");
 
         var menu = Assert.Single(Playing("MusicPlayers"));
         Assert.True(menu.loop);
@@ -63,7 +62,7 @@ public class SoundTests
         var musicaGuerra = Assert.Single(Playing("MusicPlayers"));
         Assert.Same(guerra, musicaGuerra.clip);
         Assert.True(musicaGuerra.loop);
-        Assert.Equal(0.5f, musicaGuerra.volume);
+        Assert.Equal(1f, musicaGuerra.volume);
 
         simulation.SignPeace(SimulationModel.TerritoryNames.Francia);
         EngineLoop.Run(300);
