@@ -43,25 +43,9 @@ public class LanguageTests
         Assert.Equal("Marzo 1520", idioma.GetFecha(new DateTime(1520, 3, 1)));
         var isabel = GameMgr.Instance.GameConfiguration.Personajes.Personajes.First(p => p.Tipo == PersonajeConfiguration.TipoPersonaje.RegaloEpoca);
         Assert.Equal("Regalo por las estrellas de Juventud", idioma.GetMessageForPersonajeDescription(isabel));
-    }
 
-    [Fact]
-    public void AResultWithoutTextInTheLanguageIsLeftBlankWithAWarning()
-    {
-        StartUp();
-        GameObject.Find("es").GetComponent<Button>().onClick.Invoke();
-        string aviso = null;
-        Action<LogType, string> registro = (tipo, texto) => { if (tipo == LogType.Warning) aviso = texto; };
-        Debug.Logged += registro;
-        try
-        {
-            Assert.Equal("", LanguageManager.Instance.GetResultString(
-                new GameHappeningResult { Tipo = GameHappeningResult.GameHappeningResultType.GameOver }, null));
-        }
-        finally
-        {
-            Debug.Logged -= registro;
-        }
-        Assert.Contains("Enum.GameHappeningResultType.GameOver", aviso);
+        // Every text that the game has in English has its Spanish text.
+        var textos = Resources.Load<TextAsset>("Localization/en").text.Split('\n').Select(l => l.TrimEnd('\r').Split('=')).Where(t => t.Length > 1 && t[1] != "");
+        Assert.All(textos, t => Assert.False(string.IsNullOrEmpty(idioma.GetTextValue(t[0])), t[0]));
     }
 }
