@@ -129,6 +129,11 @@ public class SoundTests
         Assert.Same(fuego, canal2.clip);
         Assert.True(canal2.loop && canal2.isPlaying);
         Assert.Single(Playing("MusicPlayers"));
+        // Mute and unmute reach the second channel too.
+        DalteVexSoundManager.Instance.Mute(0f);
+        Assert.Equal(0f, canal2.volume);
+        DalteVexSoundManager.Instance.Unmute(0f);
+        Assert.Equal(1f, canal2.volume);
 
         // Losing the territory ends the mission: the fire fades out though the territory still burns.
         Assert.True(EngineLoop.RunUntil(() => !castilla.Territory.DeCarlos, 3000));
@@ -138,6 +143,29 @@ public class SoundTests
         EngineLoop.Run(10);
         Assert.True(castilla.Burning);
         Assert.Empty(Playing("MusicPlayersChannel2"));
+    }
+
+    [Fact]
+    public void APausedSoundIsNotOverWhilePausedAndAFadeInResumesItUntilItsEnd()
+    {
+        EngineLoop.Reset();
+        Application.dataPath = System.AppContext.BaseDirectory;
+        var player = new GameObject("Player", typeof(AudioSource), typeof(AudioClipPlayer)).GetComponent<AudioClipPlayer>();
+        var source = player.GetComponent<AudioSource>();
+        player.MasterVolume = 1f;
+        int fin = 0;
+        player.Play(new AudioClipAndVolume { Audio = Resources.Load<AudioClip>("Audio/Efecto") }, 1f, 0f, false, null, p => fin++);
+        EngineLoop.Run(25);
+        player.Pause(0f);
+        EngineLoop.Run(100);
+        Assert.Equal(0, fin);
+
+        player.Unpause(0.2f);
+        EngineLoop.Run(5);
+        Assert.True(source.isPlaying);
+        Assert.InRange(source.volume, 0.01f, 0.99f);
+        Assert.True(EngineLoop.RunUntil(() => fin == 1, 40));
+        Assert.False(source.isPlaying);
     }
 
     [Fact]

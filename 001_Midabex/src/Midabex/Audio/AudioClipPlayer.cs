@@ -27,6 +27,11 @@ namespace Midabex.Audio
 
 		bool _isStopping;
 		public bool IsStopping { get { return _isStopping; } }
+		/// <summary>
+		/// Set by Pause until Unpause or Play, so the end monitor waits out a pause instead of
+		/// reporting the end.
+		/// </summary>
+		bool _isPaused;
 
 		public AudioClip Track { get { return source.clip; } }
 
@@ -62,6 +67,7 @@ namespace Midabex.Audio
 			source.loop = inLoop;
 			source.pitch = pitch;
 			_isStopping = false;
+			_isPaused = false;
 			// For example, MasterVolume 0.8, volume 0.5 and tracker.Volume 1.5 give 0.6; any
 			// product above 1 is capped at 1.
 			PlayedVolume = Mathf.Clamp01 (MasterVolume * volume * tracker.Volume);
@@ -125,6 +131,7 @@ namespace Midabex.Audio
 			StopFade ();
 
 			_isStopping = false;
+			_isPaused = true;
 
 			if (fadeOut <= 0f)
 			{
@@ -146,6 +153,7 @@ namespace Midabex.Audio
 		public void Unpause (float fadeIn)
 		{
 			StopFade ();
+			_isPaused = false;
 
 			if (fadeIn <= 0f)
 			{
@@ -157,6 +165,7 @@ namespace Midabex.Audio
 			{
 				// Start a fade in
 				source.volume = 0f;
+				source.UnPause ();
 				Fade (fadeIn, targetVolume: PlayedVolume, onEnd: null, stopOnEnd: false, pauseOnEnd: false);
 			}
 		}
@@ -273,8 +282,9 @@ namespace Midabex.Audio
 		IEnumerator MonitorEndSound (Action<AudioClipPlayer> onAudioClipEnd)
 		{
 			// Each wait lasts the clip's remaining length, for example 2 s for a 3 s clip at time
-			// 1. The loop then checks isPlaying again and waits once more for whatever is left.
-			while (source.isPlaying)
+			// 1. The loop then checks isPlaying again and waits once more for whatever is left; a
+			// paused source keeps it waiting.
+			while (source.isPlaying || _isPaused)
 			{
 				// "source.time" means the elapsed time
 				yield return new WaitForSeconds (source.clip.length - source.time);

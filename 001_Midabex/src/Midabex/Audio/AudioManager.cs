@@ -1,6 +1,7 @@
 using Midabex.Util;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 using System;
 
 
@@ -45,7 +46,7 @@ namespace Midabex.Audio
 
             _muted = true;
 
-            foreach (var player in _ambientMusicPlayers.GetUsed())
+            foreach (var player in _ambientMusicPlayers.GetUsed().Concat(_ambientMusicPlayers2.GetUsed()))
             {
                 if (player.IsStopping) continue;
                 player.Mute(fadeOut);
@@ -58,7 +59,7 @@ namespace Midabex.Audio
 
             _muted = false;
 
-            foreach (var player in _ambientMusicPlayers.GetUsed())
+            foreach (var player in _ambientMusicPlayers.GetUsed().Concat(_ambientMusicPlayers2.GetUsed()))
             {
                 if (player.IsStopping) continue;
                 player.Unmute(fadeIn);

@@ -198,7 +198,7 @@ namespace Midabex.Audio
 
         public void StartFireMusic()
         {
-            if (_fuegoSonando) return;
+            if (_fuegoSonando || audioManager == null) return;
             if (FxTracks.tracks[32].Audio == null) return;
             
             audioManager.PlayAmbientMusic(FxTracks.tracks[32], 1, 2);
@@ -246,17 +246,19 @@ namespace Midabex.Audio
 			
         public void Mute(float fadeOut)
         {
+            if (audioManager == null) return;
             audioManager.Mute(fadeOut);
         }
 
         public void Unmute(float fadeIn)
         {
+            if (audioManager == null) return;
             audioManager.Unmute(fadeIn);
         }
 
         public bool IsMutted
         {
-            get {return audioManager.IsMutted;}
+            get {return audioManager != null && audioManager.IsMutted;}
         }
     }
 }
