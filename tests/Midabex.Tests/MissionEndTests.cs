@@ -86,6 +86,23 @@ public class MissionEndTests
     }
 
     [Fact]
+    public void AnAllysScoreMultiplierOfAnotherPeriodIsNeitherCountedNorShownAndKeepsItsPeriodWhenJoined()
+    {
+        ModifierConfiguration multiplicador = null;
+        var sim = Start(mision =>
+        {
+            mision.PerderTerritorios = true;
+            mision.FidelidadParaPerder = 0.5f;
+            multiplicador = GameMgr.Instance.GameConfiguration.Personajes.Usados.Single().Modificadores.List[0];
+            multiplicador.Periodo = Periodo.EnumPeriodId.P2;
+        }, "Cortes");
+        Assert.Equal(1f, sim.MultiplicadorDePuntuacion);
+        Assert.True(RunUntil(Finished));
+        Assert.False(GameObject.Find("PanelMultiplicadores"));
+        Assert.Equal(Periodo.EnumPeriodId.P2, new CompositeModifierConfiguration(multiplicador, multiplicador).Periodo);
+    }
+
+    [Fact]
     public void QuittingEndsTheMissionInDefeatWithTheGoalsNotMetAndLeavesNoSave()
     {
         var sim = Start();

@@ -28,6 +28,7 @@ namespace Midabex.Configuration
     {
       Tipo = modifier.Tipo;
       Territorio = modifier.Territorio;
+      Periodo = modifier.Periodo;
       Arbol = modifier.Arbol;
       Attribute = modifier.Attribute;
       Modification = modifier.Modification;

@@ -167,6 +167,7 @@ namespace Midabex.Configuration
       {
         if (modification.Tipo != ModifierConfiguration.EnumModifierType.MultiplicadorDePuntuacion)
           continue;
+        if (modification.Periodo != Periodo.EnumPeriodId.Todos && modification.Periodo != period) continue;
         multiplier = modification.Modification;
         return true;
       }

@@ -23,7 +23,7 @@ namespace Midabex.Configuration
     {
       var res = string.Empty;
       var trees = Enum.GetNames(typeof(EnmPolicyTree));
-      for (var i = 0; i < trees.Length; i++)
+      for (var i = 0; i < trees.Length && i < Trees.Length; i++)
       {
         res += "ÁRBOL ==> " + trees[i] +"\n";
         var tree = Trees[i];
