@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Midabex.Configuration;
+using Midabex.Happenings;
 using Midabex.Model;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -189,6 +190,41 @@ public class MissionTests
         Assert.True(RunUntil(() => Current(GameScene.FinalReto)));
         Assert.Equal("The challenge is lost.", Find<Text>("CanvasFinalReto/ContenidoDefault/Global").text);
         Assert.Equal(0, sim.RoundInfo.GetChallengeSuccess());
+    }
+
+    [Fact]
+    public void AChallengeWhosePreviousChallengeIsUnsetStillComes()
+    {
+        StartMission(m => Resources.Load<GameHappeningDescription>("Sucesos/RetoCultura").Preconds.list.Add(
+            new GameHapenningPrecondition { Tipo = GameHapenningPrecondition.PrecondType.HasHappenningSuccess }));
+        Assert.True(RunUntil(() => Current(GameScene.InfoReto)));
+    }
+
+    [Fact]
+    public void AFidelityChallengeWhoseTimeRunsOutAsItsGoalIsMetEndsOnce()
+    {
+        var sim = StartMission(m => m.Sucesos = new GameHappeningList());
+        var reto = Resources.Load<GameHappeningDescription>("Sucesos/RetoCultura");
+        reto.Objetivo = new GameChallengueGoal { Objetivo = GameChallengueGoal.GoalType.ConseguirFieles,
+            FielesAConseguir = new ReinoYPorcentaje { Reino = Territorio.Castilla, PorcentajeFieles = 0.1f } };
+        var ejecucion = new RetoFidelizacionExecution(reto, sim.TimeManagement, null);
+        var fines = new System.Collections.Generic.List<RetoExecution.EnmFinishType>();
+        ejecucion.RetoFinishCondition += (s, e) => fines.Add(e.FinishType);
+        ejecucion.Update(1000f);
+        Assert.Equal(ejecucion.State, Assert.Single(fines));
+    }
+
+    [Fact]
+    public void OnlyFollowersChangedBetweenTicksCountAsASuddenChange()
+    {
+        var territorio = new Territory(1000, 500);
+        var cambios = new System.Collections.Generic.List<double>();
+        territorio.TendencyTracker.SuddenFidelityChange += (s, e) => cambios.Add(e.porcentajeCambio);
+        territorio.IncrementTotals(1f);
+        Assert.Empty(cambios);
+        territorio.SetFielesNoIncrement(700);
+        territorio.IncrementTotals(1f);
+        Assert.Equal(new[] { 20.0 }, cambios);
     }
 
     [Fact]

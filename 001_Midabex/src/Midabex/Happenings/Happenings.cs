@@ -238,7 +238,7 @@ namespace Midabex.Happenings
 				foreach(var prec in s.Preconds.GetHasHappeningPrec())
 				{
 					var u = prec.PreviousHappening;
-					if(!vid.ContainsKey(u))
+					if(u==null || !vid.ContainsKey(u))
 					{
 						if(u==null)
 						{
@@ -364,7 +364,7 @@ namespace Midabex.Happenings
 				enqueue(s);
 			}
 			advance(0);
-			return true;
+			return graph.Correct;
 		}
 		
 		private static System.Comparison<GameHappeningDescription> li;

@@ -159,7 +159,7 @@ namespace Midabex.Happenings{
 			base.Update(time);
 			_fidelityPercent = GetFidelity();
 
-			if (_fidelityPercent >= _fidelityObjetivo) {
+			if (State == EnmFinishType.Running && _fidelityPercent >= _fidelityObjetivo) {
 				Finish(true);
 			}
 		}

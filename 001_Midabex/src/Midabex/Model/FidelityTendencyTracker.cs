@@ -35,7 +35,8 @@ namespace Midabex.Model
 
         private int nextEntryHistorico;
 
-        private double ultimoHistorico;
+        // NaN hasta el primer incremento: sin valor previo, ningún cambio supera el umbral de cambio súbito.
+        private double ultimoHistorico = double.NaN;
 
         private Territory territory;
 
