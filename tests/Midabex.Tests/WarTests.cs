@@ -19,6 +19,42 @@ public class WarTests
         sim.StartWar(territorio);
     }
 
+    static GameHappeningDescription Suceso(Territorio territorio, System.DateTime desde, bool guerra)
+    {
+        var suceso = ScriptableObject.CreateInstance<GameHappeningDescription>();
+        suceso.LaunchedIn = territorio;
+        suceso.NotBefore = desde;
+        suceso.IsWar = guerra;
+        suceso.Preconds = new GameHappeningPreconditionList();
+        suceso.Duration = new GameHappeningDuration(1);
+        return suceso;
+    }
+
+    // A battle of a territory no longer at war fails, so what waits for its failure comes, though another war's
+    // battle starts in the same update.
+    [Fact]
+    public void ABattleOfAWarNoLongerFoughtFailsThoughAnotherWarsBattleStartsWithIt()
+    {
+        var sim = StartMission(m => m.Sucesos = new GameHappeningList());
+        sim.StartWar(Territorio.Francia);
+        EngineLoop.Run(5);
+        var inicio = new System.DateTime(1517, 1, 1);
+        foreach (var tipo in new[] { ExecutorType.StrictExecutor, ExecutorType.RandomExecutor })
+        {
+            var aragon = Suceso(Territorio.Aragon, inicio, true);
+            var francia = Suceso(Territorio.Francia, inicio.AddDays(1), true);
+            var siguiente = Suceso(Territorio.Castilla, inicio, false);
+            siguiente.Preconds.list.Add(new GameHapenningPrecondition { Tipo = GameHapenningPrecondition.PrecondType.HasHappeningFailure, PreviousHappening = aragon });
+            var ejecutor = new GameHappeningExecutorConfigurator { Tipo = tipo, MaxActiveEvents = 3, ProbabilityOfHappening = 1 }
+                .CreateExecutor(new GameHappeningList { Sucesos = { aragon, francia, siguiente } }, inicio);
+            var lanzados = new System.Collections.Generic.List<GameHappeningDescription>();
+            ejecutor.HappeningHappened += (s, e) => lanzados.Add(e.Happening);
+            ejecutor.Update(inicio.AddDays(1), sim);
+            ejecutor.Update(inicio.AddDays(2), sim);
+            Assert.Equal(new[] { francia, siguiente }, lanzados);
+        }
+    }
+
     static bool Playing(AudioClip clip) => Object.FindObjectsOfType<AudioClipPlayer>().Any(p => p.Track == clip && !p.IsStopping);
 
     [Fact]

@@ -83,6 +83,10 @@ namespace Midabex.Model
                     tracker.SelectedForExecution(ev);
                     FireHappeningHappenedEvent(new HappeningEventArgs(ev));
                     _warEvents++;
+                    foreach (var busy in waitingList)
+                    {
+                        tracker.ExecutionEndedWithFailure(busy);
+                    }
                     return;
                 }
             }

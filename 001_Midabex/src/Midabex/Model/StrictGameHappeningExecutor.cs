@@ -56,6 +56,10 @@ namespace Midabex.Model
                     tracker.SelectedForExecution(happeningDescription);
                     FireHappeningHappenedEvent(new HappeningEventArgs(happeningDescription));
                     _warEvents++;
+                    foreach (var ev in busyList)
+                    {
+                        tracker.ExecutionEndedWithFailure(ev);
+                    }
                     return;
                 }
 
