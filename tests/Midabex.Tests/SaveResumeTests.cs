@@ -70,6 +70,17 @@ public class SaveResumeTests
         Assert.Equal(new[] { "RetoCultura" }, SaveGame.Load(CAMPANA).HappeningSuccess);
     }
 
+    // A territory conquered before the save resumes with its saved followers; the initial bonus came with the conquest.
+    [Fact]
+    public void AConqueredTerritoryResumesWithTheFollowersItWasSavedWith()
+    {
+        var portugal = new Territory(1000, 100) { InitialIncrement = 200 };
+        portugal.LoadSaveData(new TerritorySaveData { Fidelity = 400, MaxTotalFidelity = 400, CurrentFidelityIncrement = 10, DeCarlos = true });
+        portugal.IncrementTotals(1f);
+        Assert.Equal(410f, portugal.TotalFieles);
+        Assert.Equal(0f, portugal.InitialIncrement);
+    }
+
     [Fact]
     public void AFreeRoundLeftRunningResumesAsAFreeRoundAndIsSavedAsOneAgain()
     {

@@ -89,11 +89,12 @@ namespace Midabex.Model
         {
             TotalFieles = saveData.Fidelity;
             _maxTotalFieles = saveData.MaxTotalFidelity;
-            _currentFielesIncrement = saveData.CurrentFidelityIncrement;
             Religion = saveData.Religion;
             Estamentos = saveData.SocialClass;
             Economia = saveData.Economy;
             DeCarlos = saveData.DeCarlos;
+            // Tras DeCarlos: los fieles guardados ya incluyen el incremento inicial de una conquista.
+            _currentFielesIncrement = saveData.CurrentFidelityIncrement;
             EnGuerra = saveData.AtWar;
             PoderMilitar = saveData.MilitaryPower;
             PuntosDePoderReservados = saveData.ReservedPP;
