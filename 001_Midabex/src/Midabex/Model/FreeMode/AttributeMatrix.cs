@@ -62,7 +62,7 @@ namespace Midabex.Model.FreeMode
             TriArrayPos currentPosition = new TriArrayPos(3);
             int divisor;
 
-            for(int divisions = 0; divisions<16; divisions++)
+            for(int divisions = 0; divisions<positions; divisions++)
             {
                 divisor = random.Next(1, 27-divisions);
                 while(divisor>0)
