@@ -31,10 +31,10 @@ namespace Push.Tests
             return new GameObject("SaveMenu").AddComponent<SaveMenu>();
         }
 
-        static void Save(SaveMenu menu, ISaveLoader saver, string data, int slot)
+        static void Save(SaveMenu menu, ISaveLoader saver, string data, int slot, string name = "Hero", string desc = "Cellar door")
         {
             menu.m_SaveError = null;
-            menu.StartCoroutine(saver.SaveGame(data, "Hero", "Cellar door", slot));
+            menu.StartCoroutine(saver.SaveGame(data, name, desc, slot));
             Assert.True(EngineLoop.RunUntil(() => menu.m_SaveError != null, 5));
         }
 
@@ -70,6 +70,29 @@ namespace Push.Tests
             Load(menu, loader);
             Assert.Equal("", loader.GetSaveData(1).Data);
             Assert.Equal("5", loader.GetSaveData(0).Data);
+        }
+
+        [Fact]
+        public void SeparatorsAndLineBreaksInASaveComeBackAndOldFilesStillLoad()
+        {
+            string file;
+            SaveMenu menu = Menu(out file);
+            var saver = new SaveLoader_PC(menu, null);
+            saver.Initialize(saveSlots: 2);
+            Save(menu, saver, "a\\n|b\r\nc", 0, "Hero|2", "Cellar\ndoor \\s");
+            Save(menu, saver, "5", 1);
+            Load(menu, saver);
+            Assert.Equal("", menu.m_LoadError);
+            Assert.Equal("Hero|2", saver.GetSaveData(0).Name);
+            Assert.Equal("Cellar\ndoor \\s", saver.GetSaveData(0).Description);
+            Assert.Equal("a\\n|b\r\nc", saver.GetSaveData(0).Data);
+            Assert.Equal(DateTime.Now.Year, saver.GetSaveData(0).Date.Year);
+            Assert.Equal("5", saver.GetSaveData(1).Data);
+
+            File.WriteAllText(file, "Old|Slot|" + DateTime.Now.ToFileTime() + "|1,2¡3|4\n");
+            Load(menu, saver);
+            Assert.Equal("Old", saver.GetSaveData(0).Name);
+            Assert.Equal("1,2¡3|4", saver.GetSaveData(0).Data);
         }
 
         [Fact]

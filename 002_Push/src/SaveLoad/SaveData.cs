@@ -21,6 +21,9 @@ namespace Push.SaveLoad
 		public string m_Data;
 
 		internal static readonly char DATA_SEPARATOR = '|';
+		// In a field each of ESCAPED_CHARS is written as a backslash and its code in ESCAPE_CODES, so a save stays one line of NUM_DATA fields
+		internal static readonly string ESCAPED_CHARS = "\\" + DATA_SEPARATOR + "\n\r";
+		internal static readonly string ESCAPE_CODES = "\\snr";
 		
 		internal static readonly int NAME_INDEX = 0;
 		internal static readonly int DESC_INDEX = NAME_INDEX + 1;
@@ -30,13 +33,37 @@ namespace Push.SaveLoad
 
 		public override string ToString()
 		{
-			return m_Name 
+			return Escape(m_Name) 
 					+ DATA_SEPARATOR
-				  	+ m_Description
+				  	+ Escape(m_Description)
 					+ DATA_SEPARATOR
 					+ m_Date.ToFileTime()
 					+ DATA_SEPARATOR
-					+ m_Data;
+					+ Escape(m_Data);
+		}
+
+		internal static string Escape(string field)
+		{
+			System.Text.StringBuilder result = new System.Text.StringBuilder();
+			foreach (char c in "" + field)
+			{
+				int code = ESCAPED_CHARS.IndexOf(c);
+				if (code >= 0) { result.Append('\\').Append(ESCAPE_CODES[code]); }
+				else { result.Append(c); }
+			}
+			return result.ToString();
+		}
+
+		internal static string Unescape(string field)
+		{
+			System.Text.StringBuilder result = new System.Text.StringBuilder();
+			for (int i = 0; i < field.Length; i++)
+			{
+				int code = (field[i] == '\\' && i + 1 < field.Length) ? ESCAPE_CODES.IndexOf(field[i + 1]) : -1;
+				if (code >= 0) { result.Append(ESCAPED_CHARS[code]); i++; }
+				else { result.Append(field[i]); }
+			}
+			return result.ToString();
 		}
 
 		public static explicit operator ReadOnlySaveData(SaveData sd)

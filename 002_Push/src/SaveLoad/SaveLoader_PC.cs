@@ -179,10 +179,10 @@ namespace Push.SaveLoad
 				{
 					m_Error = "Wrong date format on save :"+m_SavePath+" on save slot : "+splittedData[SaveData.NAME_INDEX];
 				}
-				result = new SaveData(	 splittedData[SaveData.NAME_INDEX]
-										,splittedData[SaveData.DESC_INDEX]
+				result = new SaveData(	 SaveData.Unescape(splittedData[SaveData.NAME_INDEX])
+										,SaveData.Unescape(splittedData[SaveData.DESC_INDEX])
 										,DateTime.FromFileTime(fileTime)
-										,splittedData[SaveData.DATA_INDEX]);
+										,SaveData.Unescape(splittedData[SaveData.DATA_INDEX]));
 			}
 			return result;
 		}
