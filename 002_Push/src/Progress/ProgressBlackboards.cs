@@ -100,9 +100,9 @@ namespace Push.Progress
 
         private byte[] _StringToByteArray(string data, char separator = ',')
         {
-            byte[] realData = null;
+            byte[] realData = new byte[0];
             string[] values = data.Split(new char[] { separator });
-            if(values.Length > 0)
+            if(data.Length > 0)
             {
                 realData = new byte[values.Length];
                 for (int i = 0; i < values.Length; i++)

@@ -458,7 +458,7 @@ namespace Push.Progress
 
 			storedData += m_SaveBlockSeparator;
 
-			storedData += m_CurrentState.Name.Value;
+			storedData += m_CurrentState != null ? m_CurrentState.Name.Value : States.NONE.Value;
 
 			storedData += m_SaveBlockSeparator;
 
