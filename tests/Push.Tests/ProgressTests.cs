@@ -18,6 +18,12 @@ namespace Push.Tests
         public static readonly Deed TALKED = new Deed(), DOOR_OPEN = new Deed(), BOSS_DEAD = new Deed(), SECRET_FOUND = new Deed(), ALARM = new Deed();
     }
 
+    // A game's events made after a cast (loading a save casts)
+    public class LateDeed : Events
+    {
+        public LateDeed() { }
+    }
+
     public class Level : ProgressLevel
     {
         public States m_Restored, m_Changed;
@@ -153,6 +159,29 @@ namespace Push.Tests
             secret.SetCompleted(ref points);
             secret.SetCompleted(ref points);
             Assert.Equal(0, points);
+        }
+
+        [Fact]
+        public void AResetProgressWithAnEmptyBlackboardEntrySavesAndLoads()
+        {
+            Boot();
+            ProgressParseFile.ParseFile(Resources.Load<TextAsset>("Progress"));
+            Pm.CompleteEvent("TALKED");
+            Pm.ResetGameProgress();
+            Pm.BlackBoards.InsertData("Cellar", "Door", new byte[0]);
+            string save = Pm.SerializeData();
+            Pm.DeserializeData(save);
+            Assert.Empty(Pm.BlackBoards.RetrieveData("Cellar", "Door"));
+            Assert.False(Pm.CheckStateCompleted(Story.INTRO));
+        }
+
+        [Fact]
+        public void EventsNamedAfterACastKeepTheirOwnValues()
+        {
+            Boot();
+            Events talked = (Events)Deed.TALKED.Value;
+            Assert.True(talked == Deed.TALKED);
+            Assert.True(new LateDeed() != Deed.DOOR_OPEN);
         }
 
         [Fact]

@@ -13,18 +13,18 @@ namespace Push.Progress
 
         #region Operators
 
-        public static bool operator !=(Events c1, Events c2) { return !(c1.m_Value == c2.m_Value); }
-        public static bool operator ==(Events c1, Events c2) { return c1.m_Value == c2.m_Value; }
+        public static bool operator !=(Events c1, Events c2) { return !(c1 == c2); }
+        public static bool operator ==(Events c1, Events c2) { return ReferenceEquals(c1, c2) || (!ReferenceEquals(c1, null) && !ReferenceEquals(c2, null) && c1.m_Value == c2.m_Value); }
 
-        public static explicit operator Events(int a) { return new Events(a); }
+        public static explicit operator Events(int a) { int cont = m_Cont; Events cast = new Events(a); m_Cont = cont; return cast; }
         public static implicit operator int(Events c) { return c.m_Value; }
 
         #endregion
 
         #region Object standard implementations
 
-        public override bool Equals(object obj) { return base.Equals(obj); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override bool Equals(object obj) { return obj is Events && ((Events)obj).m_Value == m_Value; }
+        public override int GetHashCode() { return m_Value; }
         public override string ToString()
         {
             foreach (var keyVal in m_Events)

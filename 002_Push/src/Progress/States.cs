@@ -13,18 +13,18 @@ namespace Push.Progress
 
         #region Operators
 
-        public static bool operator !=(States c1, States c2) { return !(c1.m_Value == c2.m_Value); }
-        public static bool operator ==(States c1, States c2) { return c1.m_Value == c2.m_Value; }
+        public static bool operator !=(States c1, States c2) { return !(c1 == c2); }
+        public static bool operator ==(States c1, States c2) { return ReferenceEquals(c1, c2) || (!ReferenceEquals(c1, null) && !ReferenceEquals(c2, null) && c1.m_Value == c2.m_Value); }
 
-        public static explicit operator States(int a) { return new States(a); }
+        public static explicit operator States(int a) { int cont = m_Cont; States cast = new States(a); m_Cont = cont; return cast; }
         public static implicit operator int(States c) { return c.m_Value; }
 
         #endregion
 
         #region Object standard implementations
 
-        public override bool Equals(object obj) { return base.Equals(obj); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override bool Equals(object obj) { return obj is States && ((States)obj).m_Value == m_Value; }
+        public override int GetHashCode() { return m_Value; }
         public override string ToString()
         {
             foreach (var keyVal in m_States)
