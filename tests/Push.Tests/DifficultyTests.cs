@@ -15,6 +15,12 @@ namespace Push.Tests
         }
     }
 
+    public class Quitter : IDifficultyListener
+    {
+        public int m_Calls;
+        public void OnDifficultyChanged(Difficulty.Difficulty difficulty) { m_Calls++; DifficultyManager.Singleton.RemoveListener(this); }
+    }
+
     public class DifficultyTests
     {
         static DifficultyManager Dm { get { return DifficultyManager.Singleton; } }
@@ -53,6 +59,25 @@ namespace Push.Tests
             Dm.ChangeDifficulty(Difficulty.Difficulty.EASY);
             Assert.Equal(0, hud.m_Calls);
             Assert.Null(Difficulty.Difficulty.Parse("INSANE"));
+        }
+
+        [Fact]
+        public void UnknownNameComparesWithNullAndAListenerMayLeaveInItsCallback()
+        {
+            Hud hud = Boot();
+            Difficulty.Difficulty insane = Difficulty.Difficulty.Parse("INSANE");
+            Assert.True(insane == null);
+            Assert.False(insane == Difficulty.Difficulty.EASY);
+            Assert.True(Difficulty.Difficulty.EASY != insane);
+
+            var quitter = new Quitter();
+            Dm.RemoveListener(hud);
+            Dm.AddListener(quitter);
+            Dm.AddListener(hud);
+            Dm.ChangeDifficulty(Difficulty.Difficulty.HARD);
+            Assert.Equal(1, quitter.m_Calls);
+            Assert.Equal(1, hud.m_Calls);
+            Assert.False(Dm.RemoveListener(quitter));
         }
 
         [Fact]

@@ -17,19 +17,19 @@ namespace Push.Difficulty
 
         protected Difficulty() { m_Value = m_Cont = (++m_Cont); }
 
-        public static bool operator !=(Difficulty c1, Difficulty c2) { return (c1.m_Value != c2.m_Value); }
-        public static bool operator ==(Difficulty c1, Difficulty c2) { return (c1.m_Value == c2.m_Value); }
-        public static explicit operator Difficulty(int a) { return new Difficulty(a); }
+        public static bool operator !=(Difficulty c1, Difficulty c2) { return !(c1 == c2); }
+        public static bool operator ==(Difficulty c1, Difficulty c2) { return ReferenceEquals(c1, c2) || (!ReferenceEquals(c1, null) && !ReferenceEquals(c2, null) && c1.m_Value == c2.m_Value); }
+        public static explicit operator Difficulty(int a) { int cont = m_Cont; Difficulty cast = new Difficulty(a); m_Cont = cont; return cast; }
         public static implicit operator int(Difficulty c) { return c.m_Value; }
 
         public override bool Equals(object obj)
         {
-            return base.Equals(obj);
+            return obj is Difficulty && ((Difficulty)obj).m_Value == m_Value;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_Value;
         }
 
         public override string ToString()

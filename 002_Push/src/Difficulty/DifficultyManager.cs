@@ -67,11 +67,12 @@ namespace Push.Difficulty
             if (m_CurrentDifficulty != difficulty)
             {
                 m_CurrentDifficulty = difficulty;
-                int lc = m_Listeners.Count;
+                IDifficultyListener[] listeners = m_Listeners.ToArray();
+                int lc = listeners.Length;
                 for (int i = 0; i < lc; i++)
                 {
-                    if (m_Listeners[i] != null)
-                        m_Listeners[i].OnDifficultyChanged(difficulty);
+                    if (listeners[i] != null)
+                        listeners[i].OnDifficultyChanged(difficulty);
                 }
                 Push.Log.Logger.Log("Difficulty changed to [" + difficulty + "]");
             }
