@@ -74,6 +74,7 @@ namespace Push.Databases
 		/// <param name="checkConsistency">If set to <c>true</c> check consistency between the language files of the application.</param>
 		public bool LoadLangFile(TextAsset langFile, string lcid, bool overwrite = true, bool checkConsistency = true)
 		{
+			m_Error = false;
 			if (m_Texts.ContainsKey(lcid))
 			{
 				m_Error |= !_ParseLangFile(langFile, m_Texts[lcid], overwrite);
