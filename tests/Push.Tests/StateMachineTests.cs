@@ -86,5 +86,24 @@ namespace Push.Tests
             fsm.InitializeStates();
             Assert.False(fsm.InitializeStates());
         }
+
+        [Fact]
+        public void StatesInUseCannotBeRemovedAndSettingAStateDropsAPendingPushOrPop()
+        {
+            var calls = new List<string>();
+            var fsm = Machine(calls, "Menu", "Game", "Pause");
+            fsm.SetCurrentState("Menu");
+            Assert.False(fsm.RemoveState("Menu"));
+            EngineLoop.Step();
+            Assert.False(fsm.RemoveState("Menu"));
+            calls.Clear();
+            fsm.PushState("Pause");
+            fsm.SetCurrentState("Game");
+            EngineLoop.Run(2);
+            Assert.True(fsm.PopState());
+            fsm.SetCurrentState("Menu");
+            EngineLoop.Run(2);
+            Assert.Equal(new[] { "Menu.Exit", "Game.Enter", "Game.Exit", "Menu.Enter" }, calls);
+        }
     }
 }

@@ -58,11 +58,11 @@ namespace Push.StateMachine
 		/// Removes the state from the FSM
 		/// </summary>
 		/// <param name="name">Name of the state to remove</param>
-		/// <returns>True if the state was found and removed, False if it wasn't found</returns>
+		/// <returns>True if the state was found and removed, False if it wasn't found or is queued or on the stack</returns>
 		public bool RemoveState(string name)
 		{
 			bool result = false;
-			if (m_QueueState != name && m_States.ContainsKey(name))
+			if (m_QueueState != name && m_NextState != name && !m_CurrentStates.Contains(name) && m_States.ContainsKey(name))
 			{
 				m_States[name].OnDettach();
 				m_States.Remove(name);
@@ -113,6 +113,8 @@ namespace Push.StateMachine
 			if (m_States.ContainsKey(name) && !m_CurrentStates.Contains(name))
 			{
 				m_NextState = name;
+				m_QueueState = ""; // Clear pending push/pop, the stack is rebuilt with this state
+				m_PopState = false;
 				return true;
 			}
 			return false;
