@@ -85,5 +85,50 @@ namespace Push.Tests
 			Assert.Same(main, cm.GetCurrentCamera());
 			Assert.Empty(listener.m_Calls);
 		}
+
+		[Fact]
+		public void SecondaryCamerasWithoutAnAudioListenerTurnOnAndOff()
+		{
+			EngineLoop.Reset();
+			Camera main = NewCamera("Main Camera", Vector3.zero);
+			main.tag = "MainCamera";
+			GameObject minimap = new GameObject("Minimap", typeof(Camera));
+			PushScene.Build(push => push.GetComponent<CameraManager>().m_PlayerSecondaryCameras.Add(minimap));
+			Camera door = NewCamera("Door", Vector3.one);
+			CameraManager cm = CameraManager.Singleton;
+			CameraListener listener = new CameraListener();
+			cm.AddListener(listener);
+			cm.AddCamera(minimap.GetComponent<Camera>());
+			cm.AddCamera(door);
+			Assert.True(minimap.GetComponent<Camera>().enabled);
+
+			Assert.True(cm.ActivateCamera("Door", false));
+			Assert.False(minimap.GetComponent<Camera>().enabled);
+			Assert.True(cm.ActivateCamera("Main Camera", false));
+			Assert.True(minimap.GetComponent<Camera>().enabled && main.GetComponent<AudioListener>().enabled);
+			Assert.Equal(new[] { "secondary Minimap", "secondary off Minimap", "activated Door True", "secondary Minimap", "activated Main Camera True" }, listener.m_Calls);
+		}
+
+		[Fact]
+		public void ACameraGoneWithItsSceneIsForgottenAndItsNameFreed()
+		{
+			EngineLoop.Reset();
+			Camera main = NewCamera("Main Camera", Vector3.zero);
+			main.tag = "MainCamera";
+			PushScene.Build();
+			CameraManager cm = CameraManager.Singleton;
+			Camera screen = NewCamera("Screen", Vector3.one);
+			cm.AddCamera(screen);
+			cm.ActivateSecondaryCamera("Screen", false);
+			Object.Destroy(screen.gameObject);
+			EngineLoop.Step();
+
+			System.Collections.Generic.List<string> log = TestLog.Log(() => cm.OnSceneWasUnloaded());
+			Assert.DoesNotContain(log, line => line.Contains("Exception"));
+			Camera again = NewCamera("Screen", Vector3.one);
+			Assert.True(cm.AddCamera(again));
+			cm.ActivateSecondaryCamera("Screen", false);
+			Assert.True(again.enabled);
+		}
 	}
 }

@@ -147,7 +147,7 @@ namespace Push.Cameras
                         else
                         {
                             CameraTravel travel = this.gameObject.GetComponent<CameraTravel>();
-                            if (travel)
+                            if (travel && m_CurrentCam != null)
                             {
                                 if (_isMainCamera(m_CurrentCam.gameObject))
                                 {
@@ -166,7 +166,7 @@ namespace Push.Cameras
                             }
                             else
                             {
-                                Logger.LogWarning("[CameraManager] No CameraTravel component added to [" + this.gameObject.name + "] the camera will not be activated");
+                                Logger.LogWarning("[CameraManager] No CameraTravel component added to [" + this.gameObject.name + "] or no current camera to travel from, the camera will not be activated");
                             }
                         }
 
@@ -257,10 +257,11 @@ namespace Push.Cameras
 
                 if (m_ActiveCameras.ContainsKey(name))
                 {
-                    this.DeActivateSecondaryCamera(name);
+                    if (m_CameraSet[name] != null) { this.DeActivateSecondaryCamera(name); }
+                    else { m_ActiveCameras.Remove(name); }
                 }
 
-                if (!m_PlayerSecondaryCameras.Contains(m_CameraSet[name].gameObject))
+                if (m_CameraSet[name] == null || !m_PlayerSecondaryCameras.Contains(m_CameraSet[name].gameObject))
                 {
                     m_CameraSet.Remove(name);
                 }
@@ -289,7 +290,8 @@ namespace Push.Cameras
 
                 m_ActiveCameras.Add(name, cam);
                 this._CameraEnabler(cam, true);
-                cam.GetComponent<AudioListener>().enabled = false;
+                AudioListener listener = cam.GetComponent<AudioListener>();
+                if (listener != null) { listener.enabled = false; }
                 if (mainCam)
                 {
                     m_CurrentCam.GetComponent<AudioListener>().enabled = false;
@@ -313,7 +315,8 @@ namespace Push.Cameras
 
                 if (cam != m_CurrentCam)
                 {
-                    cam.GetComponent<AudioListener>().enabled = true;
+                    AudioListener listener = cam.GetComponent<AudioListener>();
+                    if (listener != null) { listener.enabled = true; }
                     this._CameraEnabler(cam, false);
 
                     m_ActiveCameras.Remove(name);
