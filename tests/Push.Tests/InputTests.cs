@@ -114,6 +114,20 @@ namespace Push.Tests
 		}
 
 		[Fact]
+		public void AStateWithAnAnalogCodeThatHasNoButtonStillTellsOfAnyButton()
+		{
+			InputManager input = Start();
+			input.AddState("pad", GameInput.JUMP, AnalogicInputCode.LS_LEFT);
+			input.SetState("pad");
+			System.Collections.Generic.List<string> log = TestLog.Log(() => EngineLoop.Step());
+			Assert.False(input.AnyButtonDown);
+			Input.SetKey(KeyCode.Space, true);
+			EngineLoop.Step();
+			Assert.True(input.AnyButtonDown);
+			Assert.DoesNotContain(log, line => line.StartsWith("Exception"));
+		}
+
+		[Fact]
 		public void ARedefinedAxisFollowsItsKeysOnlyBetweenBeginAndEnd()
 		{
 			InputManager input = Start();

@@ -60,7 +60,10 @@ namespace Push.Inputs
 				AnalogicInputCode.GetAnalogicInputsFromCodes(m_AnalogInputBitMask, ref codes);
 				for(int i = 0; i < codes.Length; ++i)
 				{
-					GameApplication.Singleton.GiveMeUpdate(AnalogicInputCode.GetAnalogicInputButton(codes[i]));
+					if(AnalogicInputCode.GetAnalogicInputButton(codes[i]) != null)
+					{
+						GameApplication.Singleton.GiveMeUpdate(AnalogicInputCode.GetAnalogicInputButton(codes[i]));
+					}
 				}
 			}
 
@@ -284,7 +287,7 @@ namespace Push.Inputs
 					for(int i = 0; i < num2 && !m_AnyButtonDown; ++i)
 					{
 						AnalogicButton analog = AnalogicInputCode.GetAnalogicInputButton(codes2[i]);
-						m_AnyButtonDown |= analog.IsButtonDown();
+						m_AnyButtonDown |= analog != null && analog.IsButtonDown();
 					}
 				}
 			}
