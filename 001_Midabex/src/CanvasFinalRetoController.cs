@@ -136,7 +136,9 @@ public class CanvasFinalRetoController : GUIController
 		}
 		GUIManager.Instance.CurrentGUIName = "Canvas";
 		if (_finishCommand != null) { 
-			GameMgr.Instance.GameModel.Simulation.ExecuteCommand(_finishCommand);
+			SimulationCommand finishCommand = _finishCommand;
+			_finishCommand = null;
+			GameMgr.Instance.GameModel.Simulation.ExecuteCommand(finishCommand);
 		}
 	}
 }

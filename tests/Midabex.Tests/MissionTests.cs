@@ -143,6 +143,32 @@ public class MissionTests
     }
 
     [Fact]
+    public void ClosingALostTerritoryAppliesNoEarlierChallengeResultAgain()
+    {
+        var sim = StartMission(m =>
+        {
+            m.PerderTerritorios = true;
+            m.FidelidadParaPerder = 0.25f;
+            m.Territories.Aragón.Fieles = 200000;
+        });
+        var castilla = sim.Territories[(int)Territorio.Castilla];
+        Assert.True(RunUntil(() => Current(GameScene.InfoReto)));
+        EngineLoop.Step();
+        Click("CanvasInfoReto/ButtonSumar");
+        Click("CanvasFinalReto/ButtonCerrar");
+        EngineLoop.Step();
+        int subidas = 0;
+        castilla.ExternalFielesIncrement += (s, e) => subidas++;
+
+        sim.ExecuteCommand(new AddTerritoryCommand(Territorio.Aragon));
+        Assert.True(RunUntil(() => Current(GameScene.FinalReto)));
+        Assert.Equal("Aragon is lost", Find<Text>("CanvasFinalReto/Titulo").text);
+        Click("CanvasFinalReto/ButtonCerrar");
+        EngineLoop.Run(2);
+        Assert.Equal(0, subidas);
+    }
+
+    [Fact]
     public void AChallengeIsPaidOnScreenAndItsResultAppliedOnCloseAndADispatchWaitsForItsPolicy()
     {
         var despacho = (Midabex.Happenings.GameHappeningDescription)null;
