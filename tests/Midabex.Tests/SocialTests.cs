@@ -78,6 +78,25 @@ public class SocialTests
     }
 
     [Fact]
+    public void ALoggedOutProviderLogsInAgainAndADestroyedProfileControllerHearsNoMore()
+    {
+        SocialScene.StartGame();
+        Click("ButtonFacebook");
+        SoomlaProfile.Logout(Provider.FACEBOOK);
+        Assert.False(MidabexProfileController.Instance.IsLoggedInProvider(Provider.FACEBOOK));
+        Click("ButtonFacebook");
+        Assert.Equal(2, SoomlaProfile.Posts.Count);
+
+        Object.Destroy(MidabexProfileController.Instance);
+        EngineLoop.Step();
+        new GameObject("Profile").AddComponent<MidabexProfileController>();
+        EngineLoop.Run(2);
+        MidabexProfileController.Instance.ProfileLogIn(Provider.TWITTER);
+        Assert.True(MidabexProfileController.Instance.PublishStatus(Provider.TWITTER, "Hola"));
+        Assert.Single(SocialScene.Analytics, hit => hit.Contains("PublicadoTwitter"));
+    }
+
+    [Fact]
     public void EndOfMissionPostsTellStarsPointsMissionAndModeWithTheScoreHash()
     {
         SocialScene.StartGame();

@@ -4,7 +4,7 @@
  * initializes Soomla; the initialized callback probes Facebook and Twitter, records existing
  * logins and sets Initialized. ProfileLogIn reuses a known login or starts one, with _loggingIn
  * allowing one pending login at a time. Publish calls only send a request and report whether it
- * was sent; the outcome arrives later as PostSucceeded or PostFailed.
+ * was sent; the outcome arrives later as PostSucceeded or PostFailed. OnDestroy unsubscribes.
  */
 using System;
 using System.Collections.Generic;
@@ -23,8 +23,8 @@ public class MidabexProfileController : MonoBehaviour {
 
    #region State.
    /// <summary>
-   /// Cached login state per provider, lazily created through LoggedIn. Entries are only ever set
-   /// to true; the logout callbacks leave them unchanged.
+   /// Cached login state per provider, lazily created through LoggedIn. A login sets its entry to
+   /// true and a finished logout sets it back to false.
    /// </summary>
    private Dictionary<Provider, bool> _loggedIn;
 
@@ -80,6 +80,20 @@ public class MidabexProfileController : MonoBehaviour {
       if (this == _instance) {
          _instance = null;
       }
+      ProfileEvents.OnSoomlaProfileInitialized     -= OnSoomlaProfileInitialized;
+      ProfileEvents.OnUserRatingEvent              -= OnUserRatingEvent;
+      ProfileEvents.OnUserProfileUpdated           -= OnUserProfileUpdated;
+      ProfileEvents.OnLoginStarted                 -= OnLoginStarted;
+      ProfileEvents.OnLoginFinished                -= OnLoginFinished;
+      ProfileEvents.OnLoginCancelled               -= OnLoginCancelled;
+      ProfileEvents.OnLoginFailed                  -= OnLoginFailed;
+      ProfileEvents.OnLogoutStarted                -= OnLogoutStarted;
+      ProfileEvents.OnLogoutFinished               -= OnLogoutFinished;
+      ProfileEvents.OnLogoutFailed                 -= OnLogoutFailed;
+      ProfileEvents.OnSocialActionStarted          -= OnSocialActionStarted;
+      ProfileEvents.OnSocialActionFinished         -= OnSocialActionFinished;
+      ProfileEvents.OnSocialActionCancelled        -= OnSocialActionCancelled;
+      ProfileEvents.OnSocialActionFailed           -= OnSocialActionFailed;
    }
 
    /// <summary>
@@ -367,7 +381,7 @@ public class MidabexProfileController : MonoBehaviour {
    }
    
    private void OnLogoutFinished (Provider provider) {
-      
+      LoggedIn[provider] = false;
    }
    
    private void OnLogoutStarted (Provider provider) {
