@@ -1,6 +1,6 @@
 /*
  * Plays a territory's animations and sound effects in response to its model events. SetTerritory
- * subscribes to the territory's tendency and loyalty events, and the owner-change handler adds or
+ * subscribes to an owned territory's tendency and loyalty events, and the owner-change handler adds or
  * removes those same subscriptions. A negative tendency starts smoke, and a change of tendency
  * direction stops it after a delay. An external loyalty increment plays a heart cloud or a broken
  * heart with a matching sound.
@@ -76,9 +76,11 @@ public class TerritoryAnimationController : MonoBehaviour
     }
 
     public void SetTerritory(Territory territory) {
-        territory.TendencyTracker.NegativeTendency += TendencyTrackerOnNegativeTendency;
-        territory.TendencyTracker.TendencyDirectionChanged += TendencyTrackerOnTendencyDirectionChanged;
-        territory.ExternalFielesIncrement += TerritoryOnExternalFielesIncrement;
+        if (territory.DeCarlos) {
+            territory.TendencyTracker.NegativeTendency += TendencyTrackerOnNegativeTendency;
+            territory.TendencyTracker.TendencyDirectionChanged += TendencyTrackerOnTendencyDirectionChanged;
+            territory.ExternalFielesIncrement += TerritoryOnExternalFielesIncrement;
+        }
         // OwnerChanged stays subscribed whatever the owner, so the other three subscriptions can
         // be added back later.
         territory.OwnerChanged += TerritoryOnOwnerChanged;

@@ -69,6 +69,17 @@ public class WarTests
     }
 
     [Fact]
+    public void AWonTerritoryCheersOnceForItsLoyaltyGain()
+    {
+        var sim = StartMission(m => m.Sucesos = new GameHappeningList());
+        var vitores = Resources.Load<AudioClip>("Audio/Guerra");
+        DalteVexSoundManager.Instance.FxTracks.tracks[(int)DalteVexSoundManager.Fx.KingdomLoveCrash] = new AudioClipAndVolume { Audio = vitores, Volume = 1 };
+        sim.ExecuteCommand(new CompositeCommand { new AddTerritoryCommand(Territorio.Aragon), new FidelityChangeCommand(Territorio.Aragon, 0.2f) });
+        EngineLoop.Step();
+        Assert.Single(Object.FindObjectsOfType<AudioClipPlayer>(), p => p.Track == vitores);
+    }
+
+    [Fact]
     public void WarsAreRefusedPastTheirLimitsAndPeaceEndsOne()
     {
         var sim = StartMission(m => m.Sucesos = new GameHappeningList());
