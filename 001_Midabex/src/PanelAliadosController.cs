@@ -44,6 +44,7 @@ public class PanelAliadosController : GUIController {
 		var usados = _personajeList.Usados;
 		var personajesEnumerator = usados.GetEnumerator ();
 		foreach (BotonAliadosController botonAliadosController in BotonAliadosControllers) {
+			botonAliadosController.GetComponent<Button> ().onClick.RemoveAllListeners ();
 			if (personajesEnumerator.MoveNext ()) {
 				PersonajeConfiguration personaje = personajesEnumerator.Current;
 				botonAliadosController.SetPersonaje (personaje);

@@ -17,6 +17,7 @@ namespace UnityEngine.Events
 
         protected void Add(Delegate call) => m_Calls.Add(call);
         protected void Remove(Delegate call) => m_Calls.Remove(call);
+        public void RemoveAllListeners() => m_Calls.Clear();
         // A copy, so a listener may add or remove listeners while the event runs.
         protected Delegate[] Calls => m_Calls.ToArray();
     }

@@ -31,6 +31,23 @@ public class AllyTests
     }
 
     [Fact]
+    public void AnAllyButtonTellsOnlyItsCurrentCharacterOnce()
+    {
+        StartMission(null, "Elcano");
+        var panel = GameObject.Find("PanelAliados");
+        var clicados = new System.Collections.Generic.List<string>();
+        panel.GetComponent<PanelAliadosController>().PersonajeClicked += p => clicados.Add(p.name);
+        panel.SetActive(false);
+        panel.SetActive(true);
+        Click("Canvas/PanelAliados/Aliado0");
+        Assert.Equal(new[] { "Elcano" }, clicados);
+
+        GameMgr.Instance.GameConfiguration.Personajes.RemoveAllUsados();
+        Click("Canvas/PanelAliados/Aliado0");
+        Assert.Single(clicados);
+    }
+
+    [Fact]
     public void ACharacterTakenBackByTheDebugResetIsNoLongerAnAlly()
     {
         ShopTests.OpenShop();
