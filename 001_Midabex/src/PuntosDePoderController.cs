@@ -34,6 +34,8 @@ public class PuntosDePoderController : MonoBehaviour
 
     void Update()
     {
+        if (GameMgr.Instance == null || GameMgr.Instance.GameModel == null || GameMgr.Instance.GameModel.Simulation == null)
+            return;
         _text.text = GameMgr.Instance.GameModel.Simulation.PuntosDePoderDisponibles.ToString();
     }
 }

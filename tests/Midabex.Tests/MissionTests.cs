@@ -67,6 +67,22 @@ public class MissionTests
     }
 
     [Fact]
+    public void ThePowerPointsLabelWaitsQuietlyForAGame()
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        SplashScene.Load();
+        Assert.True(RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU));
+        int errores = 0;
+        Action<LogType, string> contar = (type, text) => { if (type == LogType.Exception) errores++; };
+        Debug.Logged += contar;
+        new GameObject("PuntosDePoder", typeof(Text), typeof(PuntosDePoderController));
+        EngineLoop.Run(2);
+        Debug.Logged -= contar;
+        Assert.Equal(0, errores);
+    }
+
+    [Fact]
     public void AMissedTackLosesItsPointsAndTheTerritoryLaunchesAnotherLater()
     {
         var sim = StartMission();
