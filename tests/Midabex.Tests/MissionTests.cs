@@ -83,6 +83,17 @@ public class MissionTests
     }
 
     [Fact]
+    public void TheFullHUDBackgroundIsFoundInEitherPlaceOfItsSheet()
+    {
+        EngineLoop.Reset();
+        Application.dataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources"));
+        File.WriteAllText(Path.Combine(Application.dataPath, "Resources", "FondoCaracteristicasPaises_SPRITE.txt"), "FondoHUD_Parcial\nFondoHUD_Completo\n");
+        Assert.Equal("FondoHUD_Completo", Midabex.Util.HUDManagerHelper.GetFondoHUD(true).name);
+        Assert.Equal("FondoHUD_Parcial", Midabex.Util.HUDManagerHelper.GetFondoHUD(false).name);
+    }
+
+    [Fact]
     public void AMissedTackLosesItsPointsAndTheTerritoryLaunchesAnotherLater()
     {
         var sim = StartMission();

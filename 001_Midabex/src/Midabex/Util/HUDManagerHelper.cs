@@ -21,8 +21,9 @@ namespace Midabex.Util
         }
         public static Sprite GetFondoHUD(bool completo)
         {
+            var sprites = FondoHUDSprites;
             var idx = completo ? _fondoCompletoIdx : 1 - _fondoCompletoIdx;
-            return FondoHUDSprites[idx];
+            return sprites[idx];
         }
     }
 }
