@@ -103,6 +103,8 @@ namespace Assets.Scripts.Social {
         }
 
         private void loginAndPost() {
+            inAction = true;
+            updateInteractable();
             MidabexProfileController controller = MidabexProfileController.Instance;
             if(!controller.IsLoggedInProvider(SoomlaProvider)) {
                 controller.LoginFailed += ProfileControllerOnLoginFailed;
