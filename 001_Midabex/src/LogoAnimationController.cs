@@ -104,6 +104,11 @@ public class LogoAnimationController : MonoBehaviour
 			yield return null;
 		}
 		_image.color = targetBGColor;
+		if (LogoImage == null)
+		{
+			OnAnimationFinished();
+			yield break;
+		}
 		
 		//Ahora la entrada del logo
 		_elapsed = 0;
