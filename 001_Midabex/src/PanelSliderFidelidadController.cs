@@ -54,6 +54,7 @@ public class PanelSliderFidelidadController : GUIController {
                            && CheckCampo(MarcadorMax, "MarcadorMax")
 
                 ;
+            if (!_initialized) return false;
 
             HUDManager.Instance.SelectedTerritoryChanged += OnSelectedTerritoryChanged;
             // Positions the markers for no territory until the first selection event arrives.
