@@ -45,22 +45,26 @@ public class TerritoryComponent : MonoBehaviour {
         if ( backgroundOverlay == null) {
             Debug.LogError("No encuentro el Background/Overlay de '" + name + "'. Destruyo el componente para que no pete, pero no te hagas ilusiones...");
             Destroy(this);
+            return;
         }
         _overlayImage = backgroundOverlay.gameObject.GetComponent<Image>();
         if ( _overlayImage == null) {
             Debug.LogError("No encuentro el Image del _Background/Overlay de '" + name + "'. Destruyo el componente para que no pete, pero no te hagas ilusiones...");
             Destroy(this);
+            return;
         }
 
         Transform guerra = backgroundOverlay.FindChild("Guerra");
         if ( guerra == null) {
             Debug.LogError("No encuentro el Background/Overlay/Guerra de '" + name + "'. Destruyo el componente para que no pete, pero no te hagas ilusiones...");
             Destroy(this);
+            return;
         }
         _guerraImage = guerra.GetComponent<Image>();
         if ( _guerraImage == null) {
             Debug.LogError("No encuentro el Image del _Background/Overlay/Guerra de '" + name + "'. Destruyo el componente para que no pete, pero no te hagas ilusiones...");
             Destroy(this);
+            return;
         }
 
         // comprobamos que hemos definido animationlayer
@@ -140,6 +144,7 @@ public class TerritoryComponent : MonoBehaviour {
 
     private void Update() {
 
+        if (Territory == null) return;
         UpdateInfo();
 
     }
