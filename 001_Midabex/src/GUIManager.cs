@@ -50,6 +50,7 @@ public class GUIManager : MonoBehaviour
             if (!_guisIdx.TryGetValue(value, out newGui))
             {
                 GameMgr.Warning("No encuentro el GUI " + value + " para abrirlo");
+                return;
             }
             CurrentGUI = newGui;
         }

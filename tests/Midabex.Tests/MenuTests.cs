@@ -200,7 +200,7 @@ public class MenuTests
         EngineLoop.Step();
         Assert.Equal(MenuScene.CANVAS, gui.CurrentGUIName);
         gui.SetCurrentGUIName(MenuScene.DEBUG);
-        Assert.Null(gui.CurrentGUI);
+        Assert.Equal(MenuScene.CANVAS, gui.CurrentGUIName);
     }
 
     // The application's animator plays its states: leaving the splash (whose screen, kept under GameMgr, is its first
