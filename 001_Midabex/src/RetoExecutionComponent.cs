@@ -47,7 +47,7 @@ public class RetoExecutionComponent : MonoBehaviour
 					RetoButtonImage.sprite = ResourcesHelper.GetRetoSprites(_retoExecution.Description.HappeningPolicy);
 
 				BarraObjetivoImage.fillAmount = _retoExecution.GetObjectivePercent();
-				BarraTiempoImage.fillAmount = _retoExecution.GetTimeRemainingPercent();
+				BarraTiempoImage.fillAmount = 1 - _retoExecution.GetTimeRemainingPercent();
 			}
 		}
 	}
