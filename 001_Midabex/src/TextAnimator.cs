@@ -1,6 +1,7 @@
 /*
  * Animates a Text by appending one character of TextToAdd per interval, then restoring the text
- * captured in Start and starting over; OnEnable restarts the count and the timer.
+ * captured in Start and starting over; OnEnable restores that text and restarts the count and
+ * the timer.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,6 +31,7 @@ public class TextAnimator : MonoBehaviour
 
 	void OnEnable ()
     {
+        if (_startingText != null) _text.text = _startingText;
         _nextChar = 0;
         _remainingTime = TimeBetweenChars;
     }
