@@ -68,6 +68,33 @@ public class MissionTests
     }
 
     [Fact]
+    public void ThePowerPointsLabelWaitsQuietlyForAGame()
+    {
+        EngineLoop.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        SplashScene.Load();
+        Assert.True(RunUntil(() => Application.loadedLevelName == GameMgr.SCENE_MENU));
+        int errores = 0;
+        Action<LogType, string> contar = (type, text) => { if (type == LogType.Exception) errores++; };
+        Debug.Logged += contar;
+        new GameObject("PuntosDePoder", typeof(Text), typeof(PuntosDePoderController));
+        EngineLoop.Run(2);
+        Debug.Logged -= contar;
+        Assert.Equal(0, errores);
+    }
+
+    [Fact]
+    public void TheFullHUDBackgroundIsFoundInEitherPlaceOfItsSheet()
+    {
+        EngineLoop.Reset();
+        Application.dataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources"));
+        File.WriteAllText(Path.Combine(Application.dataPath, "Resources", "FondoCaracteristicasPaises_SPRITE.txt"), "FondoHUD_Parcial\nFondoHUD_Completo\n");
+        Assert.Equal("FondoHUD_Completo", Midabex.Util.HUDManagerHelper.GetFondoHUD(true).name);
+        Assert.Equal("FondoHUD_Parcial", Midabex.Util.HUDManagerHelper.GetFondoHUD(false).name);
+    }
+
+    [Fact]
     public void AMissedTackLosesItsPointsAndTheTerritoryLaunchesAnotherLater()
     {
         var sim = StartMission();
@@ -141,6 +168,32 @@ public class MissionTests
         EngineLoop.Step();
         Assert.Contains(SimulationEndEventArgs.EndCause.FailCondition, causas);
         Assert.True(RunUntil(() => !humo.conHumo));
+    }
+
+    [Fact]
+    public void ClosingALostTerritoryAppliesNoEarlierChallengeResultAgain()
+    {
+        var sim = StartMission(m =>
+        {
+            m.PerderTerritorios = true;
+            m.FidelidadParaPerder = 0.25f;
+            m.Territories.Aragón.Fieles = 200000;
+        });
+        var castilla = sim.Territories[(int)Territorio.Castilla];
+        Assert.True(RunUntil(() => Current(GameScene.InfoReto)));
+        EngineLoop.Step();
+        Click("CanvasInfoReto/ButtonSumar");
+        Click("CanvasFinalReto/ButtonCerrar");
+        EngineLoop.Step();
+        int subidas = 0;
+        castilla.ExternalFielesIncrement += (s, e) => subidas++;
+
+        sim.ExecuteCommand(new AddTerritoryCommand(Territorio.Aragon));
+        Assert.True(RunUntil(() => Current(GameScene.FinalReto)));
+        Assert.Equal("Aragon is lost", Find<Text>("CanvasFinalReto/Titulo").text);
+        Click("CanvasFinalReto/ButtonCerrar");
+        EngineLoop.Run(2);
+        Assert.Equal(0, subidas);
     }
 
     [Fact]
