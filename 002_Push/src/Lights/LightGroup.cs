@@ -75,6 +75,7 @@ namespace Push.Lights
                     if (intensity < 0.02f || m_TimeToChange < 0.02f) 
                     {
                         m_SelfLight.intensity = 0.0F;
+                        m_LightsOut = false;
                         m_SelfLight.gameObject.SetActive(false);
                     }
                     else { m_SelfLight.intensity = intensity; }
@@ -115,6 +116,7 @@ namespace Push.Lights
         {
             if(time <= 0.0f)
             {
+                m_LightsOut = false;
                 for (int i = 0; i < m_Lights.Count; i++) 
                 {
                     Light light = m_Lights[i];
@@ -135,6 +137,7 @@ namespace Push.Lights
                 if(m_SelfLight != null){ m_SelfLight.gameObject.SetActive(true);}
 
                 m_LightsIn = true;
+                m_LightsOut = false;
                 m_TimeToChange = time;
                 m_Time = 0.0F;
                 m_LerpStep = 1.0F / m_TimeToChange;
@@ -166,6 +169,7 @@ namespace Push.Lights
             if (!m_LightsIn || force)
             {
                 m_LightsOut = true;
+                m_LightsIn = false;
                 m_TimeToChange = time;
                 m_Time = 0.0F;
                 m_LerpStep = 1.0F / m_TimeToChange;
