@@ -52,6 +52,30 @@ namespace Push.Tests
 		}
 
 		[Fact]
+		public void EachRendererOfTheInteractiveGetsItsOwnColorBack()
+		{
+			EngineLoop.Reset();
+			GameObject player = new GameObject("Player");
+			player.tag = "Player";
+			PushScene.Build(push => push.GetComponent<InteractionManager>().m_VisibilityLayers = 1);
+			Properties door = NewInteractive("Door", true);
+			door.gameObject.AddComponent<Collider>();
+			door.transform.position = new Vector3(0, 0, 2);
+			door.m_RenderersToActivate = new Renderer[] { new GameObject("Frame").AddComponent<Renderer>(), new GameObject("Knob").AddComponent<Renderer>() };
+			door.m_RenderersToActivate[0].material.color = Color.green;
+			door.m_RenderersToActivate[1].material.color = Color.blue;
+			new GameObject("Highlight").AddComponent<InteractionRenderer>().m_Color = Color.red;
+			EngineLoop.Run(15);
+			Assert.Equal(Color.red, door.m_RenderersToActivate[0].material.color);
+
+			player.transform.forward = new Vector3(0, 0, -1);
+			EngineLoop.Run(15);
+			Assert.Null(InteractionManager.Singleton.NearInteractive);
+			Assert.Equal(Color.green, door.m_RenderersToActivate[0].material.color);
+			Assert.Equal(Color.blue, door.m_RenderersToActivate[1].material.color);
+		}
+
+		[Fact]
 		public void InteractiveObjectsAreCandidatesWhileEnabledAndRenderersListen()
 		{
 			EngineLoop.Reset();

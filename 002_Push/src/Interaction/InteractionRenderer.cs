@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 namespace Push.Interaction
 {
@@ -12,8 +13,13 @@ namespace Push.Interaction
             InteractionManager.Singleton.RegisterListener(this.gameObject);
         }
 
+        public void OnDestroy()
+        {
+            InteractionManager.Singleton.DeregisterListener(this.gameObject);
+        }
+
         GameObject m_PreviousInteractive;
-        Color m_PrevColor;
+        Dictionary<Renderer, Color> m_PrevColors = new Dictionary<Renderer, Color>();
 
         public void OnInteractiveChanged()
         {
@@ -66,7 +72,7 @@ namespace Push.Interaction
         {
             if (mr != null && mr.material != null)
             {
-                m_PrevColor	= mr.material.color;
+                m_PrevColors[mr] = mr.material.color;
                 mr.material.color = m_Color;                
             }
         }
@@ -75,7 +81,7 @@ namespace Push.Interaction
         {
             if (mr != null && mr.material != null)
             {
-                mr.material.color = m_PrevColor;                
+                mr.material.color = m_PrevColors[mr];                
             }
         }
     }
