@@ -223,7 +223,7 @@ namespace Push
                 if(fadeType != SoundFadeType.NONE){
                     SoundFadeController fC = audioSource.gameObject.AddComponent<SoundFadeController>();
                     if (fadeType == SoundFadeType.FADEIN)
-                        fC.InitStandardFadeIn(fadeDuration, 1f);
+                        fC.InitStandardFadeIn(fadeDuration, volume);
                     else if (fadeType == SoundFadeType.FADEOUT)
                         fC.InitStandardFadeOut(fadeDuration);
                 }
@@ -1123,7 +1123,7 @@ namespace Push
                     }
 
                     bool preservePlayingVolume = overrideVolume;
-                    length = PlaySoundWithCustomAS(soundName, data.AudioSource, ignorePause, storeInCache, SoundType.SFX, preservePlayingVolume);
+                    length = PlaySoundWithCustomAS(soundName, data.AudioSource, ignorePause, storeInCache, data.SoundType, preservePlayingVolume);
                     if(length > 0)
                     {
                         if(!existInPlaying){
@@ -1131,6 +1131,7 @@ namespace Push
                             m_ExternalSourcesPool.Remove(data);
                         }
                         data.IsPlaying = true;
+                        data.StoredInCache = storeInCache;
                     }else if(existInPlaying){
                         m_ExternalSourcesPlaying.Remove(data);
                         m_ExternalSourcesPool.Add(data);

@@ -92,6 +92,11 @@ namespace Push.Tests
 			EngineLoop.Run(10);
 			Assert.False(sm.IsAnyPlaying());
 			Assert.Null(source.clip);
+
+			// a 3D sound fades in to its own volume
+			sm.PlaySound3D("Sounds/Silence", SoundType.SFX, null, null, 0.3f, true, false, SoundFadeType.FADEIN, 0.2f);
+			EngineLoop.Run(15);
+			Assert.Equal(0.3f, Source("Silence").volume, 3);
 		}
 	
 		[Fact]
@@ -113,6 +118,12 @@ namespace Push.Tests
 			EngineLoop.Run(1);
 			Assert.False(sm.IsAnyExternalPlaying());
 			Assert.False(radio.isPlaying);
+			// the cached clip stays loaded
+			Assert.Same(sm.GetAudioClip("Silence", false), Resources.Load<AudioClip>("Sounds/Silence"));
+
+			// an overridden volume is the bus volume of the source's own type
+			sm.PlaySoundExternal(radio, "Sounds/Silence", false, true);
+			Assert.Equal(0.5f, radio.volume, 3);
 		}
 
 		[Fact]
