@@ -231,13 +231,13 @@ namespace Push
             }
 
             void _PlayFromAudioSource(AudioSourceData sourceData){
-                //Store Data
-                m_SourcesPlaying.Add(sourceData);
-                m_SourcesPool.Remove(sourceData);
-
                 PlaybackObserver PO = sourceData.AudioSource.gameObject.GetComponent<PlaybackObserver>();
                 if(PO)
                 {
+                    //Store Data
+                    m_SourcesPlaying.Add(sourceData);
+                    m_SourcesPool.Remove(sourceData);
+
                     sourceData.AudioSource.Play();
                     sourceData.IsPlaying = true;
 
@@ -476,7 +476,7 @@ namespace Push
 
                 // a negative volume takes the volume of the sound type
                 volume = (volume >= 0f) ? Mathf.Clamp01(volume) : GetVolume(soundType);
-                pitch = Mathf.Clamp01(pitch);
+                pitch = Mathf.Clamp(pitch, 0f, 3f);
                 pan = Mathf.Clamp(pan, -1f, 1f);
 
                 _Setup2DAudioSourceAndPlay(ac, soundType, volume, pitch, loop, pan, ignorePause, fadeType, fadeDuration, storeInCache);

@@ -38,7 +38,7 @@ namespace Push.Sound
 				case SoundFadeType.FADEIN:
 					if( m_MyAudioSource.volume < m_FinalVolume)
 					{
-						m_MyAudioSource.volume += (m_FinalVolume * (Time.deltaTime / m_FadeDuration));
+						m_MyAudioSource.volume += (m_CurrentInterval * (Time.deltaTime / m_FadeDuration));
 					}
 					else
 					{
