@@ -223,7 +223,7 @@ namespace Push
                 if(fadeType != SoundFadeType.NONE){
                     SoundFadeController fC = audioSource.gameObject.AddComponent<SoundFadeController>();
                     if (fadeType == SoundFadeType.FADEIN)
-                        fC.InitStandardFadeIn(fadeDuration, 1f);
+                        fC.InitStandardFadeIn(fadeDuration, volume);
                     else if (fadeType == SoundFadeType.FADEOUT)
                         fC.InitStandardFadeOut(fadeDuration);
                 }
@@ -231,13 +231,13 @@ namespace Push
             }
 
             void _PlayFromAudioSource(AudioSourceData sourceData){
-                //Store Data
-                m_SourcesPlaying.Add(sourceData);
-                m_SourcesPool.Remove(sourceData);
-
                 PlaybackObserver PO = sourceData.AudioSource.gameObject.GetComponent<PlaybackObserver>();
                 if(PO)
                 {
+                    //Store Data
+                    m_SourcesPlaying.Add(sourceData);
+                    m_SourcesPool.Remove(sourceData);
+
                     sourceData.AudioSource.Play();
                     sourceData.IsPlaying = true;
 
@@ -476,7 +476,7 @@ namespace Push
 
                 // a negative volume takes the volume of the sound type
                 volume = (volume >= 0f) ? Mathf.Clamp01(volume) : GetVolume(soundType);
-                pitch = Mathf.Clamp01(pitch);
+                pitch = Mathf.Clamp(pitch, 0f, 3f);
                 pan = Mathf.Clamp(pan, -1f, 1f);
 
                 _Setup2DAudioSourceAndPlay(ac, soundType, volume, pitch, loop, pan, ignorePause, fadeType, fadeDuration, storeInCache);
@@ -1123,7 +1123,7 @@ namespace Push
                     }
 
                     bool preservePlayingVolume = overrideVolume;
-                    length = PlaySoundWithCustomAS(soundName, data.AudioSource, ignorePause, storeInCache, SoundType.SFX, preservePlayingVolume);
+                    length = PlaySoundWithCustomAS(soundName, data.AudioSource, ignorePause, storeInCache, data.SoundType, preservePlayingVolume);
                     if(length > 0)
                     {
                         if(!existInPlaying){
@@ -1131,6 +1131,7 @@ namespace Push
                             m_ExternalSourcesPool.Remove(data);
                         }
                         data.IsPlaying = true;
+                        data.StoredInCache = storeInCache;
                     }else if(existInPlaying){
                         m_ExternalSourcesPlaying.Remove(data);
                         m_ExternalSourcesPool.Add(data);
