@@ -31,6 +31,9 @@ namespace Push.Tests
 			Properties chest = NewInteractive("Chest", true);
 			chest.gameObject.AddComponent<Collider>();
 			chest.transform.position = new Vector3(0, 0, -2);
+			chest.m_RenderersToActivate = new Renderer[] { new GameObject("Lid").AddComponent<Renderer>(), new GameObject("Lock").AddComponent<Renderer>() };
+			chest.m_RenderersToActivate[0].material.color = Color.green;
+			chest.m_RenderersToActivate[1].material.color = Color.blue;
 			InteractionRenderer highlight = new GameObject("Highlight").AddComponent<InteractionRenderer>();
 			highlight.m_Color = Color.red;
 			EngineLoop.Run(15);
@@ -49,30 +52,14 @@ namespace Push.Tests
 			player.transform.forward = new Vector3(0, 0, -1);
 			EngineLoop.Run(15);
 			Assert.Equal(chest.gameObject, InteractionManager.Singleton.NearInteractive);
-		}
+			Assert.Equal(Color.red, chest.m_RenderersToActivate[1].material.color);
 
-		[Fact]
-		public void EachRendererOfTheInteractiveGetsItsOwnColorBack()
-		{
-			EngineLoop.Reset();
-			GameObject player = new GameObject("Player");
-			player.tag = "Player";
-			PushScene.Build(push => push.GetComponent<InteractionManager>().m_VisibilityLayers = 1);
-			Properties door = NewInteractive("Door", true);
-			door.gameObject.AddComponent<Collider>();
-			door.transform.position = new Vector3(0, 0, 2);
-			door.m_RenderersToActivate = new Renderer[] { new GameObject("Frame").AddComponent<Renderer>(), new GameObject("Knob").AddComponent<Renderer>() };
-			door.m_RenderersToActivate[0].material.color = Color.green;
-			door.m_RenderersToActivate[1].material.color = Color.blue;
-			new GameObject("Highlight").AddComponent<InteractionRenderer>().m_Color = Color.red;
-			EngineLoop.Run(15);
-			Assert.Equal(Color.red, door.m_RenderersToActivate[0].material.color);
-
-			player.transform.forward = new Vector3(0, 0, -1);
+			// Each renderer of the chest gets its own color back
+			player.transform.forward = new Vector3(1, 0, 0);
 			EngineLoop.Run(15);
 			Assert.Null(InteractionManager.Singleton.NearInteractive);
-			Assert.Equal(Color.green, door.m_RenderersToActivate[0].material.color);
-			Assert.Equal(Color.blue, door.m_RenderersToActivate[1].material.color);
+			Assert.Equal(Color.green, chest.m_RenderersToActivate[0].material.color);
+			Assert.Equal(Color.blue, chest.m_RenderersToActivate[1].material.color);
 		}
 
 		[Fact]
