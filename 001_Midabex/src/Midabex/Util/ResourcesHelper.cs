@@ -420,7 +420,7 @@ namespace Midabex.Util
 
         private static void LoadCampaignAttributes()
         {
-            // Four slots indexed by the integer values of Logros4.Puntos; sprites with other names
+            // Four slots indexed by the integer values of LogrosCampana.Puntos; sprites with other names
             // are ignored, and a slot whose sprite is absent stays null.
             _atributosSprites = new Sprite[4];
             var sprites = Resources.LoadAll<Sprite>(ATRIBUTOSCAMPANA_SPRITE);
@@ -439,16 +439,16 @@ namespace Midabex.Util
                     case "AtributosCampaña_Rojo":
                         // The name decides the slot, so sheet order doesn't matter here, unlike
                         // the territory sheets.
-                        _atributosSprites[(int)Logros4.Puntos.Exito] = sprite;
+                        _atributosSprites[(int)LogrosCampana.Puntos.Exito] = sprite;
                         break;
                     case "AtributosCampaña_Amarillo":
-                        _atributosSprites[(int)Logros4.Puntos.ExitoPlus] = sprite;
+                        _atributosSprites[(int)LogrosCampana.Puntos.ExitoPlus] = sprite;
                         break;
                     case "AtributosCampaña_Verde":
-                        _atributosSprites[(int)Logros4.Puntos.ExitoPlusPlus] = sprite;
+                        _atributosSprites[(int)LogrosCampana.Puntos.ExitoPlusPlus] = sprite;
                         break;
                     case "AtributosCampaña_Dorado":
-                        _atributosSprites[(int)Logros4.Puntos.Perfecto] = sprite;
+                        _atributosSprites[(int)LogrosCampana.Puntos.Perfecto] = sprite;
                         break;
                 }
             }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Logros de una campaña
 /// </summary>
-public static class Logros4 {
+public static class LogrosCampana {
 	/// <summary>
 	/// Grado de éxito de una campaña; cada uno tiene su fondo (AtributosCampaña_*)
 	/// </summary>
