@@ -25,12 +25,12 @@ public class GUIManagerProxy : MonoBehaviour {
     }
     private void OnDestroy()
     {
-        var guisIndex = GUIManager.Instance;
+        var guiManager = GUIManager.Instance;
         foreach (var gui in GUIS)
         {
-            if(guisIndex.CurrentGUI == gui)
-                guisIndex.CurrentGUI = guisIndex.InitialGUI;
-            guisIndex.RemoveGUI(gui);
+            if(guiManager.CurrentGUI == gui)
+                guiManager.CurrentGUI = guiManager.InitialGUI;
+            guiManager.RemoveGUI(gui);
         }
     }
 }

@@ -11,15 +11,15 @@ public class TooltipActivator : MonoBehaviour
     [Multiline]
     public string TooltipText;
 
-    public void PointerUp(BaseEventData arg0)
+    public void PointerUp(BaseEventData evt)
     {
         TooltipManager.Instance.HideTooltip();
     }
 
     public void PointerDown(BaseEventData evt)
     {
-        var based = evt as PointerEventData;
-        TooltipManager.Instance.ShowTooltipAt(based.position, TooltipText);
+        var pointerData = evt as PointerEventData;
+        TooltipManager.Instance.ShowTooltipAt(pointerData.position, TooltipText);
     }
 
     private void Update()

@@ -143,9 +143,9 @@ namespace Midabex.Happenings{
 
 		private float _fidelityPercent;
 
-		public RetoFidelizacionExecution(GameHappeningDescription description, TimeManagement mision,
+		public RetoFidelizacionExecution(GameHappeningDescription description, TimeManagement timeManagement,
 			GameHappeningExecutor executor)
-			: base(description, mision, executor)
+			: base(description, timeManagement, executor)
 		{
 			SimulationModel simulationModel = GameMgr.Instance.GameModel.Simulation;
 			SimulationModel.TerritoryNames fielesReino = description.Objetivo.FielesAConseguir.Reino;

@@ -9,9 +9,9 @@ namespace Midabex.Happenings
     {
         private readonly SimulationModel _simulation;
 
-        public RetoPuntosPoderExecution(GameHappeningDescription description, TimeManagement mision,
+        public RetoPuntosPoderExecution(GameHappeningDescription description, TimeManagement timeManagement,
             GameHappeningExecutor executor)
-            : base(description, mision, executor)
+            : base(description, timeManagement, executor)
         {
             _simulation = GameMgr.Instance.GameModel.Simulation;
 

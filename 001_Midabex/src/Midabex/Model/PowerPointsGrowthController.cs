@@ -52,7 +52,7 @@ namespace Midabex.Model
             if (_sampleRemainingTime > 0f)
                 return;
 
-            float removedSample = _currentSample;
+            float totalChange = _currentSample;
 
             _activeSamples.AddFirst(_currentSample);
             _sampleRemainingTime = _sampleDuration;
@@ -60,11 +60,11 @@ namespace Midabex.Model
 
             if (_activeSamples.Count > _sampleCount)
             {
-                removedSample -= _activeSamples.Last.Value;
+                totalChange -= _activeSamples.Last.Value;
                 _activeSamples.RemoveLast();
             }
 
-            TotalPowerPoints += removedSample;
+            TotalPowerPoints += totalChange;
         }
 
         protected virtual void OnTotalPowerPointsInPeriodChanged(float newValue)

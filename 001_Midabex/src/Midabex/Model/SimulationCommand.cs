@@ -178,10 +178,10 @@ namespace Midabex.Model
 		{
 			SimulationModel model = GameMgr.Instance.GameModel.Simulation;
 			Policy root = model.Policies.Roots[(int) policyTree];
-			List<Policy> activableLeaves = root.GetActiveLeaves();
-			if (activableLeaves.Count <= 0) return null;
-			var indexPolicy = UnityEngine.Random.Range(0, activableLeaves.Count);
-			return activableLeaves[indexPolicy];
+			List<Policy> activeLeaves = root.GetActiveLeaves();
+			if (activeLeaves.Count <= 0) return null;
+			var indexPolicy = UnityEngine.Random.Range(0, activeLeaves.Count);
+			return activeLeaves[indexPolicy];
 		}
 
 		public override void Execute (SimulationModel simulationModel)

@@ -112,11 +112,11 @@ namespace Midabex.Model
 
         public static List<string> GetCities(SimulationModel.TerritoryNames territory)
         {
-            foreach (CiudadesTerritorio city in info)
+            foreach (CiudadesTerritorio entry in info)
             {
-                if (territory == city.territory)
+                if (territory == entry.territory)
                 {
-                    return city.cities;
+                    return entry.cities;
                 }
             }
             return null;

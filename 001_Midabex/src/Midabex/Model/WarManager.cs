@@ -359,10 +359,10 @@ public class WarManager {
    /// removes the pending battle.
    /// </summary>
    public void SignPeace(SimulationModel.TerritoryNames territoryName) {
-      War territory = EndWar(territoryName);
+      War war = EndWar(territoryName);
 
       // cancelar la batalla pendiente, si hay
-      RetoExecutionComponent batallaPendiente = territory.BattleComponent;
+      RetoExecutionComponent batallaPendiente = war.BattleComponent;
       // Unity's overloaded null check also treats an already destroyed component as null, so a
       // battle that is gone is skipped. The whole GameObject is destroyed, not just the component.
       if (batallaPendiente != null && batallaPendiente.gameObject != null) {
@@ -494,23 +494,23 @@ public class WarManager {
    /// Battles 2, a win, a loss and a win bring Won to 2, so the war ends as Won.
    /// </summary>
    public void BattleFinished(SimulationModel.TerritoryNames territorio, bool won) {
-      War territory = GetWar(territorio);
+      War war = GetWar(territorio);
 
       // A result for a territory with no active war is only logged.
-      if (territory == null) {
+      if (war == null) {
          GameMgr.Warning("Notificación de fin de batalla para una guerra inexistente contra " + territorio);
          return;
       }
 
       if (won) {
-         territory.BattleWon();
+         war.BattleWon();
       } else {
-         territory.BattleLost();
+         war.BattleLost();
       }
 
       // Each new battle gets its own delay and price; the war's BattleComponent is not cleared
       // here.
-      if (!territory.Finished()) {
+      if (!war.Finished()) {
          var battle = CreateBattle(territorio);
          var list = new GameHappeningList();
          list.Sucesos.Add(battle);
