@@ -59,7 +59,7 @@ public class SliderFidelidadController : MonoBehaviour {
 
         SimulationModel.TerritoryNames territoryName = (SimulationModel.TerritoryNames) Enum.Parse(typeof(SimulationModel.TerritoryNames), modoActivoName);
         Territory territory = _simulation.Territories[(int) territoryName];
-        _slider.value = territory.TotalFieles / (float) territory.Poblacion;
+        _slider.value = territory.TotalFieles / territory.Poblacion;
     }
 
 

@@ -21,7 +21,7 @@ public class UpdateDailyGift : MonoBehaviour {
     void Start() {
 
         GameMilestone milestone = GameMgr.Instance.Milestone;
-        milestone = (GameMilestone)((int)milestone + 1);
+        milestone = milestone + 1;
         PersonajeConfiguration personaje = GameMgr.Instance.GameConfiguration.Personajes.getByMilestone(milestone);
         if(personaje!= null) {
             int milestoneOffset = GameMgr.Instance.MilestoneOffset;

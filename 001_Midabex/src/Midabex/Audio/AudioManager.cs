@@ -183,7 +183,7 @@ namespace Midabex.Audio
         public void PlayFx(AudioClipAndVolume track, float fadeInTime, Action<AudioClipAndVolume> onEnd)
         {
             var player = _fxPlayers.Get();
-            if (player == null || (track.Audio as AudioClip) == null || track.Audio.loadState != AudioDataLoadState.Loaded)
+            if (player == null || track.Audio == null || track.Audio.loadState != AudioDataLoadState.Loaded)
             {
                 if (onEnd != null) onEnd(track);
                 if (player != null) _fxPlayers.Unget(player);

@@ -26,7 +26,7 @@ namespace Midabex.Configuration
         public IEnumerator<ConditionConfiguration> GetEnumerator()
         {
             // Enumerates List itself, so a null List throws here instead of yielding nothing.
-            return ((IEnumerable<ConditionConfiguration>)(List)).GetEnumerator();
+            return List.GetEnumerator();
         }
     }
 

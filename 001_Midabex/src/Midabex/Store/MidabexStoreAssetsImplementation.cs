@@ -40,7 +40,7 @@ namespace Midabex.Store
                             c.MarketId, //string id, 
                             (string) c.Nombre, //string name, 
                             (string) c.Descripción, //string description, 
-                            (float) c.Precio));
+                            c.Precio));
                         break;
                     case Midabex.Configuration.PersonajeConfiguration.TipoPersonaje.Episodio:
                         list.Add(newCharacterVirtualGood(c.MarketId, (string) c.Nombre, (string) c.Descripción, c.Precio));

@@ -46,7 +46,7 @@ namespace Assets.Scripts.Analytics
 
         private void Start()
         {
-            GameObject trackerObject = (GameObject) Instantiate(GoogleAnalyticsPrefab);
+            GameObject trackerObject = Instantiate(GoogleAnalyticsPrefab);
             DontDestroyOnLoad(trackerObject);
             _tracker = trackerObject.GetComponent<GoogleAnalyticsV3>();
             _tracker.androidTrackingCode = GATrackingCode;
