@@ -17,8 +17,7 @@ public class LoadScreenController : GUIController {
     }
 
     void Start() {
-        var frase = LanguageManager.Instance.GetRandomFraseDeCarga();
-        TextConsejo.text = frase;
+        TextConsejo.text = LanguageManager.Instance.GetRandomFraseDeCarga();
         MessageTextAnimator.enabled = true;
         Invoke("DeferredStartGame", 2.0f);
     }

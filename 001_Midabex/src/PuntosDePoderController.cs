@@ -27,8 +27,7 @@ public class PuntosDePoderController : MonoBehaviour
             && GameMgr.Instance.GameModel != null
             && GameMgr.Instance.GameModel.Simulation != null)
         {
-            var cadena = GameMgr.Instance.GameModel.Simulation.PuntosDePoderDisponibles.ToString();
-            _text.text = cadena;
+            _text.text = GameMgr.Instance.GameModel.Simulation.PuntosDePoderDisponibles.ToString();
         }
     }
 

@@ -19,8 +19,7 @@ public static class SaveGame
         {
             var xmlSerializer = new XmlSerializer(typeof (SaveData));
             xmlSerializer.Serialize(stringWriter, game);
-            string serializedGame = stringWriter.ToString();
-            return serializedGame;
+            return stringWriter.ToString();
         }
     }
 
@@ -32,8 +31,7 @@ public static class SaveGame
             using (XmlReader xmlReader = XmlReader.Create(reader, settings))
             {
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof (SaveData));
-                SaveData game = (SaveData) xmlSerializer.Deserialize(xmlReader);
-                return game;
+                return (SaveData) xmlSerializer.Deserialize(xmlReader);
             }
         }
     }

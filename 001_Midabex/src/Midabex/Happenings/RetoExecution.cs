@@ -166,8 +166,7 @@ namespace Midabex.Happenings{
 
 		private float GetFidelity()
 		{
-			float aux = _territory == null ? GameMgr.Instance.GameModel.Simulation.GetPorcentajeFielesDeCarlos() : _territory.PorcentajeFieles;
-			return aux;
+			return _territory == null ? GameMgr.Instance.GameModel.Simulation.GetPorcentajeFielesDeCarlos() : _territory.PorcentajeFieles;
 		}
 
 		public override float GetObjectivePercent()

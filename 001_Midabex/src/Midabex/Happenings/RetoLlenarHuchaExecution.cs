@@ -32,8 +32,7 @@ namespace Midabex.Happenings
             _secondsRemaining -= time;
             if (_secondsRemaining <= 0f)
             {
-                bool result = CalculateFinalResult();
-                Finish(result);
+                Finish(CalculateFinalResult());
             }
         }
 

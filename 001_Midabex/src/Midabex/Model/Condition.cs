@@ -192,8 +192,7 @@ namespace Midabex.Model
 
         public override bool Check()
         {
-            Territory[] territories = GameMgr.Instance.GameModel.Simulation.Territories;
-            return territories.All(territory => !territory.DeCarlos);
+            return GameMgr.Instance.GameModel.Simulation.Territories.All(territory => !territory.DeCarlos);
         }
 
         public override string ToString(bool successCondition = true)

@@ -78,8 +78,7 @@ namespace Midabex.Model
 
 		void Update ()
 		{
-			float deltaTime = Time.deltaTime;
-			Simulation.Update (deltaTime);
+			Simulation.Update (Time.deltaTime);
 		}
 
 		void OnApplicationQuit ()

@@ -68,8 +68,7 @@ namespace Midabex.Model
 		public Policy FindPolicy(Policies.EnmPolicyTree tree, Policies.EnmPolicySubtree subtree, int id)
 		{
 			Policy root = Roots[(int)tree];
-			Policy policy = root.FindPolicy(tree, subtree, id);
-			return policy;
+			return root.FindPolicy(tree, subtree, id);
 		}
 	}
 

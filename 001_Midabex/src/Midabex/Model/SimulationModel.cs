@@ -269,7 +269,7 @@ namespace Midabex.Model {
 		}
 
 		public SaveData GenerateSaveData() {
-			SaveData saveData = new SaveData() {
+			return new SaveData() {
 				RoundConfigurationName = _configurationName,
 				Dificultad = GameMgr.Instance.Dificultad,
 				EpochId = GameMgr.Instance.CurrentEpochData.Id,
@@ -287,7 +287,6 @@ namespace Midabex.Model {
 				UsedAllies = GameMgr.Instance.GameConfiguration.Personajes.Usados.Select((configuration) => configuration.name).ToList(),
 				War = WarManager.GetActiveWarsList().Select(war => (WarSaveData) war).ToList(),
 			};
-			return saveData;
 		}
 
 		///     Actualiza el modelo

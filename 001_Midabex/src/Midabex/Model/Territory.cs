@@ -250,8 +250,7 @@ namespace Midabex.Model
 
             if (PuntosDePoderReservados >= 1)
             {
-                var sp = GetSpriteChinchetaProbability();
-                manager.EncolarChincheta(this, sp);
+                manager.EncolarChincheta(this, GetSpriteChinchetaProbability());
 
                 _chinchetaLanzada = true;
             }

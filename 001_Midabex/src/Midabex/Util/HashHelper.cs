@@ -75,8 +75,7 @@ namespace Midabex.Util
                 {
                     toHashWithSalt[toHash.Length + i] = salt[i];
                 }
-                var resultHash = hasher.ComputeHash(toHashWithSalt);
-                return resultHash;
+                return hasher.ComputeHash(toHashWithSalt);
             }
         }
 

@@ -159,8 +159,7 @@ namespace Midabex.Util
 
 		public static string GetFecha(this LanguageManager localization, DateTime dateTime)
 		{
-			string res = localization.GetTextValue("GUI.Mes." + Enum.GetName(typeof(MonthName), dateTime.Month)) + " " + dateTime.Year;
-			return res;
+			return localization.GetTextValue("GUI.Mes." + Enum.GetName(typeof(MonthName), dateTime.Month)) + " " + dateTime.Year;
 		}
 
 		#endregion

@@ -15,13 +15,11 @@ namespace Midabex.Model.FreeMode
         public AttributeConfiguration[] RandomizeAttributeConfigurations(System.Random random)
         {
             int enterprises = 0;
-            int value;
 
             #region Calcular el número de empresas
             foreach(int iVal in _matrix)
             {
-                value = iVal;
-                enterprises += value;
+                enterprises += iVal;
             }
             #endregion
 
