@@ -121,7 +121,7 @@ public class TerritoryComponent : MonoBehaviour {
             long poblacion = Territory.Poblacion;
             
             float porcentaje = (fieles - 1) / poblacion;
-            int index = 2 + ((int) ((100f * porcentaje) / 25));
+            int index = (int)TerritoryState.Fidelizado0 + ((int) ((100f * porcentaje) / 25));
 
             _overlayImage.sprite = ResourcesHelper.GetTerritorySprite(Territory.Name, index);
             Color colorBlanco = _overlayImage.color;

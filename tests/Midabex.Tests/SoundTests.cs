@@ -119,7 +119,7 @@ public class SoundTests
             m.FidelidadParaPerder = 0.27f;
             m.DificultadFacil.Atributos.ValorInicialPoliticaInterior.StartingValue = -10;
         });
-        var fuego = DalteVexSoundManager.Instance.FxTracks.tracks[32].Audio;
+        var fuego = DalteVexSoundManager.Instance.FxTracks.tracks[(int)DalteVexSoundManager.Fx.KingdomAngry].Audio;
         var castilla = MissionTests.Find<TerritoryComponent>("Castilla");
         Assert.Empty(Playing("MusicPlayersChannel2"));
 

@@ -199,9 +199,9 @@ namespace Midabex.Audio
         public void StartFireMusic()
         {
             if (_fuegoSonando || audioManager == null) return;
-            if (FxTracks.tracks[32].Audio == null) return;
+            if (FxTracks.tracks[(int)Fx.KingdomAngry].Audio == null) return;
             
-            audioManager.PlayAmbientMusic(FxTracks.tracks[32], 1, 2);
+            audioManager.PlayAmbientMusic(FxTracks.tracks[(int)Fx.KingdomAngry], 1, 2);
             _fuegoSonando = true;
         }
 
