@@ -42,7 +42,7 @@ public class FreeModeHUDManager : MonoBehaviour
 
     private FreeModeTerritoryComponent _territoryComponent;
 
-    private RoundConfiguration _gameConfiguration;
+    private RoundConfiguration _roundConfiguration;
 
     public event EventHandler HudVisibilityChanged;
 
@@ -88,12 +88,12 @@ public class FreeModeHUDManager : MonoBehaviour
         FreeModeConfigurationComponent component = FreeModeConfigurationComponent.Instance;
         // The cache can start as null if no round has been generated yet, and SetTerritory then
         // does nothing.
-        _gameConfiguration = component.LastConfigurationGenerated;
+        _roundConfiguration = component.LastConfigurationGenerated;
         // The lambda reads the round from the sender, so the cache always follows the most recent
         // generation.
         component.NewConfigurationGenerated +=
             (sender, args)
-                => _gameConfiguration = ((FreeModeConfigurationComponent)sender).LastConfigurationGenerated;
+                => _roundConfiguration = ((FreeModeConfigurationComponent)sender).LastConfigurationGenerated;
     }
 
     private void SetReligionAttribute(SimulationModel.EnmReligion religion)
@@ -121,13 +121,13 @@ public class FreeModeHUDManager : MonoBehaviour
     private void SetTerritory(SimulationModel.TerritoryNames territoryName)
     {
         // If no round exists yet, the panel keeps whatever it showed before.
-        if (_gameConfiguration == null)
+        if (_roundConfiguration == null)
         {
             return;
         }
 
         TerritoryConfiguration territoryConfiguration
-            = _gameConfiguration.Territories.GetTerritoryConfiguration(territoryName);
+            = _roundConfiguration.Territories.GetTerritoryConfiguration(territoryName);
 
         SetReligionAttribute(territoryConfiguration.Religion);
         SetEstamentosAttribute(territoryConfiguration.Estamentos);

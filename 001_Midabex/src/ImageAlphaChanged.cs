@@ -4,15 +4,15 @@ using UnityEngine.UI;
 public class ImageAlphaChanged : MonoBehaviour
 {
     public Image image;
-    float multiplayer = 1;
+    float multiplier = 1;
     public float speed = 2;
 
     void Update()
     {
-        multiplayer = image.color.a == 1 ? -1f : multiplayer;
-        multiplayer = image.color.a == 0 ? 1f : multiplayer;
+        multiplier = image.color.a == 1 ? -1f : multiplier;
+        multiplier = image.color.a == 0 ? 1f : multiplier;
 
-        var currentAplha = image.color.a + Time.unscaledDeltaTime * speed * multiplayer;
+        var currentAplha = image.color.a + Time.unscaledDeltaTime * speed * multiplier;
         if (currentAplha > 1)
         {
             currentAplha = 1;
