@@ -144,11 +144,11 @@ namespace Push.Progress
             {
                 // A leading '!' inverts the prerequisite: the XOR passes for "!B" only while B is
                 // not completed, and every entry must pass.
-                bool inClon = m_ConditionList[i][0] == '!';
-                string eventName = inClon ? m_ConditionList[i].Remove(0, 1) : m_ConditionList[i];
+                bool negated = m_ConditionList[i][0] == '!';
+                string eventName = negated ? m_ConditionList[i].Remove(0, 1) : m_ConditionList[i];
                 Events cEvent = Events.GetEventByName(eventName);
                 bool cEventCompleted = ProgressManager.Singleton.CheckEventCompleted(cEvent);
-                completed = completed && (inClon ^ cEventCompleted);
+                completed = completed && (negated ^ cEventCompleted);
             }
             return completed;
         }

@@ -66,14 +66,14 @@ namespace Push.Progress
                 {
                     Type t = behaviours[i].GetType();
                     
-                    object[] objs = t.GetCustomAttributes(typeof(WantStoreProgress), false);
-                    if(objs.Length > 0)
+                    object[] wantStoreAttributes = t.GetCustomAttributes(typeof(WantStoreProgress), false);
+                    if(wantStoreAttributes.Length > 0)
                     {
                         PropertyInfo[] properties = t.GetProperties();
                         for (int j = 0; j < properties.Length; ++j)
                         {
-                            object[] objs2 = properties[j].GetCustomAttributes(typeof(StoreField), false);
-                            for(int jj = 0; jj < objs2.Length; ++jj)
+                            object[] storeFieldAttributes = properties[j].GetCustomAttributes(typeof(StoreField), false);
+                            for(int jj = 0; jj < storeFieldAttributes.Length; ++jj)
                             {
                                 object propVal = properties[j].GetValue(behaviours[i], null);
                                 BinaryIOUtils.Write(writer, propVal);
@@ -83,8 +83,8 @@ namespace Push.Progress
                         FieldInfo[] fields = t.GetFields();
                         for (int j = 0; j < fields.Length; ++j)
                         {
-                            object[] objs2 = fields[j].GetCustomAttributes(typeof(StoreField), false);
-                            for(int jj = 0; jj < objs2.Length; ++jj)
+                            object[] storeFieldAttributes = fields[j].GetCustomAttributes(typeof(StoreField), false);
+                            for(int jj = 0; jj < storeFieldAttributes.Length; ++jj)
                             {
                                 object fieldVal = fields[j].GetValue(behaviours[i]);
                                 BinaryIOUtils.Write(writer, fieldVal);
@@ -125,30 +125,30 @@ namespace Push.Progress
                     {
                         Type t = behaviours[i].GetType();
 
-                        object[] objs = t.GetCustomAttributes(typeof(WantStoreProgress), false);
-                        if(objs.Length > 0)
+                        object[] wantStoreAttributes = t.GetCustomAttributes(typeof(WantStoreProgress), false);
+                        if(wantStoreAttributes.Length > 0)
                         {
                             PropertyInfo[] properties = t.GetProperties();
                             for (int j = 0; j < properties.Length; ++j)
                             {
-                                object[] objs2 = properties[j].GetCustomAttributes(typeof(StoreField), false);
-                                for(int jj = 0; jj < objs2.Length; ++jj)
+                                object[] storeFieldAttributes = properties[j].GetCustomAttributes(typeof(StoreField), false);
+                                for(int jj = 0; jj < storeFieldAttributes.Length; ++jj)
                                 {
-                                    object data2 = (properties[j].PropertyType.FullName.Contains ("UnityEngine")) ? TypeConverterUtils.ToUnityType(null, properties[j].PropertyType) : Convert.ChangeType (0, properties[j].PropertyType, System.Globalization.CultureInfo.InvariantCulture);
-                                    BinaryIOUtils.Read(reader, ref data2);
-                                    properties[j].SetValue(behaviours[i], data2, null);
+                                    object propVal = (properties[j].PropertyType.FullName.Contains ("UnityEngine")) ? TypeConverterUtils.ToUnityType(null, properties[j].PropertyType) : Convert.ChangeType (0, properties[j].PropertyType, System.Globalization.CultureInfo.InvariantCulture);
+                                    BinaryIOUtils.Read(reader, ref propVal);
+                                    properties[j].SetValue(behaviours[i], propVal, null);
                                 }
                             }
                             
                             FieldInfo[] fields = t.GetFields();
                             for (int j = 0; j < fields.Length; ++j)
                             {
-                                object[] objs2 = fields[j].GetCustomAttributes(typeof(StoreField), false);
-                                for(int jj = 0; jj < objs2.Length; ++jj)
+                                object[] storeFieldAttributes = fields[j].GetCustomAttributes(typeof(StoreField), false);
+                                for(int jj = 0; jj < storeFieldAttributes.Length; ++jj)
                                 {
-                                    object data2 =  (fields[j].FieldType.FullName.Contains ("UnityEngine")) ? TypeConverterUtils.ToUnityType(null, fields[j].FieldType) : Convert.ChangeType (0, fields[j].FieldType, System.Globalization.CultureInfo.InvariantCulture);
-                                    BinaryIOUtils.Read(reader, ref data2);
-                                    fields[j].SetValue(behaviours[i], data2);
+                                    object fieldVal =  (fields[j].FieldType.FullName.Contains ("UnityEngine")) ? TypeConverterUtils.ToUnityType(null, fields[j].FieldType) : Convert.ChangeType (0, fields[j].FieldType, System.Globalization.CultureInfo.InvariantCulture);
+                                    BinaryIOUtils.Read(reader, ref fieldVal);
+                                    fields[j].SetValue(behaviours[i], fieldVal);
                                 }
                             }
                         }

@@ -71,8 +71,8 @@ namespace Push.Progress
 	
             if (state.Attributes["default"] != null)
             {
-                bool viewingUnitState = bool.Parse((state.Attributes["default"]).Value);
-                if (viewingUnitState)
+                bool isDefault = bool.Parse((state.Attributes["default"]).Value);
+                if (isDefault)
                 {
                     Logger.Log("[Progress Parser Log] The current default state is: " + newProgressState.Name);
                     ProgressManager.Singleton.SetCurrentState(newProgressState);
