@@ -75,7 +75,7 @@ namespace Push.Inputs
             {
                 if ((inputBitMask.BitMask & (1L<<i)) != 0)
                 {
-                    codes[j] = (AnalogicInputCode)((long)1 << i);
+                    codes[j] = (AnalogicInputCode)(1L << i);
                     j++;
                 }
             }

@@ -263,9 +263,9 @@ namespace Push.Inputs
 
 		internal bool GetAnyButtonDown()
 		{
-			if(m_CheckedAnyButtonThisTick != (int)Time.renderedFrameCount)
+			if(m_CheckedAnyButtonThisTick != Time.renderedFrameCount)
 			{
-				m_CheckedAnyButtonThisTick = (int)Time.renderedFrameCount;
+				m_CheckedAnyButtonThisTick = Time.renderedFrameCount;
 				m_AnyButtonDown = false;
 				
 				int num = InputCode.GetNumInputsFromCodes(m_InputBitMask);
@@ -280,13 +280,13 @@ namespace Push.Inputs
 				
 				if(m_AnalogInputBitMask != AnalogicInputCode.NONE)
 				{
-					int num2 = InputCode.GetNumInputsFromCodes(m_AnalogInputBitMask);
+					int numAnalogCodes = InputCode.GetNumInputsFromCodes(m_AnalogInputBitMask);
 					
-					AnalogicInputCode[] codes2 = new AnalogicInputCode[num2];
-					AnalogicInputCode.GetAnalogicInputsFromCodes(m_AnalogInputBitMask, ref codes2);
-					for(int i = 0; i < num2 && !m_AnyButtonDown; ++i)
+					AnalogicInputCode[] analogCodes = new AnalogicInputCode[numAnalogCodes];
+					AnalogicInputCode.GetAnalogicInputsFromCodes(m_AnalogInputBitMask, ref analogCodes);
+					for(int i = 0; i < numAnalogCodes && !m_AnyButtonDown; ++i)
 					{
-						AnalogicButton analog = AnalogicInputCode.GetAnalogicInputButton(codes2[i]);
+						AnalogicButton analog = AnalogicInputCode.GetAnalogicInputButton(analogCodes[i]);
 						m_AnyButtonDown |= analog != null && analog.IsButtonDown();
 					}
 				}
