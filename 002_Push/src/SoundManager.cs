@@ -877,8 +877,7 @@ namespace Push
             }
 
             public bool IsAnyInternalExternalPlaying(){
-                bool res = IsAnyPlaying() || IsAnyExternalPlaying();
-                return res;
+                return IsAnyPlaying() || IsAnyExternalPlaying();
             }
 
             public bool UnloadSoundByName(string soundName){
@@ -1122,8 +1121,7 @@ namespace Push
                             sfxFadeController.Init(SoundFadeType.FADEOUT, fadeDuration, data.AudioSource.volume, 0f);
                     }
 
-                    bool preservePlayingVolume = overrideVolume;
-                    length = PlaySoundWithCustomAS(soundName, data.AudioSource, ignorePause, storeInCache, data.SoundType, preservePlayingVolume);
+                    length = PlaySoundWithCustomAS(soundName, data.AudioSource, ignorePause, storeInCache, data.SoundType, overrideVolume);
                     if(length > 0)
                     {
                         if(!existInPlaying){

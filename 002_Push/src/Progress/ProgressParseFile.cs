@@ -134,14 +134,12 @@ namespace Push.Progress
                 }
                 else
                 {
-                    int r = repeat;		         		
-                    aux = new ProgressEvent(e, points, "", r);
+                    aux = new ProgressEvent(e, points, "", repeat);
                 }
             }
             else
             {
-                int r = repeat;			
-                aux = new ProgressEvent(e, 0, "", r);            
+                aux = new ProgressEvent(e, 0, "", repeat);            
             }
 
             return aux;

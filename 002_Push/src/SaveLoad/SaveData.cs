@@ -114,11 +114,9 @@ namespace Push.SaveLoad
 				if (m_SaveData != null) 
 				{
 					DateTime sdDate = m_SaveData.m_Date;
-					string toRet = sdDate.Month 
+					return sdDate.Month 
 									+ "/" + sdDate.Day
 									+ "/" + sdDate.Year;
-
-					return toRet;
 				}
 				 
 				return "";
@@ -132,11 +130,9 @@ namespace Push.SaveLoad
 				if (m_SaveData != null) 
 				{
 					DateTime sdDate = m_SaveData.m_Date;
-					string toRet = sdDate.Day
+					return sdDate.Day
 									+ "/"+ sdDate.Month
 									+ "/"+ sdDate.Year;
-
-					return toRet;
 				}
 				
 				return "";

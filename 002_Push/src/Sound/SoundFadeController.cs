@@ -48,8 +48,7 @@ namespace Push.Sound
 				case SoundFadeType.FADEOUT:
 					if( m_MyAudioSource.volume > m_FinalVolume)
 					{
-						float amnt = m_CurrentInterval * (Time.deltaTime / m_FadeDuration);
-						m_MyAudioSource.volume -= amnt;
+						m_MyAudioSource.volume -= (m_CurrentInterval * (Time.deltaTime / m_FadeDuration));
 					}
 					else
 					{
