@@ -38,7 +38,7 @@ namespace Push.Inputs
 					AnalogicButton analogInputButton = AnalogicInputCode.GetAnalogicInputButton(codes[i]);
 					if(analogInputButton != null)
 					{
-						m_InputBitMask |= AnalogicInputCode.GetAnalogicInputButton(codes[i]).InputCode;
+						m_InputBitMask |= analogInputButton.InputCode;
 					}
 					else
 					{
@@ -60,9 +60,10 @@ namespace Push.Inputs
 				AnalogicInputCode.GetAnalogicInputsFromCodes(m_AnalogInputBitMask, ref codes);
 				for(int i = 0; i < codes.Length; ++i)
 				{
-					if(AnalogicInputCode.GetAnalogicInputButton(codes[i]) != null)
+					AnalogicButton analogInputButton = AnalogicInputCode.GetAnalogicInputButton(codes[i]);
+					if(analogInputButton != null)
 					{
-						GameApplication.Singleton.GiveMeUpdate(AnalogicInputCode.GetAnalogicInputButton(codes[i]));
+						GameApplication.Singleton.GiveMeUpdate(analogInputButton);
 					}
 				}
 			}
